@@ -1,0 +1,429 @@
+using System;
+using System.Web.UI;
+using Jalsano.TDS.BusinessObjects;
+using Excel;
+using System.Data;
+using ManipulateExcel;
+using System.Collections.Generic;
+using System.Linq;
+using Jalsano.TDS.BusinessLayer;
+using Jalsano.TDS.BusinessLayer.Facade;
+using Jalsano.TDS.DataLayer.DataObjects;
+using System.Messaging;
+using System.Security.Principal;
+using Jalsano.Logging;
+
+public partial class Import : BasePage
+{
+    #region PrivateMethod
+
+    /// <summary>
+    /// Creates the deductees and their non-employee records for the 26Q or 27Q data
+    /// </summary>
+    /// <param name="deductions"></param>
+    /// <param name="formID"></param>
+    /// <returns></returns>
+    private bool CreateDeducteeList(object deductions, int formID)
+    {
+        List<DeductionForm26> D26 = null;
+        List<DeductionForm27> D27 = null;
+        List<ImportDeductee> deducteeList = null;
+        // Only 2 (26Q) and 3 (27Q) are recognised. Any other value leaves both lists null.
+        if (formID == 2)//means (26Q)
+        {
+            D26 = (List<DeductionForm26>)deductions;
+        }
+        else
+            if (formID == 3)//means (27Q)
+            {
+                D27 = (List<DeductionForm27>)deductions;
+            }
+        // panRef is cleared at the start of each call.
+        panRef = string.Empty;
+        // Both counters start at the branch's current maximum and are post-decremented once per
+        // new deductee, so the first row takes the maximum itself. For example, if pan is 120, the
+        // codes are "000120", "000119" and so on, padded to six digits by D6.
+        int pan = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
+        int serial = new ImportExportFacade().GetMaxDeducteeSerialNo(SessionHelper.Current.SelectedBranchID, false);
+
+        // Every value other than 2 takes the 27Q path and uses D27.
+        if (formID == 2)//means (26Q)
+        {
+            // One deductee is made per reference: the upper-cased, trimmed CustID when chkCustID
+            // is checked, otherwise the deductee serial number. Each group keeps its highest
+            // RowNo, so the last row in the file wins. For example, if rows 3 and 7 share CustID
+            // "ab1 ", they group under "AB1" and row 7 is kept.
+            deducteeList = D26.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
+                .Select(g => new ImportDeductee { RowNo = g.Max(item => item.RowNo), ReferenceNo = g.Key.refNo })
+                .ToList();
+        }
+        else
+        {
+            deducteeList = D27.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
+                .Select(g => new ImportDeductee { RowNo = g.Max(item => item.RowNo), ReferenceNo = g.Key.refNo })
+                .ToList();
+        }
+
+        if (formID == 2)//means (26Q)
+        {
+            // The join on RowNo cuts the deduction rows down to the single row chosen per
+            // reference, so each deductee is inserted only once.
+            D26 = (from ded in D26
+                   join de in deducteeList
+                   on ded.RowNo equals de.RowNo
+                   select ded).ToList();
+        }
+        else
+        {
+            D27 = (from ded in D27
+                   join de in deducteeList
+                   on ded.RowNo equals de.RowNo
+                   select ded).ToList();
+        }
+
+        if (chkCustID.Checked)
+        {
+            if (formID == 2)//means (26Q)
+            {
+                (D26.Select(ded => ded)).ToList().ForEach(AssignCustomID);
+            }
+            else
+            {
+                (D27.Select(ded => ded)).ToList().ForEach(AssignCustomID);
+            }
+        }
+
+        if (formID == 2)//means (26Q)
+        {
+            // ToList runs the projection straight away, in list order, so serial and pan are
+            // decremented in the same order as the D26 rows.
+            var newDeductees = D26.Select(ded =>
+                new
+                {
+                    BRANCHID = SessionHelper.Current.SelectedBranchID,
+                    SERIALNO = serial--,
+                    COUNTRYID = -1,
+                    DEDUCTEENAME = ded.DeducteeName,
+                    ZIPCODE = ded.ZipCode,
+                    STATEID = ded.StateCode,
+                    EMAIL = ded.EmailAdd,
+                    STDISDCODE = (ded.STDCode + ded.ISDCode),
+                    PHONE1 = ded.Phone1,
+                    PHONE2 = ded.Phone2,
+                    MOBILE = ded.Mobile,
+                    PANSTATUSID = Convert.ToInt32(ded.PANRefNo),
+                    REMARKS = ded.Remarks,
+                    PAN = ded.PAN,
+                    ADDRESS = ded.FlatDoorBlockNo + "," + ded.NameOfPremisesBuilding + "," + ded.RoadStreetLane + "," + ded.AreaLocality + "," + ded.CityTownDistrict,
+                    DEDUCTEECODE = pan--.ToString("D6"),
+                    CATEGORYID = -1,
+                    DEDUCTEEREFERENCENO_NEW = "",
+                    RATE_NEW = (int?)null,
+                    DATEEXEMPTIONAPPLICABLEFROM_NEW = (DateTime?)Convert.ToDateTime("01-01-1900"),
+                    ISFORMCSOURCE = 1
+                }).ToList();
+
+            // Returning here skips the re-read and the non-employee insert.
+            if (!DB.BulkInsert(ToNullDataTable(newDeductees), "DEDUCTEE"))
+            {
+                return false;
+            }
+        }
+        else if (formID == 3)//means (27Q)
+        {
+            var newDeductees = D27.Select(ded =>
+                new
+                {
+                    BRANCHID = SessionHelper.Current.SelectedBranchID,
+                    SERIALNO = serial--,
+                    COUNTRYID = -1,
+                    DEDUCTEENAME = ded.DeducteeName,
+                    ZIPCODE = ded.ZipCode,
+                    STATEID = ded.StateCode,
+                    EMAIL = ded.EmailAdd,
+                    STDISDCODE = (ded.STDCode + ded.ISDCode),
+                    PHONE1 = ded.Phone1,
+                    PHONE2 = ded.Phone2,
+                    MOBILE = ded.Mobile,
+                    PANSTATUSID = Convert.ToInt32(ded.PANRefNo),
+                    REMARKS = ded.Remarks,
+                    PAN = ded.PAN,
+                    ADDRESS = ded.FlatDoorBlockNo + "," + ded.NameOfPremisesBuilding + "," + ded.RoadStreetLane + "," + ded.AreaLocality + "," + ded.CityTownDistrict,
+                    DEDUCTEECODE = pan--.ToString("D6"),
+                    CATEGORYID = -1,
+                    DEDUCTEEREFERENCENO_NEW = "",
+                    RATE_NEW = (int?)null,
+                    DATEEXEMPTIONAPPLICABLEFROM_NEW = (DateTime?)Convert.ToDateTime("01-01-1900"),
+                    ISFORMCSOURCE = 1
+                }).ToList();
+
+            if (!DB.BulkInsert(ToNullDataTable(newDeductees), "DEDUCTEE"))
+            {
+                return false;
+            }
+        }
+
+        // The deductees are read back after the insert so that the DEDUCTEEID values of the new
+        // rows can be found.
+        DataTable deductees = new ImportExportFacade().GetExistingDeducteeDetail(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), 2);
+
+        if (formID == 2)//means (26Q)
+        {
+            // Deductees are matched to database rows on exact name and PAN, and the string
+            // comparison is case-sensitive. A row with no match gets no non-employee record.
+            // Several database rows with the same name and PAN give several records.
+            var newNonEmployees = from deductee in D26
+                                  join emp in deductees.AsEnumerable()
+                               on new
+                               {
+                                  Name= deductee.DeducteeName,
+                                  Pan = deductee.PAN
+                               } equals new
+                                {
+                                    Name = emp.Field<string>("NAME"),
+                                    Pan = emp.Field<string>("PAN")
+                                }
+                                select new { DEDUCTEENAME = deductee.DeducteeSerialNo, BRANCHID = -1, DEDUCTEEID = emp.Field<int>("DEDUCTEEID"), RESIDENTIALSTATUSID = deductee.DeducteeCode, STATEMENTTYPEID = 1, CHECKTAXSTATUS = 1, CHECKTDSSTATUS = 0 };
+
+            // The non-employee insert runs only after the deductee insert has succeeded. A false
+            // result here returns without undoing the DEDUCTEE rows already written.
+            if (!DB.BulkInsert(ToNullDataTable(newNonEmployees), "NONEMPLOYEE"))
+            {
+                return false;
+            }
+        }
+        else if (formID == 3)//means (27Q)
+        {
+            var newNonEmployees = D27.Join(deductees.AsEnumerable(),
+                                           deductee => new
+                                                           {
+                                                             Name= deductee.DeducteeName,
+                                                                Pan=deductee.PAN
+                                                           },
+                                                           emp => new
+                                                           {
+                                                                  Name=emp.Field<string>("NAME"),
+                                                               Pan =emp.Field<string>("PAN")
+                                                           },
+                                            (deductee, emp) => new { DEDUCTEENAME = deductee.DeducteeSerialNo, BRANCHID = -1, DEDUCTEEID = emp.Field<int>("DEDUCTEEID"), RESIDENTIALSTATUSID = deductee.DeducteeCode, STATEMENTTYPEID = 1, CHECKTAXSTATUS = 1, CHECKTDSSTATUS = 0 });
+            if (!DB.BulkInsert(ToNullDataTable(newNonEmployees), "NONEMPLOYEE"))
+            {
+                return false;
+            }
+        }
+
+        return true;
+
+    }
+
+    /// <summary>
+    /// Import Deductions Sent Parameter deductions means List of 24Q or 26Q or 27Q data and the formID
+    /// </summary>
+    /// <param name="deductions"></param>
+    /// <param name="formID"></param>
+    /// <returns></returns>
+
+    private bool ImportDeductions(object deductions, int formID)
+    {
+        {
+            List<DeductionForm24> D24 = null;
+            List<DeductionForm26> D26 = null;
+            List<DeductionForm27> D27 = null;
+
+            if (formID == 1)//means (24Q)
+            {
+                D24 = (List<DeductionForm24>)deductions;
+            }
+            else
+                if (formID == 2)//means (26Q)
+                {
+                    D26 = (List<DeductionForm26>)deductions;
+                }
+                else
+                    if (formID == 3)//means (27Q)
+                    {
+                        D27 = (List<DeductionForm27>)deductions;
+                    }
+
+            List<ImportDeduction> existingDeductions = new List<ImportDeduction>();
+            List<DeductionForm24> D24_UpdateDeductions = new List<DeductionForm24>();
+            List<DeductionForm26> D26_UpdateDeductions = new List<DeductionForm26>();
+            List<DeductionForm27> D27_UpdateDeductions = new List<DeductionForm27>();
+            List<DeductionForm24> D24_NewDeductions = new List<DeductionForm24>();
+            List<DeductionForm26> D26_NewDeductions = new List<DeductionForm26>();
+            List<DeductionForm27> D27_NewDeductions = new List<DeductionForm27>();
+            bool isTrue = true;
+            // When chkDeleteRecords is checked, the whole list is recreated with no comparison
+            // against stored deductions. Otherwise rows are split by serial number into updates
+            // and new inserts.
+            if (!chkDeleteRecords.Checked)
+            {
+                //Code Added For Supplementary Returns
+                List<int> deductionSrno = new ImportExportFacade().GetExistingDeductionSerialNo(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                // Serial numbers already stored for this branch, form and quarter are wrapped as
+                // ImportDeduction so they can be compared with the imported rows.
+                List<ImportDeduction> dbDeductionList = deductionSrno.Select(sno => new ImportDeduction { DeductionSerialNo = sno }).ToList();
+                if (formID == 1)//means (24Q)
+                {
+                    existingDeductions = D24.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                }
+                else
+                    if (formID == 2)//means (26Q)
+                    {
+                        existingDeductions = D26.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                    }
+                    else
+                    {
+                        existingDeductions = D27.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                    }
+
+                //Found Common Deductions to Update
+                IEnumerable<ImportDeduction> updateD=existingDeductions.Intersect(dbDeductionList);
+                // Imported serial numbers that are not already stored become new deductions.
+                var newDeductions = existingDeductions.Except(dbDeductionList).ToList();
+
+                // The 24Q update always runs straight away, because it has no queue path.
+                if (updateD.Count() > 0)
+                {
+                    if (formID == 1)//means (24Q)
+                    {
+                        D24_UpdateDeductions = D24.Join(updateD,
+                                                      ded => ded.DeductionSerialNo,
+                                                      ex => ex.DeductionSerialNo,
+                                                      (ded, ex) => ded).ToList();
+                        isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D24_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                    }
+                    else if (formID == 2)//means (26Q)
+                    {
+                        // When no queue path is set, the update runs in this request. Otherwise
+                        // the file is handed to the queue and isTrue stays true, so the new
+                        // deductions below are still created now.
+                        if (string.IsNullOrEmpty(queuePath))
+                        {
+                            D26_UpdateDeductions = D26.Join(updateD,
+                                           ded => ded.DeductionSerialNo,
+                                           ex => ex.DeductionSerialNo,
+                                           (ded, ex) => ded).ToList();
+                            isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D26_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                        }
+                        else
+                        {
+                            // The status text only says the update has been queued. Its result is
+                            // not known when this method returns.
+                            lblImportStatus.Text = "Under Progress...";
+                            ImportExportFacade import = new ImportExportFacade();
+                            import.UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
+                            SendMessageToQueue(filePath);
+                        }
+
+
+                    }
+                    else
+                    {
+                        if (string.IsNullOrEmpty(queuePath))
+                        {
+                        D27_UpdateDeductions = D27.Join(updateD,
+                                                      ded => ded.DeductionSerialNo,
+                                                      ex => ex.DeductionSerialNo,
+                                                      (ded, ex) => ded).ToList();
+                        isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D27_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                        }
+                        else
+                        {
+                            lblImportStatus.Text = "Under Progress...";
+                            ImportExportFacade import = new ImportExportFacade();
+                            import.UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
+                            SendMessageToQueue(filePath);
+
+                        }
+                    }
+                }
+
+                if (newDeductions.Count() > 0)
+                {
+                    // New deductions are created only if the update step succeeded or was queued.
+                    if (isTrue)
+                    {
+
+                        //Getting deduction details
+
+                        if (formID == 1)//means (24Q)
+                        {
+                            // The join brings back the full imported rows for the new serial
+                            // numbers. A serial number repeated in the file gives repeated rows.
+                            D24_NewDeductions = D24.Join(newDeductions,
+                                         deduction => deduction.DeductionSerialNo,
+                                         ex => ex.DeductionSerialNo,
+                                         (deduction, ex) => deduction).ToList();
+
+                            isTrue = CreateDeductionList(D24_NewDeductions);
+                        }
+                        else if (formID == 2)//means (26Q)
+                        {
+
+                            D26_NewDeductions = D26.Join(newDeductions,
+                                         deduction => deduction.DeductionSerialNo,
+                                         ex => ex.DeductionSerialNo,
+                                         (deduction, ex) => deduction).ToList();
+                            isTrue = CreateDeductionList(D26_NewDeductions);
+                        }
+                        else
+                        {
+                            D27_NewDeductions = D27.Join(newDeductions,
+                                         deduction => deduction.DeductionSerialNo,
+                                         ex => ex.DeductionSerialNo,
+                                         (deduction, ex) => deduction).ToList();
+                            isTrue = CreateDeductionList(D27_NewDeductions);
+                        }
+                    }
+                }
+
+            }
+            else
+            {
+                if (formID == 1)//means (24Q)
+                {
+                    // IsSequenceCorrect chooses between CreateDeductionList and
+                    // CreateDeductionListVB for the full reload.
+                    if (new ImportFVUFacade().IsSequenceCorrect())
+                    {
+                        isTrue = CreateDeductionList(D24);
+                    }
+                    else
+                    {
+                        isTrue = CreateDeductionListVB(D24);
+                    }
+                }
+                else if (formID == 2)//means (26Q)
+                {
+                    if (new ImportFVUFacade().IsSequenceCorrect())
+                    {
+                        isTrue = CreateDeductionList(D26);
+                    }
+                    else
+                    {
+                        isTrue = CreateDeductionListVB(D26);
+                    }
+                }
+                else
+                {
+                    // Every form value other than 1 and 2 is handled as 27Q here.
+                    if (new ImportFVUFacade().IsSequenceCorrect())
+                    {
+                        isTrue = CreateDeductionList(D27);
+                    }
+                    else
+                    {
+                        isTrue = CreateDeductionListVB(D27);
+                    }
+                }
+            }
+
+            // The result is false if any update or insert step reported failure.
+            return isTrue;
+        }
+
+    }
+    #endregion
+
+}

@@ -6,28 +6,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using AjaxControlToolkit;
-using BSControls;
-using ClosedXML.Excel;
-using Jalsano.DocuTrace.BusinessObjects;
-using Jalsano.FileAttachmentHandler;
 using Jalsano.Framework;
-using Jalsano.Framework.TaxCalculator;
-using Jalsano.Framework.TaxCalculatorForDeductions;
 using Jalsano.Security;
-using Jalsano.Security.BusinessObjects;
-using Jalsano.Security.Web;
 using Jalsano.TDS.BusinessObjects;
-using Jalsano.TDS.DataObjects;
-using Jalsano.TDS.DataObjects.Core.MCP;
-using Jalsano.TDS.Facade;
-using Jalsano.TDS.FacadeInterface;
-using Jalsano.TDS.Import;
-using Jalsano.TDS.UI;
-using Jalsano.TDS.UI.Validations;
 using Jalsano.WebLicense;
-using Telerik.Web.UI;
-using TTDSTracesScript;
 
 public partial class Import : BasePage, global::System.Web.SessionState.IRequiresSessionState
 {

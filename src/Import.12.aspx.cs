@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Excel;
 using System.Data;
 using Jalsano.TDS.BusinessLayer;
-using Jalsano.TDS.DataLayer;
 using Jalsano.Framework;
 using Jalsano.TDS.BusinessObjects;
 using System.Linq;

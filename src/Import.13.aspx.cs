@@ -5,9 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using Jalsano.Framework;
-using Jalsano.TDS.DataLayer;
 using Jalsano.TDS.DataLayer.DataObjects;
-using Jalsano.TDS.Facade;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.TDS.BusinessLayer;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 using System.Data;
 using System.Web.UI.WebControls;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Collections.Generic;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.TDS.BusinessLayer;
@@ -14,7 +13,6 @@ using System.Linq;
 using System.Web.UI.HtmlControls;
 using System.Data.Odbc;
 using System.Data.Common;
-using Excel2007;
 
 public partial class Import : BasePage
 {

@@ -9,19 +9,13 @@ using System.Web;
 
 using Excel;
 
-using Jalsano.TDS.Facade;
-using Jalsano.TDS.DataObjects;
 using Jalsano.TDS.BusinessLayer.Facade;
 using Jalsano.TDS.BusinessObjects;
 
-using Jalsano.Utility.ConfigurationSection.DataAccess;
-using Jalsano.Utility.ConfigurationSection;
 
 using Jalsano.Framework;
 using Jalsano.Framework.Utils;
 
-using Jalsano.Security.Utility;
-using Jalsano.Framework.Security;
 
 using System.Security.Cryptography;
 

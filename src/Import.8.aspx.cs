@@ -259,7 +259,7 @@ public partial class Import : BasePage, IRequiresSessionState
         panRef = "";
         // The highest PAN reference and deductee serial number already stored for the branch are
         // read before the insert. pan and serial are not used further on in this method.
-        int pan = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, true);
+        int pan = Convert.ToInt32(new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, true).Substring(5));
         int serial = new ImportExportFacade().GetMaxDeducteeSerialNo(SessionHelper.Current.SelectedBranchID, true);
 
         // Lines are grouped by customer ID when that box is checked, otherwise by employee serial

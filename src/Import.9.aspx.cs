@@ -3,7 +3,6 @@ using System.Web.UI;
 using Jalsano.TDS.BusinessObjects;
 using Excel;
 using System.Data;
-using ManipulateExcel;
 using System.Collections.Generic;
 using System.Linq;
 using Jalsano.TDS.BusinessLayer;
@@ -11,11 +10,31 @@ using Jalsano.TDS.BusinessLayer.Facade;
 using Jalsano.TDS.DataLayer.DataObjects;
 using System.Messaging;
 using System.Security.Principal;
-using Jalsano.Logging;
 
 public partial class Import : BasePage
 {
     #region PrivateMethod
+
+    /// <summary>
+    /// Creates the deductee records: employees for Form 24 (1), deductees and their non-employee records for 26Q (2) or 27Q (3)
+    /// </summary>
+    private bool ImportDeductees(object deductions, int formID)
+    {
+        return formID == 1 ? CreateEmployeeList((List<DeductionForm24>)deductions) : CreateDeducteeList(deductions, formID);
+    }
+
+    /// <summary>
+    /// Gives the stored deductee with the line's PAN and name the line's customer ID
+    /// </summary>
+    private void AssignCustomID(DeductionForm26 ded)
+    {
+        new ImportExportFacade().UpdateCustIDorAbstractAlphaCodeinDeductee(SessionHelper.Current.SelectedBranchID, ded.FormID, ded.CustID, ded.PAN, ded.DeducteeName, null, Jalsano.Framework.Common.DefaultDate, 0);
+    }
+
+    private void AssignCustomID(DeductionForm27 ded)
+    {
+        new ImportExportFacade().UpdateCustIDorAbstractAlphaCodeinDeductee(SessionHelper.Current.SelectedBranchID, ded.FormID, ded.CustID, ded.PAN, ded.DeducteeName, null, Jalsano.Framework.Common.DefaultDate, 0);
+    }
 
     /// <summary>
     /// Creates the deductees and their non-employee records for the 26Q or 27Q data
@@ -43,7 +62,7 @@ public partial class Import : BasePage
         // Both counters start at the branch's current maximum and are post-decremented once per
         // new deductee, so the first row takes the maximum itself. For example, if pan is 120, the
         // codes are "000120", "000119" and so on, padded to six digits by D6.
-        int pan = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
+        int pan = Convert.ToInt32(new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false).Substring(5));
         int serial = new ImportExportFacade().GetMaxDeducteeSerialNo(SessionHelper.Current.SelectedBranchID, false);
 
         // Every value other than 2 takes the 27Q path and uses D27.

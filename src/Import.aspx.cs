@@ -11,7 +11,6 @@ using System.Text;
 using System.Security.Cryptography;
 using Jalsano.Framework;
 using Jalsano.TDS.BusinessLayer.Facade;
-using Jalsano.TDS.DataObjects;
 using System.Collections.Generic;
 using System.Messaging;
 using System.IO;

@@ -8,9 +8,7 @@ using Jalsano.TDS.BusinessLayer;
 using Jalsano.TDS.BusinessObjects;
 using System.Data.OleDb;
 using Jalsano.Framework;
-using Jalsano.TDS.DataObjects;
 using Jalsano.TDS.DataLayer.DataObjects;
-using Jalsano.TDS.DataLayer.ExportData;
 using Jalsano.Security;
 
 public partial class Import : BasePage

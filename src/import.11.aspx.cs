@@ -6,8 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Collections.Generic;
 using Jalsano.Framework;
-using Jalsano.TDS.ApplicationLayer;
-using Jalsano.TDS.Facade;
 using Jalsano.TDS.BusinessLayer;
 using Excel;
 using Jalsano.TDS.BusinessObjects;

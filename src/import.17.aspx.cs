@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using System.Data;
 using System.Data.Common;
-using ExcelLibrary.SpreadSheet;
 
 using Jalsano.Security;
-using Jalsano.Security.DataObjects;
 using Jalsano.TDS.BusinessObjects;
-using Jalsano.TDS.Facade;
-using Jalsano.TDS.DataObjects;
 using System.Security.Cryptography;
 using Excel;
 using System.Web.Services;

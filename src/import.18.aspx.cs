@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.Configuration;
 using Excel;
 using Jalsano.TDS.BusinessObjects;
-using Jalsano.TDS.Facade.UIProcess;
 using Jalsano.Framework;
 
 
@@ -20,6 +19,7 @@ public partial class Import : BasePage
     static short _index = 0;
     static Boolean IsKB = false;
     static Boolean IsCBI = false;
+    static Boolean IsFENNORIX = false;
     /// <summary>
     /// Read once, when the type is first used. A change to the MSMQExImportName setting takes
     /// effect only after the application restarts.

@@ -1,7 +1,7 @@
 using System.Web;
 using System.Web.UI;
 
-public partial class import : System.Web.UI.Page
+public partial class Import : BasePage
 {
     /// <summary>
     /// Value type, so assigning or passing a record copies it; one row of Chapter VI-A deduction

@@ -8,7 +8,6 @@ using System.Web.Services;
 using System.Text.RegularExpressions;
 using Jalsano.Framework.Utils;
 using Excel;
-using Jalsano.TDS.DataObjects;
 
 using Jalsano.Framework;
 using Jalsano.TDS.BusinessObjects;

@@ -1,15 +1,11 @@
-namespace ClientTDSPH.Forms
-{
     using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using ClientTDSPH.UserFiles;
     using Excel;
     using Jalsano.Framework;
     using Jalsano.TDS.BusinessObjects;
-    using Jalsano.TDS.Facade;
 
     /// <summary>
     /// The class Import
@@ -795,7 +791,7 @@ namespace ClientTDSPH.Forms
         /// </summary>
         /// <param name="value">int to be checked</param>
         /// <returns>returns the Nullable int</returns>
-        private int? GetNullableInt(int? value)
+        private int? GetNullableInt(int? value = null)
         {
             if (value.HasValue)
             {
@@ -840,7 +836,7 @@ namespace ClientTDSPH.Forms
         /// </summary>
         /// <param name="date">date to be processed</param>
         /// <returns> return date if applicable else null</returns>
-        private DateTime? GetNullableDate(DateTime? date)
+        private DateTime? GetNullableDate(DateTime? date = null)
         {
             // The default date is treated as no value and becomes null.
             if (date.HasValue && date != Common.DefaultDate)
@@ -860,4 +856,3 @@ namespace ClientTDSPH.Forms
         {
         }
     }
-}

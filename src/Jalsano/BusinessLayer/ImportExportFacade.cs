@@ -10,7 +10,7 @@ namespace Jalsano.TDS.BusinessLayer
     /// <summary>
     /// Reads and writes the records the Excel import works on.
     /// </summary>
-    public class ImportExportFacade
+    public partial class ImportExportFacade
     {
         /// <summary>
         /// Deletes the deduction-challan links of the given comma-separated deduction IDs.
@@ -174,11 +174,6 @@ namespace Jalsano.TDS.BusinessLayer
             return Database.Query("SELECT D.REFERENCENO, S.SALARYDETAILID, D.DEDUCTEEID, D.SERIALNO FROM SALARYDETAIL S"
                                   + " JOIN DEDUCTEEVIEW D ON D.DEDUCTEEID = S.DeducteeID WHERE S.BranchID = @p0", branchID);
         }
-
-        /// <summary>
-        /// Imports a Form 27EQ workbook's records (option1 and option2 are true at the only call site).
-        /// </summary>
-        public bool ImportExcel(ImportExportForm27 import, bool option1, bool deleteExistingRecords, bool option2, bool useCustomID) { throw new NotImplementedException(); }
 
         /// <summary>
         /// Saves the status of a queued import.

@@ -16,11 +16,17 @@ public partial class Import : BasePage
     #region PrivateMethod
 
     /// <summary>
-    /// Creates the deductee records: employees for Form 24 (1), deductees and their non-employee records for 26Q (2) or 27Q (3)
+    /// Creates the deductee records: employees for Form 24 (1), deductees and their non-employee records for 26Q (2) or 27Q (3).
+    /// An employee already stored (same serial number, or customer ID when that box is checked) is not created again.
     /// </summary>
     private bool ImportDeductees(object deductions, int formID)
     {
-        return formID == 1 ? CreateEmployeeList((List<DeductionForm24>)deductions) : CreateDeducteeList(deductions, formID);
+        if (formID != 1)
+            return CreateDeducteeList(deductions, formID);
+        List<string> stored = new ImportExportFacade().GetExistingDeducteeDetail(SessionHelper.Current.SelectedBranchID, formID, 1).AsEnumerable()
+            .Select(row => chkCustID.Checked ? row.Field<string>("REFERENCENO").Trim().ToUpper() : row.Field<int>("SERIALNO").ToString()).ToList();
+        return CreateEmployeeList(((List<DeductionForm24>)deductions)
+            .Where(ded => !stored.Contains(chkCustID.Checked ? ded.CustID.Trim().ToUpper() : ded.EmployeeSerialNO.ToString())).ToList());
     }
 
     /// <summary>
@@ -100,18 +106,6 @@ public partial class Import : BasePage
                    select ded).ToList();
         }
 
-        if (chkCustID.Checked)
-        {
-            if (formID == 2)//means (26Q)
-            {
-                (D26.Select(ded => ded)).ToList().ForEach(AssignCustomID);
-            }
-            else
-            {
-                (D27.Select(ded => ded)).ToList().ForEach(AssignCustomID);
-            }
-        }
-
         if (formID == 2)//means (26Q)
         {
             // ToList runs the projection straight away, in list order, so serial and pan are
@@ -179,6 +173,19 @@ public partial class Import : BasePage
             if (!DB.BulkInsert(ToNullDataTable(newDeductees), "DEDUCTEE"))
             {
                 return false;
+            }
+        }
+
+        // The customer IDs are given after the insert, so that the new deductees get theirs too.
+        if (chkCustID.Checked)
+        {
+            if (formID == 2)//means (26Q)
+            {
+                (D26.Select(ded => ded)).ToList().ForEach(AssignCustomID);
+            }
+            else
+            {
+                (D27.Select(ded => ded)).ToList().ForEach(AssignCustomID);
             }
         }
 

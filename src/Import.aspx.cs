@@ -293,6 +293,7 @@ public partial class Import : BasePage
         {
             hdnHide.Value = "0";
             hdnDeleteExistingRecords.Value = "0";
+            hdnIsQuarterLocked.Value = "0";
 
             #region Quarter and Challan Locking
             IsQuarterLocked(GetQuarter(cmbQuarter.SelectedItem.Value));
@@ -746,11 +747,11 @@ public partial class Import : BasePage
                 dict.Add(".\\" + privateQueue.queue2.Substring(privateQueue.queue2.IndexOf("\\") + 1), queue.GetAllMessages().Length);
             }
 
-            queuePath = (from item in dict
+            string leastLoaded = (from item in dict
                          where item.Value == (from item1 in dict select item1.Value).Min()
                          select item.Key).First();
 
-            queue = new MessageQueue(queuePath);
+            queue = new MessageQueue(leastLoaded);
 
             Message msg = new Message();
             msg.Formatter = new BinaryMessageFormatter();

@@ -15,9 +15,17 @@ namespace System.Messaging
         public object Body { get; set; }
 
         /// <summary>
-        /// Set when the message is sent: {guid}\number
+        /// Set when the message is sent: {guid}\number, as MSMQ gives it (here the guid is always the empty one)
         /// </summary>
         public string Id { get; internal set; }
+
+        /// <summary>
+        /// The Id of the message with the given number (its file name)
+        /// </summary>
+        internal static string IdOf(string number)
+        {
+            return Guid.Empty.ToString("B") + "\\" + number;
+        }
 
         internal void Write(string file)
         {
@@ -34,7 +42,7 @@ namespace System.Messaging
             {
                 message.Body = message.Formatter.Read(stream);
             }
-            message.Id = Path.GetFileNameWithoutExtension(file);
+            message.Id = IdOf(Path.GetFileNameWithoutExtension(file));
             return message;
         }
     }

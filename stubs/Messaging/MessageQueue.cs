@@ -1,6 +1,7 @@
 // Stand-in for System.Messaging (MSMQ private queues), which Mono does not implement and this machine does not have.
-// A private queue is a folder under the folder that appSettings "PrivateQueuesFolder" names; a message is a file in it
-// holding the body serialized by the message's formatter. Only the members the Import page calls.
+// A private queue is a folder under the folder that appSettings "PrivateQueuesFolder" names (missing or empty: the
+// folder PrivateQueues in the temp folder); a message is a file in it holding the body serialized by the message's
+// formatter. Only the members the Import page calls. The service that works the queues off is not part of this project.
 using System;
 using System.Configuration;
 using System.IO;
@@ -18,7 +19,11 @@ namespace System.Messaging
         /// </summary>
         private static string Root
         {
-            get { return ConfigurationManager.AppSettings["PrivateQueuesFolder"] ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PrivateQueues"); }
+            get
+            {
+                string folder = ConfigurationManager.AppSettings["PrivateQueuesFolder"];
+                return string.IsNullOrEmpty(folder) ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PrivateQueues") : folder;
+            }
         }
 
         private readonly string name;
@@ -69,15 +74,16 @@ namespace System.Messaging
         }
 
         /// <summary>
-        /// Puts a message (or any object, as the body of a new message) at the end of the queue
+        /// Puts a message (or any object, as the body of a new message) at the end of the queue, in the file
+        /// number.msg; the number (the time it is sent, in ticks) ends the message's Id
         /// </summary>
         public void Send(object obj)
         {
             Message message = obj as Message ?? new Message { Body = obj };
             Directory.CreateDirectory(Folder);
-            int number = Directory.GetFiles(Folder, "*.msg").Length + 1;
-            message.Id = Guid.NewGuid().ToString("B") + "\\" + number;
-            message.Write(System.IO.Path.Combine(Folder, DateTime.Now.Ticks.ToString("D20") + "_" + number + ".msg"));
+            string number = DateTime.UtcNow.Ticks.ToString();
+            message.Write(System.IO.Path.Combine(Folder, number + ".msg"));
+            message.Id = Message.IdOf(number);
         }
     }
 }

@@ -253,11 +253,28 @@ namespace Jalsano.TDS.BusinessLayer
         }
 
         /// <summary>
-        /// Updates the salary details of the given SalaryDetailIDs, column by name; false if that fails.
+        /// Updates the salary details of the given SalaryDetailIDs, column by name, and deletes their Chapter VI-A,
+        /// section 16 and section 10 rows, which the salary import then inserts anew; false if that fails.
         /// </summary>
         public bool UpdateSalaryDetail(DataTable salaryDetails, int branchID, object third)
         {
-            return Database.UpdateRows("SALARYDETAIL", salaryDetails, "SALARYDETAILID = @p0", row => new object[] { row["SalaryDetailID"] });
+            if (!Database.UpdateRows("SALARYDETAIL", salaryDetails, "SALARYDETAILID = @p0", row => new object[] { row["SalaryDetailID"] }))
+            {
+                return false;
+            }
+            try
+            {
+                foreach (DataRow row in salaryDetails.Rows)
+                {
+                    Database.Execute("DELETE FROM CHAPTERVIADETAIL WHERE SalaryDetailID = @p0; DELETE FROM SECTION16DETAIL WHERE SalaryDetailID = @p0;"
+                                     + " DELETE FROM SECTION10DETAIL WHERE SalaryDetailID = @p0;", row["SalaryDetailID"]);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         /// <summary>

@@ -48,29 +48,8 @@ namespace Jalsano.TDS.BusinessObjects
         };
 
         /// <summary>
-        /// Headers of the challan sheet (sheet 2), in column order; the import checks the sheet
-        /// against Form24ColumnList.ChallanColumnNames and names its errors from this list
+        /// Headers of the challan sheet (sheet 2): the Form 24Q ones, which the import checks the sheet against
         /// </summary>
-        public static string[] ChallanColumnNames = new string[]
-        {
-            "Challan Serial No.",
-            "Section",
-            "Income Tax",
-            "Fee u/s 234E",
-            "Surcharge",
-            "Education Cess",
-            "Interest",
-            "Penalty",
-            "Others",
-            "Total Tax Amount",
-            "Type of Payment",
-            "Bank Challan No./Transfer Voucher No.",
-            "Date of Payment",
-            "BSR Code/Receipt No.",
-            "Mode of Payment",
-            "Cheque/DD No.",
-            "Cheque/DD Date",
-            "Cheque Drawn On"
-        };
+        public static string[] ChallanColumnNames = Form24ColumnList.ChallanColumnNames;
     }
 }

@@ -53,13 +53,13 @@ namespace Jalsano.TDS.BusinessObjects
         };
 
         /// <summary>
-        /// Headers of the challan sheet (sheet 2), in column order. "Fee u/s 234E" and
-        /// "Type of Payment" are in the sheet only after 2012; the import drops them (and
-        /// "MinorHead", which this sheet does not have) from the list otherwise.
+        /// Headers of the challan sheet (sheet 2), in column order, as in the Form 24Q template. "Fee u/s 234E",
+        /// "Type of Payment" and "MinorHead" are in the sheet only after 2012; the import drops them from the list
+        /// otherwise. The import reads the columns up to "Cheque Drawn On".
         /// </summary>
         public static string[] ChallanColumnNames = new string[]
         {
-            "Challan Serial No.",
+            "Challan Sr. No.",
             "Section",
             "Income Tax",
             "Fee u/s 234E",
@@ -68,7 +68,7 @@ namespace Jalsano.TDS.BusinessObjects
             "Interest",
             "Penalty",
             "Others",
-            "Total Tax Amount",
+            "Total Challan Amount",
             "Type of Payment",
             "Bank Challan No./Transfer Voucher No.",
             "Date of Payment",
@@ -76,7 +76,8 @@ namespace Jalsano.TDS.BusinessObjects
             "Mode of Payment",
             "Cheque/DD No.",
             "Cheque/DD Date",
-            "Cheque Drawn On"
+            "Cheque Drawn On",
+            "MinorHead"
         };
     }
 }

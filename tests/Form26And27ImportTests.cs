@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Linq;
+using Jalsano.TDS.BusinessObjects;
+using Jalsano.WebLicense;
+using Xunit;
+
+/// <summary>
+/// Jobs 3 and 4: Form 26Q and Form 27Q workbooks imported through the page, for branch 1, FY 2019-20, quarter 1;
+/// without the customer-ID column unless the licence offers the customer-ID box.
+/// </summary>
+public class Form26And27ImportTests
+{
+    static readonly DateTime Paid = new DateTime(2019, 5, 5), Deducted = new DateTime(2019, 6, 6);
+
+    [Fact]
+    public void Imports26QChallansDeductionsAndDeductees()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import26(site);
+
+            Assert.Contains("ShowAlert();", html);
+            Assert.Equal(new[] { "1 194C 150", "2 194J 2000" },
+                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID"
+                                    + " JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 2 AND C.QUARTER = 1 ORDER BY C.SERIALNO"));
+            // Each deductee once, with its non-employee row holding its serial number and code
+            Assert.Equal(new[] { "1 ALPHA TRADERS AAAFA1234B 02", "2 BETA KUMAR ABCPB1234C 01" },
+                         Rows(site, "SELECT V.SERIALNO, V.NAME, V.PAN, N.RESIDENTIALSTATUSID FROM DEDUCTEEVIEW V JOIN NONEMPLOYEE N ON N.DEDUCTEEID = V.DEDUCTEEID ORDER BY V.SERIALNO"));
+            // Each deduction with its deductee and its challan
+            Assert.Equal(new[] { "1 ALPHA TRADERS 100 1", "2 ALPHA TRADERS 50 1", "3 BETA KUMAR 2000 2" },
+                         Rows(site, "SELECT D.SERIALNO, V.NAME, D.TDS, C.SERIALNO FROM DEDUCTIONVIEW D JOIN DEDUCTEEVIEW V ON V.DEDUCTEEID = D.DEDUCTEEID"
+                                    + " JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID"
+                                    + " WHERE D.FORMID = 2 AND D.QUARTER = 1 ORDER BY D.SERIALNO"));
+        }
+    }
+
+    [Fact]
+    public void OnlyMasterLoadsThe26QDeducteesAlone()
+    {
+        using (var site = new SiteHost(("IsSuperAdmin", "true")))
+        {
+            string html = Import26(site, onlyMaster: true);
+
+            Assert.Contains("ShowAlert();", html);
+            Assert.Equal(new[] { "1 ALPHA TRADERS", "2 BETA KUMAR" },
+                         Rows(site, "SELECT V.SERIALNO, V.NAME FROM DEDUCTEEVIEW V JOIN NONEMPLOYEE N ON N.DEDUCTEEID = V.DEDUCTEEID ORDER BY V.SERIALNO"));
+            Assert.Empty(Rows(site, "SELECT * FROM CHALLANDETAIL"));
+            Assert.Empty(Rows(site, "SELECT * FROM DEDUCTIONDETAIL"));
+        }
+    }
+
+    [Fact]
+    public void WithCustomerIDsTicked26QDeducteesGetTheirsAndKeepTheirDeductions()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import26(site, customerIDs: true);
+
+            Assert.Contains("ShowAlert();", html);
+            Assert.Equal(new[] { "C1 ALPHA TRADERS", "C2 BETA KUMAR" }, Rows(site, "SELECT REFERENCENO, NAME FROM DEDUCTEEVIEW ORDER BY REFERENCENO"));
+            Assert.Equal(new[] { "1 C1", "2 C1", "3 C2" },
+                         Rows(site, "SELECT D.SERIALNO, V.REFERENCENO FROM DEDUCTIONVIEW D JOIN DEDUCTEEVIEW V ON V.DEDUCTEEID = D.DEDUCTEEID ORDER BY D.SERIALNO"));
+        }
+    }
+
+    [Fact]
+    public void Imports27QWithCountryAndNatureOfRemittanceFromTheirLists()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import27(site, "UNITED KINGDOM");
+
+            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "1 195 1040", "2 195 520" },
+                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_TotalChallanAmount FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID"
+                                    + " JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 3 AND C.QUARTER = 1 ORDER BY C.SERIALNO"));
+            Assert.Equal(new[] { "1 GAMMA LIMITED", "2 DELTA GMBH" },
+                         Rows(site, "SELECT V.SERIALNO, V.NAME FROM DEDUCTEEVIEW V JOIN NONEMPLOYEE N ON N.DEDUCTEEID = V.DEDUCTEEID ORDER BY V.SERIALNO"));
+            // Nature of remittance (ROYALTY 28, DIVIDEND 21) and country (UNITED KINGDOM 44, GERMANY 49) by their IDs
+            Assert.Equal(new[] { "1 GAMMA LIMITED 1040 28 44 1", "2 GAMMA LIMITED 520 28 44 2", "3 DELTA GMBH 0 21 49 " },
+                         Rows(site, "SELECT D.SERIALNO, V.NAME, D.TDS, X.ADDITIONALFIELD26, X.ADDITIONALFIELD27, C.SERIALNO FROM DEDUCTIONVIEW D"
+                                    + " JOIN DEDUCTIONDETAIL X ON X.DEDUCTIONID = D.DEDUCTIONID JOIN DEDUCTEEVIEW V ON V.DEDUCTEEID = D.DEDUCTEEID"
+                                    + " LEFT JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID LEFT JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID"
+                                    + " WHERE D.FORMID = 3 AND D.QUARTER = 1 ORDER BY D.SERIALNO"));
+        }
+    }
+
+    [Fact]
+    public void A27QRowWithoutCountryIsReportedAndNothingIsSaved()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import27(site, "");
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            string errors = File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
+            Assert.Contains("Select Country of Residence", errors);
+            Assert.Empty(Rows(site, "SELECT * FROM DEDUCTEE"));
+            Assert.Empty(Rows(site, "SELECT * FROM DEDUCTIONDETAIL"));
+        }
+    }
+
+    /// <summary>
+    /// Uploads a 26Q workbook: challan 1 (194C) for two deductions of deductee 1, challan 2 (194J) for one of deductee 2;
+    /// with customer IDs, in the layout with the ReferenceNo column and the box ticked
+    /// </summary>
+    static string Import26(SiteHost site, bool onlyMaster = false, bool customerIDs = false)
+    {
+        object[][] deductions =
+        {
+            Form26ColumnList.ColumnNames,
+            new object[] { "" },
+            Deductee(1, 1, "C1", "M/s", "ALPHA TRADERS", "AAAFA1234B", "02").Concat(new object[] { "194C", null, 10000, Paid, 1, 100, null, null, null, null, Deducted, null, null, null, null, 1 }).ToArray(),
+            Deductee(2, 1, "C1", "M/s", "ALPHA TRADERS", "AAAFA1234B", "02").Concat(new object[] { "194C", null, 5000, Paid, 1, 50, null, null, null, null, Deducted, null, null, null, null, 1 }).ToArray(),
+            Deductee(3, 2, "C2", "Mr", "BETA KUMAR", "ABCPB1234C", "01").Concat(new object[] { "194J", null, 20000, Paid, 10, 2000, null, null, null, null, Deducted, null, null, null, null, 2 }).ToArray()
+        };
+        if (!customerIDs)
+            deductions = deductions.Select(row => row.Where((cell, i) => i != 2).ToArray()).ToArray();
+        object[][] challans =
+        {
+            Form26ColumnList.ChallanColumnNames,
+            new object[] { "" },
+            Challan(1, "194C", 150, 0),
+            Challan(2, "194J", 2000, 0)
+        };
+        // The Bulk Challan licence offers the customer-ID box, and with it the ReferenceNo column
+        Access[] granted = customerIDs ? new[] { Access.Form26Q, Access.BulkChallan } : new[] { Access.Form26Q };
+        return Upload(site, 2, granted, Workbook.Xls(deductions, challans), onlyMaster, customerIDs);
+    }
+
+    /// <summary>
+    /// Uploads a 27Q workbook: challans 1 and 2 (195) for two deductions of deductee 1 (the first in country), and one
+    /// deduction of deductee 2 without tax, under a non-deduction reason
+    /// </summary>
+    static string Import27(SiteHost site, string country)
+    {
+        string[] headers = Form27ColumnList.ColumnNames.Where(name => name != "ReferenceNo").ToArray();
+        object[][] deductions =
+        {
+            headers,
+            new object[] { "" },
+            Deductee(1, 1, null, "M/s", "GAMMA LIMITED", "AABCG1234D", "02").Concat(new object[] { "195", null, 10000, Paid, 10, 1000, null, null, 4, 40, Deducted, null, null, null, "N", "DTAA", null, "ROYALTY", country, 1 }).ToArray(),
+            Deductee(2, 1, null, "M/s", "GAMMA LIMITED", "AABCG1234D", "02").Concat(new object[] { "195", null, 5000, Paid, 10, 500, null, null, 4, 20, Deducted, null, null, null, "N", "DTAA", null, "ROYALTY", "UNITED KINGDOM", 2 }).ToArray(),
+            Deductee(3, 2, null, "M/s", "DELTA GMBH", "AABCD1234E", "02").Concat(new object[] { "195", null, 7000, Paid, null, null, null, null, null, null, null, null, "NIL RATE CERTIFICATE", "CERT1234", "N", "DTAA", null, "DIVIDEND", "GERMANY", null }).ToArray()
+        };
+        object[][] challans =
+        {
+            Form27ColumnList.ChallanColumnNames,
+            new object[] { "" },
+            Challan(1, "195", 1000, 40),
+            Challan(2, "195", 500, 20)
+        };
+        return Upload(site, 3, new[] { Access.Form27Q }, Workbook.Xls(deductions, challans), false, false);
+    }
+
+    /// <summary>
+    /// The deductee columns of a deduction row: serial numbers, customer ID (left out when null), title, name, PAN, code,
+    /// address, state, PIN, phone, e-mail
+    /// </summary>
+    static object[] Deductee(int deductionSerialNo, int deducteeSerialNo, string customerID, string title, string name, string pan, string code)
+    {
+        return new object[] { deductionSerialNo, deducteeSerialNo, customerID, title, name, pan, code, "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", 400001, 2222222222, "accounts@example.com" }
+            .Where((cell, i) => i != 2 || customerID != null).ToArray();
+    }
+
+    /// <summary>
+    /// A challan row paid by bank challan on 6 June 2019 at BSR code 0510308
+    /// </summary>
+    static object[] Challan(int serialNo, string section, double incomeTax, double cess)
+    {
+        return new object[] { serialNo, section, incomeTax, null, null, cess, null, null, null, incomeTax + cess, "200-Payable by Taxpayer", 10000 + serialNo, Deducted, "0510308", "Bank Challan" };
+    }
+
+    /// <summary>
+    /// Opens the page for branch 1 (with its deductor for the form in quarter 1) under a licence granting the given
+    /// features, and uploads the workbook for the form and quarter 1, with "Only Master" or the customer-ID box ticked if asked
+    /// </summary>
+    static string Upload(SiteHost site, int formID, Access[] granted, byte[] workbook, bool onlyMaster, bool customerIDs)
+    {
+        // A database of its own, even when the copied site folder held one
+        File.Delete(Path.Combine(site.Root, "App_Data", "tds.db"));
+        Sql(site, File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")));
+        Sql(site, "INSERT INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (1, 'HO', 'Head office');"
+                  + " INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN, STATUSID, DEDUCTORTYPEID) VALUES (1, @p0, 1, 'ACME LTD', 'MUMA12345B', 'AAACA1234F', 1, 9);", formID);
+        site.Remote.License((FinYear)2019, granted);
+        Browser browser = site.Browser();
+        browser.Get("/Forms/Import.aspx");
+        var changes = new Dictionary<string, string> { ["cmbForm"] = formID.ToString(), ["cmbQuarter"] = "1" };
+        if (onlyMaster)
+            changes["chkMaster"] = "on";
+        if (customerIDs)
+            changes["chkCustID"] = "on";
+        return browser.Upload("uploadfile", "deductions.xls", workbook, "btnImport", changes);
+    }
+
+    /// <summary>
+    /// The rows the query gives on the hosted site's database, each as its values joined by spaces
+    /// </summary>
+    static string[] Rows(SiteHost site, string sql, params object[] values)
+    {
+        DataTable table = Sql(site, sql, values);
+        return table.Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray.Select(value => Convert.ToString(value)))).ToArray();
+    }
+
+    /// <summary>
+    /// Runs SQL (values as @p0, @p1, ...) on the hosted site's database, through Mono.Data.Sqlite's registered provider
+    /// </summary>
+    static DataTable Sql(SiteHost site, string sql, params object[] values)
+    {
+        string file = Path.Combine(site.Root, "App_Data", "tds.db");
+        DbConnection connection = DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection();
+        connection.ConnectionString = "Data Source=" + file;
+        using (connection)
+        using (DbCommand command = connection.CreateCommand())
+        {
+            connection.Open();
+            command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = "@p" + i;
+                parameter.Value = values[i];
+                command.Parameters.Add(parameter);
+            }
+            var table = new DataTable();
+            if (!sql.StartsWith("SELECT"))
+                command.ExecuteNonQuery();
+            else
+                using (DbDataReader reader = command.ExecuteReader())
+                    table.Load(reader);
+            return table;
+        }
+    }
+}

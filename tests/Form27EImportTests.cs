@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Jalsano.TDS.BusinessObjects;
+using Jalsano.WebLicense;
+using Mono.Data.Sqlite;
+using Xunit;
+
+/// <summary>
+/// Job 5: a Form 27EQ workbook imported through the page, for branch 1, FY 2019-20, quarter 1.
+/// </summary>
+public class Form27EImportTests
+{
+    static readonly DateTime Collected = new DateTime(2019, 5, 5), Paid = new DateTime(2019, 6, 6);
+
+    [Fact]
+    public void ImportsAChallanAndTwoCollectionsForTwoCollectees()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import(site, Collected);
+
+            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "1 206CE 300 300" },
+                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax, D.m_TotalChallanAmount FROM CHALLANVIEW C"
+                                    + " JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 4 AND C.QUARTER = 1"));
+            Assert.Equal(new[] { "1 RAVI METALS AAAFR1234B", "2 SURESH KUMAR ABCPK1234C" },
+                         Rows(site, "SELECT SERIALNO, NAME, PAN FROM DEDUCTEEVIEW ORDER BY SERIALNO"));
+            // Each collection with its collectee and its challan
+            Assert.Equal(new[] { "1 RAVI METALS 100 10000 1", "2 SURESH KUMAR 200 20000 1" },
+                         Rows(site, "SELECT D.SERIALNO, V.NAME, D.TDS, X.AmountOfPayment, C.SERIALNO FROM DEDUCTIONVIEW D"
+                                    + " JOIN DEDUCTIONDETAIL X ON X.DEDUCTIONID = D.DEDUCTIONID JOIN DEDUCTEEVIEW V ON V.DEDUCTEEID = D.DEDUCTEEID"
+                                    + " JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID"
+                                    + " WHERE D.FORMID = 4 AND D.QUARTER = 1 ORDER BY D.SERIALNO"));
+        }
+    }
+
+    [Fact]
+    public void ACollectionWithAnInvalidDateIsReportedAndNothingIsSaved()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import(site, "31/02/2019");
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            string errors = File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
+            Assert.Contains("Date of Collection", errors);
+            Assert.Contains("Specify Valid Date", errors);
+            Assert.Empty(Rows(site, "SELECT * FROM CHALLANDETAIL"));
+            Assert.Empty(Rows(site, "SELECT * FROM DEDUCTEE"));
+            Assert.Empty(Rows(site, "SELECT * FROM DEDUCTIONDETAIL"));
+        }
+    }
+
+    /// <summary>
+    /// Uploads a 27EQ workbook: one challan (206CE, 300 paid by bank challan) for a collection of 100 from RAVI METALS
+    /// and one of 200 (collected on secondDate) from SURESH KUMAR
+    /// </summary>
+    static string Import(SiteHost site, object secondDate)
+    {
+        object[][] collections =
+        {
+            Form27EColumnList.ColumnNames,
+            new object[] { "" },
+            Collection(1, 1, "M/s", "RAVI METALS", "AAAFR1234B", 10000, 100, Collected),
+            Collection(2, 2, "Mr", "SURESH KUMAR", "ABCPK1234C", 20000, 200, secondDate)
+        };
+        object[][] challans =
+        {
+            Form27EColumnList.ChallanColumnNames,
+            new object[] { "" },
+            new object[] { 1, "206CE", 300, null, null, null, null, null, null, 300, "200-Payable by Taxpayer", 10001, Paid, "0510308", "Bank Challan" }
+        };
+
+        Sql(site, "INSERT INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (1, 'HO', 'Head office');"
+                  + " INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN, STATUSID, DEDUCTORTYPEID) VALUES (1, 4, 1, 'ACME LTD', 'MUMA12345B', 'AAACA1234F', 1, 9);");
+        site.Remote.License((FinYear)2019, Access.Form27EQ);
+        Browser browser = site.Browser();
+        browser.Get("/Forms/Import.aspx");
+        return browser.Upload("uploadfile", "collections.xls", Workbook.Xls(collections, challans), "btnImport",
+                              new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
+    }
+
+    /// <summary>
+    /// A collection row of section 206CE at 1%, linked to challan 1: the amount is both the value of purchase and
+    /// the amount received, on 5 May 2019
+    /// </summary>
+    static object[] Collection(int serialNo, int collecteeSerialNo, string title, string name, string pan, double amount, double tax, object collected)
+    {
+        return new object[] { serialNo, collecteeSerialNo, title, name, pan, "", "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", "400001", null, null,
+                              "206CE", amount, amount, Collected, 1, tax, null, null, null, null, collected, null, null, null, null, 1 };
+    }
+
+    /// <summary>
+    /// The rows of a query on the hosted site's database, each as its values joined by spaces
+    /// </summary>
+    static string[] Rows(SiteHost site, string sql)
+    {
+        return Sql(site, sql).Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray.Select(value => Convert.ToString(value)))).ToArray();
+    }
+
+    /// <summary>
+    /// Runs SQL on the hosted site's database, made from its schema if the site has not made it yet
+    /// </summary>
+    static DataTable Sql(SiteHost site, string sql)
+    {
+        string file = Path.Combine(site.Root, "App_Data", "tds.db");
+        bool create = !File.Exists(file);
+        using (var connection = new SqliteConnection("Data Source=" + file))
+        {
+            connection.Open();
+            if (create)
+                using (var schema = new SqliteCommand(File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")), connection))
+                    schema.ExecuteNonQuery();
+            using (var command = new SqliteCommand(sql, connection))
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                var table = new DataTable();
+                table.Load(reader);
+                return table;
+            }
+        }
+    }
+}

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Linq;
+using Jalsano.TDS.BusinessObjects;
+using Jalsano.WebLicense;
+using Xunit;
+
+/// <summary>
+/// Job 6: salary details imported through the page: employees, their salary and their Chapter VI-A,
+/// section 16 and section 10 rows.
+/// </summary>
+public class SalaryImportTests
+{
+    /// <summary>Column of "Other Income", which the current template leaves out (the later columns move one to the left).</summary>
+    const int OtherIncome = 92;
+
+    [Fact]
+    public void ImportsEmployeesWithTheirSalaryAndSectionsAndUpdatesThemOnTheNextImport()
+    {
+        using (var site = new SiteHost())
+        {
+            Browser browser = Open(site);
+
+            string html = Import(browser, Sheet(Ravi(), Sita(300000)));
+            Assert.Contains("Data imported successfully.", html);
+
+            Assert.Equal(new object[] { "RAVI KUMAR", "SITA DEVI" },
+                Column(site, "SELECT NAME FROM DEDUCTEEVIEW WHERE BRANCHID = 1 ORDER BY SERIALNO"));
+            Assert.Equal(new object[] { 1L, 2L }, Column(site, "SELECT SerialNumber FROM EMPLOYEE ORDER BY SerialNumber"));
+            Assert.Equal(new object[] { 900000.0, 300000.0 }, Salaries(site));
+            Assert.Equal(new object[] { "3:150000" }, Column(site, "SELECT C.SalarySectionID || ':' || CAST(C.DeductibleAmount AS INTEGER) FROM CHAPTERVIADETAIL C"));
+            Assert.Equal(new object[] { "2:2500", "24:50000" }, Column(site, "SELECT S.SalarySectionId || ':' || CAST(S.Amount AS INTEGER) FROM SECTION16DETAIL S ORDER BY S.SalarySectionId"));
+            Assert.Equal(new object[] { "35:60000:HRA" }, Column(site, "SELECT S.SalarySectionId || ':' || CAST(S.Amount AS INTEGER) || ':' || S.Remarks FROM SECTION10DETAIL S"));
+            // The sections belong to Ravi's salary
+            Assert.Equal(new object[] { 900000.0, 900000.0, 900000.0, 900000.0 }, Column(site,
+                "SELECT D.GrossSalary FROM SALARYDETAIL D JOIN (SELECT SalaryDetailID FROM CHAPTERVIADETAIL UNION ALL SELECT SalaryDetailID FROM SECTION16DETAIL"
+                + " UNION ALL SELECT SalaryDetailID FROM SECTION10DETAIL) S ON S.SalaryDetailID = D.SALARYDETAILID"));
+
+            browser.Get("/Forms/Import.aspx");
+            html = Import(browser, Sheet(Ravi(), Sita(320000)));
+            Assert.Contains("Data imported successfully.", html);
+
+            Assert.Equal(new object[] { 900000.0, 320000.0 }, Salaries(site));
+            Assert.Equal(2L, Column(site, "SELECT COUNT(*) FROM DEDUCTEE").Single());
+            Assert.Equal(2L, Column(site, "SELECT COUNT(*) FROM EMPLOYEE").Single());
+            Assert.Equal(1L, Column(site, "SELECT COUNT(*) FROM CHAPTERVIADETAIL").Single());
+            Assert.Equal(2L, Column(site, "SELECT COUNT(*) FROM SECTION16DETAIL").Single());
+            Assert.Equal(1L, Column(site, "SELECT COUNT(*) FROM SECTION10DETAIL").Single());
+        }
+    }
+
+    [Fact]
+    public void ListsAnEmploymentEndingBeforeItBegins()
+    {
+        using (var site = new SiteHost())
+        {
+            Browser browser = Open(site);
+            object[] row = Sita(300000);
+            row[7] = new DateTime(2019, 12, 12);
+            row[8] = new DateTime(2019, 11, 11);
+
+            string html = Import(browser, Sheet(Ravi(), row));
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            Assert.Contains("To date should be greater than from date", errors);
+            Assert.Contains("Employment To", errors);
+            Assert.Empty(Column(site, "SELECT SALARYDETAILID FROM SALARYDETAIL"));
+        }
+    }
+
+    /// <summary>
+    /// The screen opened with Form 24Q granted for 2019, on a new database holding the branch and
+    /// its Form 24Q deductor for quarter 4.
+    /// </summary>
+    static Browser Open(SiteHost site)
+    {
+        // A new database (the copy of the site may hold one made by an earlier run)
+        File.Delete(Path.Combine(site.Root, "App_Data", "tds.db"));
+        Execute(site, File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")));
+        Execute(site, "INSERT OR IGNORE INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (@p0, @p1, @p2)", 1, "HO", "Head office");
+        Execute(site, "INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
+            1, 1, 4, "ACME INDUSTRIES LTD", "MUMA12345B", "AAACA1234F");
+        site.Remote.License((FinYear)2019, Access.Form24Q);
+        Browser browser = site.Browser();
+        browser.Get("/Forms/Import.aspx");
+        return browser;
+    }
+
+    /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import.</summary>
+    static string Import(Browser browser, byte[] xls)
+    {
+        return browser.Upload("uploadfile", "salary.xls", xls, "btnImport", new Dictionary<string, string>
+        {
+            ["ImportType"] = "rdbSalaryImport",
+            ["cmbForm"] = "1",
+            ["cmbQuarter"] = "4",
+        });
+    }
+
+    /// <summary>
+    /// The salary workbook in the current template's layout: three header rows (row 1 the column
+    /// headers, ending in "Tax Deducted"), then the employees.
+    /// </summary>
+    static byte[] Sheet(params object[][] employees)
+    {
+        var rows = new List<object[]>
+        {
+            new object[] { "Salary Details" },
+            SalaryDetailColumnList.ColumnNames.Where((name, index) => index != OtherIncome).ToArray<object>(),
+            new object[] { "Amounts in rupees" },
+        };
+        rows.AddRange(employees.Select(row => row.Where((cell, index) => index != OtherIncome).ToArray()));
+        return Workbook.Xls(rows.ToArray());
+    }
+
+    /// <summary>
+    /// An employee row by template column (as SalaryDetailColumnList numbers them); amounts not
+    /// given are blank.
+    /// </summary>
+    static object[] Employee(int serialNo, string name, string pan, string gender, params (int Column, object Value)[] amounts)
+    {
+        object[] row = new object[SalaryDetailColumnList.ColumnNames.Length];
+        row[0] = serialNo;
+        row[1] = gender == "Male" ? "Mr" : "Ms";
+        row[2] = name;
+        row[3] = pan;
+        row[4] = "Manager";
+        row[5] = gender;
+        row[7] = new DateTime(2019, 4, 1);
+        row[8] = new DateTime(2020, 3, 31);
+        row[9] = "12";
+        row[13] = "MUMBAI";
+        row[14] = "MAHARASHTRA";
+        row[15] = "400001";
+        foreach (var amount in amounts)
+        {
+            row[amount.Column] = amount.Value;
+        }
+        return row;
+    }
+
+    /// <summary>
+    /// Ravi: 900000 gross, standard deduction and professional tax (section 16), house rent
+    /// allowance (section 10) and 80C (Chapter VI-A).
+    /// </summary>
+    static object[] Ravi()
+    {
+        return Employee(1, "RAVI KUMAR", "ABCPK1234A", "Male",
+            (18, 800000), (19, 100000), (21, "10(13A)"), (22, 60000), (23, "HRA"), (81, 900000),
+            (82, 50000), (84, 2500), (85, 52500), (86, 847500), (93, 847500),
+            (94, "80C"), (95, 150000), (96, 150000), (166, 150000), (167, 697500),
+            (168, 52000), (170, 2080), (171, 54080), (177, 54080));
+    }
+
+    /// <summary>Sita: the basic salary alone, taxed below the 87A rebate.</summary>
+    static object[] Sita(int basic)
+    {
+        return Employee(2, "SITA DEVI", "ABCPD5678B", "Female",
+            (18, basic), (81, basic), (86, basic), (93, basic), (167, basic), (168, (basic - 250000) / 20));
+    }
+
+    /// <summary>The gross salaries stored, by employee serial number.</summary>
+    static object[] Salaries(SiteHost site)
+    {
+        return Column(site, "SELECT S.GrossSalary FROM SALARYDETAIL S JOIN DEDUCTEEVIEW D ON D.DEDUCTEEID = S.DeducteeID ORDER BY D.SERIALNO");
+    }
+
+    /// <summary>The first column of a query on the hosted site's database.</summary>
+    static object[] Column(SiteHost site, string sql)
+    {
+        using (DbConnection connection = Connect(site))
+        using (DbCommand command = connection.CreateCommand())
+        {
+            command.CommandText = sql;
+            var values = new List<object>();
+            using (DbDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    values.Add(reader.GetValue(0));
+                }
+            }
+            return values.ToArray();
+        }
+    }
+
+    static void Execute(SiteHost site, string sql, params object[] values)
+    {
+        using (DbConnection connection = Connect(site))
+        using (DbCommand command = connection.CreateCommand())
+        {
+            command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = "@p" + i;
+                parameter.Value = values[i];
+                command.Parameters.Add(parameter);
+            }
+            command.ExecuteNonQuery();
+        }
+    }
+
+    /// <summary>
+    /// The hosted site's database (App_Data/tds.db of its copy), through the SQLite provider Mono
+    /// registers, so that the statics the site's own data layer keeps in this domain stay untouched.
+    /// </summary>
+    static DbConnection Connect(SiteHost site)
+    {
+        DbConnection connection = DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection();
+        connection.ConnectionString = "Data Source=" + Path.Combine(site.Root, "App_Data", "tds.db");
+        connection.Open();
+        return connection;
+    }
+}

@@ -68,7 +68,7 @@ public class SiteHost : IDisposable
     static void Copy(string from, string to)
     {
         Directory.CreateDirectory(to);
-        foreach (string file in Directory.GetFiles(from))
+        foreach (string file in Directory.GetFiles(from).Where(f => !f.EndsWith(".db")))
             File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
         foreach (string dir in Directory.GetDirectories(from).Where(d => Path.GetFileName(d) != "obj"))
             Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
@@ -96,7 +96,8 @@ public class Remote : MarshalByRefObject
         string[] parts = url.TrimStart('/').Split(new[] { '?' }, 2);
         var request = new Request(parts[0], parts.Length > 1 ? parts[1] : "", verb, contentType, body, cookie);
         HttpRuntime.ProcessRequest(request);
-        request.Done.WaitOne(TimeSpan.FromMinutes(2));
+        if (!request.Done.WaitOne(TimeSpan.FromMinutes(5)))
+            throw new TimeoutException(verb + " " + url + " did not end");
         request.Response.Body = Encoding.UTF8.GetString(request.Body.ToArray());
         return request.Response;
     }

@@ -25,7 +25,7 @@ public class Form26And27ImportTests
 
             Assert.Contains("ShowAlert();", html);
             Assert.Equal(new[] { "1 194C 150", "2 194J 2000" },
-                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID"
+                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID"
                                     + " JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 2 AND C.QUARTER = 1 ORDER BY C.SERIALNO"));
             // Each deductee once, with its non-employee row holding its serial number and code
             Assert.Equal(new[] { "1 ALPHA TRADERS AAAFA1234B 02", "2 BETA KUMAR ABCPB1234C 01" },
@@ -76,7 +76,7 @@ public class Form26And27ImportTests
 
             Assert.Contains("Data imported successfully.", html);
             Assert.Equal(new[] { "1 195 1040", "2 195 520" },
-                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_TotalChallanAmount FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID"
+                         Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_TotalChallanAmount FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID"
                                     + " JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 3 AND C.QUARTER = 1 ORDER BY C.SERIALNO"));
             Assert.Equal(new[] { "1 GAMMA LIMITED", "2 DELTA GMBH" },
                          Rows(site, "SELECT V.SERIALNO, V.NAME FROM DEDUCTEEVIEW V JOIN NONEMPLOYEE N ON N.DEDUCTEEID = V.DEDUCTEEID ORDER BY V.SERIALNO"));

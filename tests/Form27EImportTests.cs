@@ -25,7 +25,7 @@ public class Form27EImportTests
             Assert.Contains("Data imported successfully.", html);
             Assert.Equal(new[] { "1 206CE 300 300" },
                          Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax, D.m_TotalChallanAmount FROM CHALLANVIEW C"
-                                    + " JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 4 AND C.QUARTER = 1"));
+                                    + " JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 4 AND C.QUARTER = 1"));
             Assert.Equal(new[] { "1 RAVI METALS AAAFR1234B", "2 SURESH KUMAR ABCPK1234C" },
                          Rows(site, "SELECT SERIALNO, NAME, PAN FROM DEDUCTEEVIEW ORDER BY SERIALNO"));
             // Each collection with its collectee and its challan

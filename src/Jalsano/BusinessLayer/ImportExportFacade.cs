@@ -130,7 +130,7 @@ namespace Jalsano.TDS.BusinessLayer
         /// </summary>
         public List<Challan> GetLinkedChallans(int branchID, int formID, int quarter)
         {
-            return Database.Query("SELECT C.SERIALNO, COALESCE(C.SECTIONID, 0) AS SECTIONID, T.SECTIONNAME FROM CHALLANVIEW C LEFT JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID"
+            return Database.Query("SELECT C.SERIALNO, COALESCE(C.SECTIONID, 0) AS SECTIONID, T.SECTIONNAME FROM CHALLANVIEW C LEFT JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID"
                                   + " WHERE C.BRANCHID = @p0 AND C.FORMID = @p1 AND C.QUARTER = @p2 AND EXISTS (SELECT 1 FROM LINKVIEW L WHERE L.CHALLANID = C.CHALLANID)",
                                   branchID, formID, quarter).AsEnumerable()
                 .Select(row => new Challan { ChallanSerialNo = row.Field<int>("SERIALNO"), SectionID = Convert.ToInt32(row["SECTIONID"]), SectionName = row["SECTIONNAME"] as string }).ToList();
@@ -141,7 +141,7 @@ namespace Jalsano.TDS.BusinessLayer
         /// </summary>
         public List<Deduction> GetLinkedDeductions(int branchID, int formID, int quarter)
         {
-            return Database.Query("SELECT D.SERIALNO, COALESCE(D.SECTIONID, 0) AS SECTIONID, T.SECTIONNAME FROM DEDUCTIONVIEW D LEFT JOIN TAXSECTION T ON T.SECTIONID = D.SECTIONID"
+            return Database.Query("SELECT D.SERIALNO, COALESCE(D.SECTIONID, 0) AS SECTIONID, T.SECTIONNAME FROM DEDUCTIONVIEW D LEFT JOIN TAXSECTION T ON T.SECTIONID = D.SECTIONID AND T.FORMTYPE = D.FORMID"
                                   + " WHERE D.BRANCHID = @p0 AND D.FORMID = @p1 AND D.QUARTER = @p2 AND EXISTS (SELECT 1 FROM LINKVIEW L WHERE L.DEDUCTIONID = D.DEDUCTIONID)",
                                   branchID, formID, quarter).AsEnumerable()
                 .Select(row => new Deduction { DeductionSerialNo = row.Field<int>("SERIALNO"), SectionID = Convert.ToInt32(row["SECTIONID"]), SectionName = row["SECTIONNAME"] as string }).ToList();

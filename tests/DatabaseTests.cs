@@ -19,12 +19,7 @@ public class DatabaseTests : IDisposable
 
     public DatabaseTests()
     {
-        DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "src", "ClientTDSPH", "App_Data", "schema.sql")))
-        {
-            dir = dir.Parent;
-        }
-        Database.SchemaFile = Path.Combine(dir.FullName, "src", "ClientTDSPH", "App_Data", "schema.sql");
+        Database.SchemaFile = Path.Combine(SiteHost.Site, "App_Data", "schema.sql");
         Database.ConnectionString = "Data Source=" + file;
     }
 

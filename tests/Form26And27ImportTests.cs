@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
 using Xunit;
+using static SiteData;
+using static Workbook;
 
 /// <summary>
 /// Jobs 3 and 4: Form 26Q and Form 27Q workbooks imported through the page, for branch 1, FY 2019-20, quarter 1;
@@ -35,6 +35,10 @@ public class Form26And27ImportTests
                          Rows(site, "SELECT D.SERIALNO, V.NAME, D.TDS, C.SERIALNO FROM DEDUCTIONVIEW D JOIN DEDUCTEEVIEW V ON V.DEDUCTEEID = D.DEDUCTEEID"
                                     + " JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID"
                                     + " WHERE D.FORMID = 2 AND D.QUARTER = 1 ORDER BY D.SERIALNO"));
+
+            // The same file again: the stored deductees, challans and deductions are not added twice
+            Assert.Contains("ShowAlert();", Import26(site));
+            Assert.Equal(new object[] { 2L, 2L, 3L }, Column(site, "SELECT COUNT(*) FROM DEDUCTEE UNION ALL SELECT COUNT(*) FROM CHALLANDETAIL UNION ALL SELECT COUNT(*) FROM DEDUCTIONDETAIL"));
         }
     }
 
@@ -74,7 +78,7 @@ public class Form26And27ImportTests
         {
             string html = Import27(site, "UNITED KINGDOM");
 
-            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
             Assert.Equal(new[] { "1 195 1040", "2 195 520" },
                          Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_TotalChallanAmount FROM CHALLANVIEW C JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID"
                                     + " JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 3 AND C.QUARTER = 1 ORDER BY C.SERIALNO"));
@@ -158,81 +162,16 @@ public class Form26And27ImportTests
     }
 
     /// <summary>
-    /// The deductee columns of a deduction row: serial numbers, customer ID (left out when null), title, name, PAN, code,
-    /// address, state, PIN, phone, e-mail
-    /// </summary>
-    static object[] Deductee(int deductionSerialNo, int deducteeSerialNo, string customerID, string title, string name, string pan, string code)
-    {
-        return new object[] { deductionSerialNo, deducteeSerialNo, customerID, title, name, pan, code, "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", 400001, 2222222222, "accounts@example.com" }
-            .Where((cell, i) => i != 2 || customerID != null).ToArray();
-    }
-
-    /// <summary>
-    /// A challan row paid by bank challan on 6 June 2019 at BSR code 0510308
-    /// </summary>
-    static object[] Challan(int serialNo, string section, double incomeTax, double cess)
-    {
-        return new object[] { serialNo, section, incomeTax, null, null, cess, null, null, null, incomeTax + cess, "200-Payable by Taxpayer", 10000 + serialNo, Deducted, "0510308", "Bank Challan" };
-    }
-
-    /// <summary>
     /// Opens the page for branch 1 (with its deductor for the form in quarter 1) under a licence granting the given
     /// features, and uploads the workbook for the form and quarter 1, with "Only Master" or the customer-ID box ticked if asked
     /// </summary>
     static string Upload(SiteHost site, int formID, Access[] granted, byte[] workbook, bool onlyMaster, bool customerIDs)
     {
-        // A database of its own, even when the copied site folder held one
-        File.Delete(Path.Combine(site.Root, "App_Data", "tds.db"));
-        Sql(site, File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")));
-        Sql(site, "INSERT INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (1, 'HO', 'Head office');"
-                  + " INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN, STATUSID, DEDUCTORTYPEID) VALUES (1, @p0, 1, 'ACME LTD', 'MUMA12345B', 'AAACA1234F', 1, 9);", formID);
-        site.Remote.License((FinYear)2019, granted);
-        Browser browser = site.Browser();
-        browser.Get("/Forms/Import.aspx");
         var changes = new Dictionary<string, string> { ["cmbForm"] = formID.ToString(), ["cmbQuarter"] = "1" };
         if (onlyMaster)
             changes["chkMaster"] = "on";
         if (customerIDs)
             changes["chkCustID"] = "on";
-        return browser.Upload("uploadfile", "deductions.xls", workbook, "btnImport", changes);
-    }
-
-    /// <summary>
-    /// The rows the query gives on the hosted site's database, each as its values joined by spaces
-    /// </summary>
-    static string[] Rows(SiteHost site, string sql, params object[] values)
-    {
-        DataTable table = Sql(site, sql, values);
-        return table.Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray.Select(value => Convert.ToString(value)))).ToArray();
-    }
-
-    /// <summary>
-    /// Runs SQL (values as @p0, @p1, ...) on the hosted site's database, through Mono.Data.Sqlite's registered provider
-    /// </summary>
-    static DataTable Sql(SiteHost site, string sql, params object[] values)
-    {
-        string file = Path.Combine(site.Root, "App_Data", "tds.db");
-        DbConnection connection = DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection();
-        connection.ConnectionString = "Data Source=" + file;
-        using (connection)
-        using (DbCommand command = connection.CreateCommand())
-        {
-            connection.Open();
-            command.CommandText = sql;
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter parameter = command.CreateParameter();
-                parameter.ParameterName = "@p" + i;
-                parameter.Value = values[i];
-                command.Parameters.Add(parameter);
-            }
-            var table = new DataTable();
-            if (!sql.StartsWith("SELECT"))
-                command.ExecuteNonQuery();
-            else
-                using (DbDataReader reader = command.ExecuteReader())
-                    table.Load(reader);
-            return table;
-        }
+        return Open(site, formID, 1, granted).Upload("uploadfile", "deductions.xls", workbook, "btnImport", changes);
     }
 }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
-using System.Linq;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
-using Mono.Data.Sqlite;
 using Xunit;
+using static SiteData;
 
 /// <summary>
 /// Job 5: a Form 27EQ workbook imported through the page, for branch 1, FY 2019-20, quarter 1.
@@ -22,7 +20,7 @@ public class Form27EImportTests
         {
             string html = Import(site, Collected);
 
-            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
             Assert.Equal(new[] { "1 206CE 300 300" },
                          Rows(site, "SELECT C.SERIALNO, T.SECTIONNAME, D.m_IncomeTax, D.m_TotalChallanAmount FROM CHALLANVIEW C"
                                     + " JOIN TAXSECTION T ON T.SECTIONID = C.SECTIONID AND T.FORMTYPE = C.FORMID JOIN CHALLANDETAIL D ON D.CHALLANID = C.CHALLANID WHERE C.FORMID = 4 AND C.QUARTER = 1"));
@@ -73,14 +71,8 @@ public class Form27EImportTests
             new object[] { "" },
             new object[] { 1, "206CE", 300, null, null, null, null, null, null, 300, "200-Payable by Taxpayer", 10001, Paid, "0510308", "Bank Challan" }
         };
-
-        Sql(site, "INSERT INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (1, 'HO', 'Head office');"
-                  + " INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN, STATUSID, DEDUCTORTYPEID) VALUES (1, 4, 1, 'ACME LTD', 'MUMA12345B', 'AAACA1234F', 1, 9);");
-        site.Remote.License((FinYear)2019, Access.Form27EQ);
-        Browser browser = site.Browser();
-        browser.Get("/Forms/Import.aspx");
-        return browser.Upload("uploadfile", "collections.xls", Workbook.Xls(collections, challans), "btnImport",
-                              new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
+        return Open(site, 4, 1, Access.Form27EQ).Upload("uploadfile", "collections.xls", Workbook.Xls(collections, challans), "btnImport",
+                                                        new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
     }
 
     /// <summary>
@@ -91,36 +83,5 @@ public class Form27EImportTests
     {
         return new object[] { serialNo, collecteeSerialNo, title, name, pan, "", "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", "400001", null, null,
                               "206CE", amount, amount, Collected, 1, tax, null, null, null, null, collected, null, null, null, null, 1 };
-    }
-
-    /// <summary>
-    /// The rows of a query on the hosted site's database, each as its values joined by spaces
-    /// </summary>
-    static string[] Rows(SiteHost site, string sql)
-    {
-        return Sql(site, sql).Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray.Select(value => Convert.ToString(value)))).ToArray();
-    }
-
-    /// <summary>
-    /// Runs SQL on the hosted site's database, made from its schema if the site has not made it yet
-    /// </summary>
-    static DataTable Sql(SiteHost site, string sql)
-    {
-        string file = Path.Combine(site.Root, "App_Data", "tds.db");
-        bool create = !File.Exists(file);
-        using (var connection = new SqliteConnection("Data Source=" + file))
-        {
-            connection.Open();
-            if (create)
-                using (var schema = new SqliteCommand(File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")), connection))
-                    schema.ExecuteNonQuery();
-            using (var command = new SqliteCommand(sql, connection))
-            using (SqliteDataReader reader = command.ExecuteReader())
-            {
-                var table = new DataTable();
-                table.Load(reader);
-                return table;
-            }
-        }
     }
 }

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
-using Mono.Data.Sqlite;
 using Xunit;
+using static SiteData;
 
 /// <summary>
 /// Job 10 (issue 9): with MSMQExImportName set, a valid Form 26Q upload of branch 1 (quarter 1) is sent to the private queue of
@@ -26,7 +25,7 @@ public class QueueImportTests
         Send(Path.Combine(queues, "eximport1"), "an earlier request");
         using (var site = new SiteHost(("MSMQExImportName", QueueName), ("PrivateQueuesFolder", queues)))
         {
-            Browser browser = Open(site);
+            Browser browser = Open(site, 2, 1, Access.Form26Q);
             byte[] workbook = Workbook26();
             string html = browser.Upload("uploadfile", "deductions.xls", workbook, "btnImport",
                                          new Dictionary<string, string> { ["cmbForm"] = "2", ["cmbQuarter"] = "1" });
@@ -67,7 +66,7 @@ public class QueueImportTests
         string queues = Queues("other");
         using (var site = new SiteHost(("MSMQExImportName", QueueName), ("PrivateQueuesFolder", queues)))
         {
-            string html = Open(site).Upload("uploadfile", "deductions.xls", Workbook26(), "btnImport",
+            string html = Open(site, 2, 1, Access.Form26Q).Upload("uploadfile", "deductions.xls", Workbook26(), "btnImport",
                                             new Dictionary<string, string> { ["cmbForm"] = "2", ["cmbQuarter"] = "1" });
 
             Assert.Contains("No Queues found.", html);
@@ -103,35 +102,17 @@ public class QueueImportTests
         }).ToList();
     }
 
-    /// <summary>Branch 1 with its Form 26Q deductor for quarter 1, a licence granting Form 26Q, and the page opened.</summary>
-    static Browser Open(SiteHost site)
-    {
-        Rows(site, "INSERT INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (1, 'HO', 'Head office');"
-                   + " INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN, STATUSID, DEDUCTORTYPEID) VALUES (1, 2, 1, 'ACME LTD', 'MUMA12345B', 'AAACA1234F', 1, 9);");
-        site.Remote.License((FinYear)2019, Access.Form26Q);
-        Browser browser = site.Browser();
-        browser.Get("/Forms/Import.aspx");
-        return browser;
-    }
-
     /// <summary>A valid Form 26Q workbook: one deduction under section 194C and its challan.</summary>
     static byte[] Workbook26()
     {
-        DateTime paid = new DateTime(2019, 5, 5), deducted = new DateTime(2019, 6, 6);
         object[][] deductions =
         {
             Form26ColumnList.ColumnNames.Where(name => name != "ReferenceNo").ToArray(),
             new object[] { "" },
-            new object[] { 1, 1, "M/s", "ALPHA TRADERS", "AAAFA1234B", "02", "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", 400001,
-                           2222222222, "accounts@example.com", "194C", null, 10000, paid, 1, 100, null, null, null, null, deducted, null, null, null, null, 1 }
+            Workbook.Deductee(1, 1, null, "M/s", "ALPHA TRADERS", "AAAFA1234B", "02")
+                .Concat(new object[] { "194C", null, 10000, new DateTime(2019, 5, 5), 1, 100, null, null, null, null, new DateTime(2019, 6, 6), null, null, null, null, 1 }).ToArray()
         };
-        object[][] challans =
-        {
-            Form26ColumnList.ChallanColumnNames,
-            new object[] { "" },
-            new object[] { 1, "194C", 100, null, null, 0, null, null, null, 100, "200-Payable by Taxpayer", 10001, deducted, "0510308", "Bank Challan" }
-        };
-        return Workbook.Xls(deductions, challans);
+        return Workbook.Xls(deductions, new[] { Form26ColumnList.ChallanColumnNames, new object[] { "" }, Workbook.Challan(1, "194C", 100, 0) });
     }
 
     /// <summary>Raises the page's UpdateTimer tick.</summary>
@@ -145,26 +126,5 @@ public class QueueImportTests
         Match button = Regex.Match(html, "<input[^>]*name=\"[^\"]*btnImport\"[^>]*>");
         Assert.True(button.Success, "no Import button");
         return !button.Value.Contains("disabled");
-    }
-
-    /// <summary>Runs SQL on the hosted site's database (made from its schema if the site has not made it yet); its rows, each as its values joined by spaces.</summary>
-    static string[] Rows(SiteHost site, string sql)
-    {
-        string file = Path.Combine(site.Root, "App_Data", "tds.db");
-        bool create = !File.Exists(file);
-        using (var connection = new SqliteConnection("Data Source=" + file))
-        {
-            connection.Open();
-            if (create)
-                using (var schema = new SqliteCommand(File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")), connection))
-                    schema.ExecuteNonQuery();
-            using (var command = new SqliteCommand(sql, connection))
-            using (SqliteDataReader reader = command.ExecuteReader())
-            {
-                var table = new DataTable();
-                table.Load(reader);
-                return table.Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray.Select(value => Convert.ToString(value)))).ToArray();
-            }
-        }
     }
 }

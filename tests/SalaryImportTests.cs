@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
 using Xunit;
+using static SiteData;
 
 /// <summary>
 /// Job 6: salary details imported through the page: employees, their salary and their Chapter VI-A,
@@ -22,10 +21,10 @@ public class SalaryImportTests
     {
         using (var site = new SiteHost())
         {
-            Browser browser = Open(site);
+            Browser browser = Open(site, 1, 4, Access.Form24Q);
 
             string html = Import(browser, Sheet(Ravi(), Sita(300000)));
-            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
 
             Assert.Equal(new object[] { "RAVI KUMAR", "SITA DEVI" },
                 Column(site, "SELECT NAME FROM DEDUCTEEVIEW WHERE BRANCHID = 1 ORDER BY SERIALNO"));
@@ -41,7 +40,7 @@ public class SalaryImportTests
 
             browser.Get("/Forms/Import.aspx");
             html = Import(browser, Sheet(Ravi(), Sita(320000)));
-            Assert.Contains("Data imported successfully.", html);
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
 
             Assert.Equal(new object[] { 900000.0, 320000.0 }, Salaries(site));
             Assert.Equal(2L, Column(site, "SELECT COUNT(*) FROM DEDUCTEE").Single());
@@ -57,7 +56,7 @@ public class SalaryImportTests
     {
         using (var site = new SiteHost())
         {
-            Browser browser = Open(site);
+            Browser browser = Open(site, 1, 4, Access.Form24Q);
             object[] row = Sita(300000);
             row[7] = new DateTime(2019, 12, 12);
             row[8] = new DateTime(2019, 11, 11);
@@ -70,24 +69,6 @@ public class SalaryImportTests
             Assert.Contains("Employment To", errors);
             Assert.Empty(Column(site, "SELECT SALARYDETAILID FROM SALARYDETAIL"));
         }
-    }
-
-    /// <summary>
-    /// The screen opened with Form 24Q granted for 2019, on a new database holding the branch and
-    /// its Form 24Q deductor for quarter 4.
-    /// </summary>
-    static Browser Open(SiteHost site)
-    {
-        // A new database (the copy of the site may hold one made by an earlier run)
-        File.Delete(Path.Combine(site.Root, "App_Data", "tds.db"));
-        Execute(site, File.ReadAllText(Path.Combine(site.Root, "App_Data", "schema.sql")));
-        Execute(site, "INSERT OR IGNORE INTO COMPANYBRANCH (BRANCHID, CODE, NAME) VALUES (@p0, @p1, @p2)", 1, "HO", "Head office");
-        Execute(site, "INSERT INTO DEDUCTOR (BRANCHID, FORMID, QUARTER, NAME, TAN, PAN) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
-            1, 1, 4, "ACME INDUSTRIES LTD", "MUMA12345B", "AAACA1234F");
-        site.Remote.License((FinYear)2019, Access.Form24Q);
-        Browser browser = site.Browser();
-        browser.Get("/Forms/Import.aspx");
-        return browser;
     }
 
     /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import.</summary>
@@ -167,53 +148,5 @@ public class SalaryImportTests
     static object[] Salaries(SiteHost site)
     {
         return Column(site, "SELECT S.GrossSalary FROM SALARYDETAIL S JOIN DEDUCTEEVIEW D ON D.DEDUCTEEID = S.DeducteeID ORDER BY D.SERIALNO");
-    }
-
-    /// <summary>The first column of a query on the hosted site's database.</summary>
-    static object[] Column(SiteHost site, string sql)
-    {
-        using (DbConnection connection = Connect(site))
-        using (DbCommand command = connection.CreateCommand())
-        {
-            command.CommandText = sql;
-            var values = new List<object>();
-            using (DbDataReader reader = command.ExecuteReader())
-            {
-                while (reader.Read())
-                {
-                    values.Add(reader.GetValue(0));
-                }
-            }
-            return values.ToArray();
-        }
-    }
-
-    static void Execute(SiteHost site, string sql, params object[] values)
-    {
-        using (DbConnection connection = Connect(site))
-        using (DbCommand command = connection.CreateCommand())
-        {
-            command.CommandText = sql;
-            for (int i = 0; i < values.Length; i++)
-            {
-                DbParameter parameter = command.CreateParameter();
-                parameter.ParameterName = "@p" + i;
-                parameter.Value = values[i];
-                command.Parameters.Add(parameter);
-            }
-            command.ExecuteNonQuery();
-        }
-    }
-
-    /// <summary>
-    /// The hosted site's database (App_Data/tds.db of its copy), through the SQLite provider Mono
-    /// registers, so that the statics the site's own data layer keeps in this domain stay untouched.
-    /// </summary>
-    static DbConnection Connect(SiteHost site)
-    {
-        DbConnection connection = DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection();
-        connection.ConnectionString = "Data Source=" + Path.Combine(site.Root, "App_Data", "tds.db");
-        connection.Open();
-        return connection;
     }
 }

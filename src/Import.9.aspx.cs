@@ -17,16 +17,18 @@ public partial class Import : BasePage
 
     /// <summary>
     /// Creates the deductee records: employees for Form 24 (1), deductees and their non-employee records for 26Q (2) or 27Q (3).
-    /// An employee already stored (same serial number, or customer ID when that box is checked) is not created again.
+    /// A deductee already stored (same serial number, or customer ID when that box is checked) is not created again.
     /// </summary>
     private bool ImportDeductees(object deductions, int formID)
     {
-        if (formID != 1)
-            return CreateDeducteeList(deductions, formID);
         List<string> stored = new ImportExportFacade().GetExistingDeducteeDetail(SessionHelper.Current.SelectedBranchID, formID, 1).AsEnumerable()
             .Select(row => chkCustID.Checked ? row.Field<string>("REFERENCENO").Trim().ToUpper() : row.Field<int>("SERIALNO").ToString()).ToList();
-        return CreateEmployeeList(((List<DeductionForm24>)deductions)
-            .Where(ded => !stored.Contains(chkCustID.Checked ? ded.CustID.Trim().ToUpper() : ded.EmployeeSerialNO.ToString())).ToList());
+        Func<string, int, bool> isNew = (custID, serialNo) => !stored.Contains(chkCustID.Checked ? custID.Trim().ToUpper() : serialNo.ToString());
+        if (formID == 1)
+            return CreateEmployeeList(((List<DeductionForm24>)deductions).Where(ded => isNew(ded.CustID, ded.EmployeeSerialNO)).ToList());
+        if (formID == 2)
+            return CreateDeducteeList(((List<DeductionForm26>)deductions).Where(ded => isNew(ded.CustID, ded.DeducteeSerialNo)).ToList(), formID);
+        return CreateDeducteeList(((List<DeductionForm27>)deductions).Where(ded => isNew(ded.CustID, ded.DeducteeSerialNo)).ToList(), formID);
     }
 
     /// <summary>

@@ -35,6 +35,17 @@
             quarter.disabled = isSalary;
         }
 
+        // As EnableDisableCheckBox does on the server: only masters are loaded when "Only Master" is
+        // ticked, so no existing records are deleted.
+        function OnlyMaster() {
+            var master = document.getElementById('<%= chkMaster.ClientID %>');
+            var deleteRecords = document.getElementById('<%= chkDeleteRecords.ClientID %>');
+            if (deleteRecords) {
+                deleteRecords.checked = !master.checked;
+                deleteRecords.disabled = master.checked;
+            }
+        }
+
         function ShowAlert() {
             alert('Data imported successfully.');
         }
@@ -73,7 +84,7 @@
                     <td>Form</td>
                     <td>
                         <asp:DropDownList ID="cmbForm" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ShowHideOnlyMasters" />
-                        <asp:CheckBox ID="chkMaster" runat="server" Visible="false" />
+                        <asp:CheckBox ID="chkMaster" runat="server" Visible="false" onclick="OnlyMaster()" />
                     </td>
                 </tr>
                 <tr>

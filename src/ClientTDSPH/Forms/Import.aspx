@@ -35,8 +35,8 @@
             quarter.disabled = isSalary;
         }
 
-        // As EnableDisableCheckBox does on the server: only masters are loaded when "Only Master" is
-        // ticked, so no existing records are deleted.
+        // As EnableDisableCheckBox does on the server: with chkMaster ticked only the deductee masters
+        // are loaded, so no existing records are deleted.
         function OnlyMaster() {
             var master = document.getElementById('<%= chkMaster.ClientID %>');
             var deleteRecords = document.getElementById('<%= chkDeleteRecords.ClientID %>');

@@ -97,6 +97,7 @@ public partial class Import : BasePage
 				columnIndex++;
 			}
 			columnIndex = 0;
+			_row = 1;
 			columnNamesChallan = (from a in Form24ColumnList.ChallanColumnNames select a).ToList();
 			if (Common.ConvertToInt(SessionHelper.Current.FinYear) <= 2012)
 			{

@@ -129,6 +129,7 @@ public partial class Import : BasePage, IRequiresSessionState
             challanColumnNames.Remove("Type of Payment");
         }
         colNo = 0;
+        columnIndex = 1;
         while (columnIndex < challanColumnNames.Count + 1)
         {
             receiptstatus = Convert.ToString(dtChallans.Rows[0][colNo]);

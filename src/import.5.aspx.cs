@@ -125,6 +125,7 @@ public partial class Import : BasePage, IRequiresSessionState
         }
         columnnames = string.Empty;
         columnIndx = 0;
+        i = 1;
         for (; i < ChallanColumn.Count + 1; i++)
         {
             val = Convert.ToString(challanData.Rows[0][columnIndx]);

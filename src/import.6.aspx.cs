@@ -108,6 +108,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 return false;
             }
             #endregion
+            j++;
         }
 
 

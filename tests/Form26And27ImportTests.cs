@@ -108,11 +108,19 @@ public class Form26And27ImportTests
         }
     }
 
-    /// <summary>
-    /// Uploads a 26Q workbook: challan 1 (194C) for two deductions of deductee 1, challan 2 (194J) for one of deductee 2;
-    /// with customer IDs, in the layout with the ReferenceNo column and the box ticked
-    /// </summary>
+    /// <summary>Uploads the 26Q workbook; with customer IDs, in the layout with the ReferenceNo column and the box ticked</summary>
     static string Import26(SiteHost site, bool onlyMaster = false, bool customerIDs = false)
+    {
+        // The Bulk Challan licence offers the customer-ID box, and with it the ReferenceNo column
+        Access[] granted = customerIDs ? new[] { Access.Form26Q, Access.BulkChallan } : new[] { Access.Form26Q };
+        return Upload(site, 2, granted, Workbook26(customerIDs), onlyMaster, customerIDs);
+    }
+
+    /// <summary>
+    /// A 26Q workbook: challan 1 (194C) for two deductions of deductee 1, challan 2 (194J) for one of deductee 2;
+    /// with customer IDs, in the layout with the ReferenceNo column
+    /// </summary>
+    internal static byte[] Workbook26(bool customerIDs = false)
     {
         object[][] deductions =
         {
@@ -131,16 +139,17 @@ public class Form26And27ImportTests
             Challan(1, "194C", 150, 0),
             Challan(2, "194J", 2000, 0)
         };
-        // The Bulk Challan licence offers the customer-ID box, and with it the ReferenceNo column
-        Access[] granted = customerIDs ? new[] { Access.Form26Q, Access.BulkChallan } : new[] { Access.Form26Q };
-        return Upload(site, 2, granted, Workbook.Xls(deductions, challans), onlyMaster, customerIDs);
+        return Workbook.Xls(deductions, challans);
     }
 
+    /// <summary>Uploads the 27Q workbook</summary>
+    static string Import27(SiteHost site, string country) => Upload(site, 3, new[] { Access.Form27Q }, Workbook27(country), false, false);
+
     /// <summary>
-    /// Uploads a 27Q workbook: challans 1 and 2 (195) for two deductions of deductee 1 (the first in country), and one
+    /// A 27Q workbook: challans 1 and 2 (195) for two deductions of deductee 1 (the first in country), and one
     /// deduction of deductee 2 without tax, under a non-deduction reason
     /// </summary>
-    static string Import27(SiteHost site, string country)
+    internal static byte[] Workbook27(string country)
     {
         string[] headers = Form27ColumnList.ColumnNames.Where(name => name != "ReferenceNo").ToArray();
         object[][] deductions =
@@ -158,14 +167,14 @@ public class Form26And27ImportTests
             Challan(1, "195", 1000, 40),
             Challan(2, "195", 500, 20)
         };
-        return Upload(site, 3, new[] { Access.Form27Q }, Workbook.Xls(deductions, challans), false, false);
+        return Workbook.Xls(deductions, challans);
     }
 
     /// <summary>
     /// Opens the page for branch 1 (with its deductor for the form in quarter 1) under a licence granting the given
     /// features, and uploads the workbook for the form and quarter 1, with "Only Master" or the customer-ID box ticked if asked
     /// </summary>
-    static string Upload(SiteHost site, int formID, Access[] granted, byte[] workbook, bool onlyMaster, bool customerIDs)
+    internal static string Upload(SiteHost site, int formID, Access[] granted, byte[] workbook, bool onlyMaster, bool customerIDs)
     {
         var changes = new Dictionary<string, string> { ["cmbForm"] = formID.ToString(), ["cmbQuarter"] = "1" };
         if (onlyMaster)

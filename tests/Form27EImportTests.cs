@@ -52,11 +52,18 @@ public class Form27EImportTests
         }
     }
 
+    /// <summary>Uploads the 27EQ workbook</summary>
+    static string Import(SiteHost site, object secondDate)
+    {
+        return Open(site, 4, 1, Access.Form27EQ).Upload("uploadfile", "collections.xls", Workbook27E(secondDate), "btnImport",
+                                                        new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
+    }
+
     /// <summary>
-    /// Uploads a 27EQ workbook: one challan (206CE, 300 paid by bank challan) for a collection of 100 from RAVI METALS
+    /// A 27EQ workbook: one challan (206CE, 300 paid by bank challan) for a collection of 100 from RAVI METALS
     /// and one of 200 (collected on secondDate) from SURESH KUMAR
     /// </summary>
-    static string Import(SiteHost site, object secondDate)
+    internal static byte[] Workbook27E(object secondDate)
     {
         object[][] collections =
         {
@@ -71,8 +78,7 @@ public class Form27EImportTests
             new object[] { "" },
             new object[] { 1, "206CE", 300, null, null, null, null, null, null, 300, "200-Payable by Taxpayer", 10001, Paid, "0510308", "Bank Challan" }
         };
-        return Open(site, 4, 1, Access.Form27EQ).Upload("uploadfile", "collections.xls", Workbook.Xls(collections, challans), "btnImport",
-                                                        new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
+        return Workbook.Xls(collections, challans);
     }
 
     /// <summary>

@@ -33,6 +33,21 @@ public static class Workbook
                 }
             }
         }
+        return Bytes(book);
+    }
+
+    /// <summary>The workbook with two headers of its challan sheet (sheet 2) in each other's place.</summary>
+    public static byte[] SwapChallanHeaders(byte[] xls, string first, string second)
+    {
+        HSSFWorkbook book = new HSSFWorkbook(new MemoryStream(xls));
+        foreach (var cell in book.GetSheetAt(2).GetRow(0).Cells)
+            if (cell.StringCellValue == first || cell.StringCellValue == second)
+                cell.SetCellValue(cell.StringCellValue == first ? second : first);
+        return Bytes(book);
+    }
+
+    static byte[] Bytes(HSSFWorkbook book)
+    {
         using (MemoryStream stream = new MemoryStream())
         {
             book.Write(stream);

@@ -53,31 +53,10 @@ namespace Jalsano.TDS.BusinessObjects
         };
 
         /// <summary>
-        /// Headers of the challan sheet (sheet 2), in column order, as in the Form 24Q template. "Fee u/s 234E",
-        /// "Type of Payment" and "MinorHead" are in the sheet only after 2012; the import drops them from the list
+        /// Headers of the challan sheet (sheet 2): the Form 24Q ones. "Fee u/s 234E", "Type of Payment" and
+        /// "MinorHead" are in the sheet only after 2012; the import drops them from its copy of the list
         /// otherwise. The import reads the columns up to "Cheque Drawn On".
         /// </summary>
-        public static string[] ChallanColumnNames = new string[]
-        {
-            "Challan Sr. No.",
-            "Section",
-            "Income Tax",
-            "Fee u/s 234E",
-            "Surcharge",
-            "Education Cess",
-            "Interest",
-            "Penalty",
-            "Others",
-            "Total Challan Amount",
-            "Type of Payment",
-            "Bank Challan No./Transfer Voucher No.",
-            "Date of Payment",
-            "BSR Code/Receipt No.",
-            "Mode of Payment",
-            "Cheque/DD No.",
-            "Cheque/DD Date",
-            "Cheque Drawn On",
-            "MinorHead"
-        };
+        public static string[] ChallanColumnNames = Form24ColumnList.ChallanColumnNames;
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Jalsano.WebLicense;
 using Xunit;
 using static SiteData;

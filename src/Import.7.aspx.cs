@@ -4442,9 +4442,9 @@ public partial class Import : BasePage
               int DeducteeID = 0, empIndex = 0;
 
               List<Employee> DedId = DeducteeEmp;
-              // The existing deductee is found by serial number only. In reference mode the serial
-              // number is 0 or left at its default.
-              empIndex = DedId.FindIndex(DedSerialNumber => DedSerialNumber.SerialNumber == employee.SerialNumber);
+              // The existing deductee is the one the serial or reference number matched above; a
+              // new employee (DeducteeID -1) matches none.
+              empIndex = DedId.FindIndex(Ded => Ded.DeducteeID == employee.DeducteeID);
               // An empty Deduction is used when no match is found, so its TaxDeducted value is
               // added below.
               TDSDetails = new Deduction();

@@ -71,15 +71,37 @@ public class SalaryImportTests
         }
     }
 
-    /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import.</summary>
-    static string Import(Browser browser, byte[] xls)
+    [Fact]
+    public void WithCustomerIDsTickedANewEmployeeTakesNoneOfTheTaxOfAnEmployeeWithoutSerialNumber()
     {
-        return browser.Upload("uploadfile", "salary.xls", xls, "btnImport", new Dictionary<string, string>
+        using (var site = new SiteHost())
+        {
+            // The Bulk Challan licence offers the customer-ID box
+            Browser browser = Open(site, 1, 4, Access.Form24Q, Access.BulkChallan);
+            // An employee known by reference number alone, with tax deducted
+            Rows(site, "INSERT INTO DEDUCTEE (DEDUCTEEID, BranchID, DeducteeName, PAN, ReferenceNumber) VALUES (9, 1, 'RAVI KUMAR', 'ABCPK1234A', 'E1');"
+                       + " INSERT INTO EMPLOYEE (DeducteeID) VALUES (9); INSERT INTO DEDUCTIONDETAIL (FormID, DeducteeID, TaxAmount) VALUES (1, 9, 54080)");
+            object[] sita = Sita(300000);
+            sita[0] = "E2";
+
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(Import(browser, Sheet(sita), true)));
+
+            Assert.Equal(new object[] { 0.0 }, Column(site, "SELECT S.TotalTDS FROM SALARYDETAIL S JOIN DEDUCTEE D ON D.DEDUCTEEID = S.DeducteeID WHERE D.ReferenceNumber = 'E2'"));
+        }
+    }
+
+    /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import; with customer IDs, the box ticked.</summary>
+    static string Import(Browser browser, byte[] xls, bool customerIDs = false)
+    {
+        var fields = new Dictionary<string, string>
         {
             ["ImportType"] = "rdbSalaryImport",
             ["cmbForm"] = "1",
             ["cmbQuarter"] = "4",
-        });
+        };
+        if (customerIDs)
+            fields["chkCustID"] = "on";
+        return browser.Upload("uploadfile", "salary.xls", xls, "btnImport", fields);
     }
 
     /// <summary>

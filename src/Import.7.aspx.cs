@@ -4324,14 +4324,12 @@ public partial class Import : BasePage
                   {
                       if (FundName.Length == 0)
                       {
-                          // A blank cell is read as "1" so that it counts as positive here. A cell
-                          // that is not an integer makes Convert.ToInt32 throw and ends the
-                          // import.
-                          if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
+                          // A blank cell is read as "1" so that it counts as positive here.
+                          if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
                           {
-                              if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
+                              if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
                               {
-                                  if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
+                                  if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
                                   {
                                       isError = true;
                                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 209, SalaryDetailColumnList.ColumnNames[209], "Specify Name of the superannuation fund"));
@@ -4341,11 +4339,11 @@ public partial class Import : BasePage
                       }
                       if (FromDateValue.Length == 0)
                       {
-                          if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
+                          if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
                           {
-                              if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
+                              if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
                               {
-                                  if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
+                                  if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
                                   {
                                       isError = true;
                                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 210, SalaryDetailColumnList.ColumnNames[210], "Specify Contribution From Date"));
@@ -4355,11 +4353,11 @@ public partial class Import : BasePage
                       }
                       if (ToDateValue.Length == 0)
                       {
-                          if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
+                          if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(212 + Sectionvalue)]).Trim()) > 0)
                           {
-                              if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
+                              if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(213 + Sectionvalue)]).Trim()) > 0)
                               {
-                                  if (Convert.ToInt32(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
+                                  if (Common.ConvertToDouble(Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim() == "" ? "1" : Convert.ToString(dtimport.Rows[iRowIndex][(214 + Sectionvalue)]).Trim()) > 0)
                                   {
                                       isError = true;
                                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 211, SalaryDetailColumnList.ColumnNames[211], "Specify Contribution To Date"));
@@ -4396,13 +4394,13 @@ public partial class Import : BasePage
 
              // The furniture perquisite must equal 10% of the furniture cost plus rentals. For
              // example, 100000 and 2000 give 12000.
-             if (BranSalary.PerquisiteValueOfFurniture != ((BranSalary.CostOfFurniture * 0.1) + BranSalary.FurnitureRentals))
+             if (BranSalary.PerquisiteValueOfFurniture != Math.Round((BranSalary.CostOfFurniture * 0.1) + BranSalary.FurnitureRentals, 2))
              {
                       isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 183, SalaryDetailColumnList.ColumnNames[183], "Amount should be 10% of Cost of Furniture and sum of Furniture rentals"));
              }
 
-             if (BranSalary.PerkFurnishedTotal != (BranSalary.PerkFurnishedValue + BranSalary.PerquisiteValueOfFurniture))
+             if (BranSalary.PerkFurnishedTotal != Math.Round(BranSalary.PerkFurnishedValue + BranSalary.PerquisiteValueOfFurniture, 2))
              {
                     isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 184, SalaryDetailColumnList.ColumnNames[184], "Amount is mismatching"));
@@ -4420,14 +4418,15 @@ public partial class Import : BasePage
              // value of perquisites.
              double PWA = BranSalary.PerkWhereAccIsUnfurnished != 0 ? BranSalary.PerkWhereAccIsUnfurnished : BranSalary.PerkFurnishedTotal;
 
-             if (BranSalary.ValueOfPerquisites != (PWA - BranSalary.RentPaidByEmployee))
+             if (BranSalary.ValueOfPerquisites != Math.Round(PWA - BranSalary.RentPaidByEmployee, 2))
              {
                       isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 186, SalaryDetailColumnList.ColumnNames[186], "Amount is mismatching"));
              }
 
-             // Taxable perquisites must equal the sum of the seven perquisite components exactly.
-             if (BranSalary.TaxablePerquisites != (BranSalary.ValueOfPerquisites + BranSalary.Conveyance + BranSalary.Remuneration + BranSalary.TaxableLTC + BranSalary.OtherBenefits + BranSalary.PFInExcessOf12Perc + BranSalary.ExcessInterestCredited))
+             // Taxable perquisites must equal the sum of the seven perquisite components, rounded
+             // to 2 decimals.
+             if (BranSalary.TaxablePerquisites != Math.Round(BranSalary.ValueOfPerquisites + BranSalary.Conveyance + BranSalary.Remuneration + BranSalary.TaxableLTC + BranSalary.OtherBenefits + BranSalary.PFInExcessOf12Perc + BranSalary.ExcessInterestCredited, 2))
              {
                       isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 20, SalaryDetailColumnList.ColumnNames[20], "Amount is mismatching"));

@@ -90,6 +90,32 @@ public class SalaryImportTests
         }
     }
 
+    [Fact]
+    public void ChecksTheSuperannuationFundAndThePerquisitesOfARow()
+    {
+        using (var site = new SiteHost())
+        {
+            Browser browser = Open(site, 1, 4, Access.Form24Q);
+            // Perquisites with paise: 100.10 + 200.20 is 300.30, though not in binary floating point
+            object[] perquisites = Employee(2, "SITA DEVI", "ABCPD5678B", "Female",
+                (18, 300000), (20, 300.30), (81, 300300.30), (86, 300300.30), (93, 300300), (167, 300300), (168, 2515),
+                (187, 100.10), (188, 200.20));
+            // A superannuation fund repaid at a decimal rate, without its name and dates
+            object[] superannuation = Ravi();
+            superannuation[212] = 50000;
+            superannuation[213] = 10.5;
+            superannuation[214] = 5250;
+
+            string html = Import(browser, Sheet(superannuation, perquisites));
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            Assert.Contains("Specify Name of the superannuation fund", errors);
+            Assert.Contains("Specify Contribution From Date", errors);
+            Assert.DoesNotContain("Amount is mismatching", errors);
+        }
+    }
+
     /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import; with customer IDs, the box ticked.</summary>
     static string Import(Browser browser, byte[] xls, bool customerIDs = false)
     {

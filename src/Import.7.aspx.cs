@@ -790,7 +790,7 @@ public partial class Import : BasePage
                         else
                         {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + Counter10 + 1, "Specify Valid Amount"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
                         }
 
                         // Remarks are mandatory for every Section 10 entry and may be up to 255
@@ -800,7 +800,7 @@ public partial class Import : BasePage
                           if (!ValidateLength(Remarks, 255, true, out Errormsg))
                           {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 3, "Section 10 Remarks " + Counter10 + 2, "Section 10 Remarks cannot be more than 255 characters length"));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 3, "Section 10 Remarks " + (Counter10 + 1), "Section 10 Remarks cannot be more than 255 characters length"));
                             SR.Remarks = null;
                           }
                           else
@@ -811,7 +811,7 @@ public partial class Import : BasePage
                         else
                         {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 3, "Section 10 Remarks " + Counter10 + 2, "Remarks cannot be blank"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 3, "Section 10 Remarks " + (Counter10 + 1), "Remarks cannot be blank"));
                           SR.Remarks = null;
                         }
 
@@ -827,11 +827,11 @@ public partial class Import : BasePage
                       else if (Un10Amt.ToString().Trim() == "" || Un10Amt.ToString().Trim() == string.Empty)
                       {
                           isError = true;
-                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + Counter10 + 1, "Amount cannot be blank"));
+                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + (Counter10 + 1), "Amount cannot be blank"));
                       }
                       else if (Remarks.ToString().Trim() == "" || Remarks.ToString().Trim() == string.Empty) {
                           isError = true;
-                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 3, "Section 10 Remarks " + Counter10 + 2, "Remarks cannot be blank"));                
+                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 3, "Section 10 Remarks " + (Counter10 + 1), "Remarks cannot be blank"));                
                       }
                     }
                     else if (Remarks.Trim().Length > 0) 
@@ -844,7 +844,7 @@ public partial class Import : BasePage
                         else if (Un10Amt.ToString().Trim() == "" || Un10Amt.ToString().Trim() == string.Empty)
                         {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + Counter10 + 1, "Amount cannot be blank"));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + (Counter10 + 1), "Amount cannot be blank"));
                         }
 
                       }
@@ -3118,7 +3118,7 @@ public partial class Import : BasePage
 	                else
 	                {
                         isError = true;
-                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 177, SalaryDetailColumnList.ColumnNames[178], "Specify Valid Amount"));
+                        Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 178, SalaryDetailColumnList.ColumnNames[178], "Specify Valid Amount"));
 	                }
 
               }
@@ -3731,9 +3731,8 @@ public partial class Import : BasePage
               string FundName = value = Convert.ToString(dtimport.Rows[iRowIndex][(209 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
-                  // The fund name must be shorter than 75 characters, so a name of exactly 75 is
-                  // rejected even though the message says 75 is allowed.
-                  if (value.Length < 75)
+                  // The fund name may be up to 75 characters.
+                  if (value.Length <= 75)
                   {
                       if (ValidateAlphaNumeric(value))
                       {
@@ -3828,12 +3827,11 @@ public partial class Import : BasePage
               {
                   if (ValidateDecimalNumber(value))
                   {
-                      // A rate of 100 or more is reported but still stored. The error is reported
-                      // on column 212.
+                      // A rate of 100 or more is reported but still stored.
                       if (Convert.ToDouble(value) >= 100)
                       {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 212, SalaryDetailColumnList.ColumnNames[212], "Average tax rate should be below 100% and greater than zero"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 213, SalaryDetailColumnList.ColumnNames[213], "Average tax rate should be below 100% and greater than zero"));
                       }
                       BranSalary.SAFTaxRate = Convert.ToDouble(value);
                   }
@@ -3867,7 +3865,7 @@ public partial class Import : BasePage
                   else
                   {
                       isError = true;
-                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 213, SalaryDetailColumnList.ColumnNames[213], "Specify Valid Amount"));
+                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 214, SalaryDetailColumnList.ColumnNames[214], "Specify Valid Amount"));
                   }
               }
               else

@@ -574,7 +574,7 @@ public partial class Import : BasePage
                                     ShowAlertMessage(errMessage);
                                 }
 
-                                form27Import = null;
+                                form27EImport = null;
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
                             }

@@ -745,6 +745,7 @@ public partial class Import : BasePage
             {
                 queue = new MessageQueue(".\\" + privateQueue.queue2.Substring(privateQueue.queue2.IndexOf("\\") +1 ));
                 dict.Add(".\\" + privateQueue.queue2.Substring(privateQueue.queue2.IndexOf("\\") + 1), queue.GetAllMessages().Length);
+                queue.Dispose();
             }
 
             string leastLoaded = (from item in dict
@@ -759,6 +760,7 @@ public partial class Import : BasePage
                        + "^" + Convert.ToString(cmbQuarter.SelectedItem.Value) + "^" + kbImport + "^" + chkCustID.Checked + "^" + connString
                        + "^" + finyear + "^" + rdbSalaryImport.Checked.ToString();
             queue.Send(msg);
+            queue.Dispose();
             ImportStatus status = new ImportStatus
             {
                 BranchID = SessionHelper.Current.SelectedBranchID,

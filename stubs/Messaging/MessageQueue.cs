@@ -12,7 +12,7 @@ namespace System.Messaging
     /// <summary>
     /// A private queue on this machine, kept as a folder
     /// </summary>
-    public class MessageQueue
+    public class MessageQueue : IDisposable
     {
         /// <summary>
         /// The folder that holds one folder per private queue
@@ -84,6 +84,13 @@ namespace System.Messaging
             string number = DateTime.UtcNow.Ticks.ToString();
             message.Write(System.IO.Path.Combine(Folder, number + ".msg"));
             message.Id = Message.IdOf(number);
+        }
+
+        /// <summary>
+        /// Frees the queue's handles; a folder holds none
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

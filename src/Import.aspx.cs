@@ -664,11 +664,19 @@ public partial class Import : BasePage
         }
         else
         {
-            using (StreamWriter wr = new StreamWriter(brimpPath,false))
+            try
             {
-                wr.Write(branchCode);
+                using (StreamWriter wr = new StreamWriter(new FileStream(brimpPath, FileMode.CreateNew)))
+                {
+                    wr.Write(branchCode);
+                }
+                result = "";
             }
-            result = "";
+            catch (IOException) when (File.Exists(brimpPath))
+            {
+                // Another import made the file after the check above: refuse as if it had been there
+                result = CheckImportProcessInUse();
+            }
         }
         return result;
     }

@@ -58,9 +58,8 @@ public partial class Import : BasePage
 			deductionTable = ConvertToDataTable(filepath,1);
 			DataTable challanTable = new DataTable("challan");
 			challanTable = ConvertToDataTable(filepath,2);
-			// The import is refused only when both sheets fail to read. A single null table fails
-			// later when it is first indexed.
-			if ((deductionTable == null) && (challanTable == null))
+			// The import is refused when either sheet cannot be read.
+			if ((deductionTable == null) || (challanTable == null))
 			{
 				errorMessage = "Invalid excel file";
 				return false;

@@ -65,9 +65,9 @@ public partial class Import : BasePage, IRequiresSessionState
 
         dtChallans = ConvertToDataTable(filepath, (int)ImportExportType.Challan);
 
-        // Only the case where both sheets fail to convert is rejected here. The header checks
-        // below index row 0 of each table directly.
-        if (dtDeductions == null && dtChallans == null)
+        // Rejected when either sheet fails to convert. The header checks below index row 0 of
+        // each table directly.
+        if (dtDeductions == null || dtChallans == null)
         {
             errorMessage = "Invalid excel";
             return false;

@@ -64,9 +64,8 @@ public partial class Import : BasePage, IRequiresSessionState
         excelData = ConvertToDataTable(filepath, 1);
         DataTable challanData = new DataTable("challan");
         challanData = ConvertToDataTable(filepath, 2);
-        // Rejected only when neither sheet could be read. A single missing sheet passes this
-        // check.
-        if (excelData == null && challanData == null)
+        // Rejected when either sheet could not be read.
+        if (excelData == null || challanData == null)
         {
             errorMessage = "Invalid excel";
             return false;

@@ -58,8 +58,8 @@ public partial class Import : BasePage, IRequiresSessionState
         dtDeduction = ConvertToDataTable(filepath, 1);
         DataTable dtChallan = new DataTable("challan");
         dtChallan = ConvertToDataTable(filepath, 2);
-        // Returns early only when neither sheet could be read.
-        if (dtDeduction == null && dtChallan == null)
+        // Returns early when either sheet could not be read.
+        if (dtDeduction == null || dtChallan == null)
         {
             errorMessage = "Invalid excel";
             return false;

@@ -46,6 +46,14 @@ public static class Workbook
         return Bytes(book);
     }
 
+    /// <summary>The workbook without its challan sheet (sheet 2).</summary>
+    public static byte[] WithoutChallanSheet(byte[] xls)
+    {
+        HSSFWorkbook book = new HSSFWorkbook(new MemoryStream(xls));
+        book.RemoveSheetAt(2);
+        return Bytes(book);
+    }
+
     static byte[] Bytes(HSSFWorkbook book)
     {
         using (MemoryStream stream = new MemoryStream())

@@ -64,17 +64,20 @@ public partial class Import : BasePage
     /// </summary>
     public DataTable ConvertToDataTable(string filePath, int workSheetNo)
     {
-        FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read);
-        IExcelDataReader excelReader = ExcelReaderFactory.CreateBinaryReader(stream, ReadOption.Loose);
+        DataSet result;
+        using (FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read))
+        {
+            IExcelDataReader excelReader = ExcelReaderFactory.CreateBinaryReader(stream, ReadOption.Loose);
 
-        DataSet result = excelReader.AsDataSet();
-        // The flag is set after AsDataSet has already built the tables, so the first row is read
-        // as data rather than as column names.
-        excelReader.IsFirstRowAsColumnNames = true;
+            result = excelReader.AsDataSet();
+            // The flag is set after AsDataSet has already built the tables, so the first row is read
+            // as data rather than as column names.
+            excelReader.IsFirstRowAsColumnNames = true;
 
-        // Free resources (IExcelDataReader is IDisposable)
-        excelReader.Close();
-        excelReader.Dispose();
+            // Free resources (IExcelDataReader is IDisposable)
+            excelReader.Close();
+            excelReader.Dispose();
+        }
 
         // No WorkSheet
         if (result.Tables.Count == 0)

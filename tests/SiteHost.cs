@@ -53,7 +53,7 @@ public class SiteHost : IDisposable
 
     public void Dispose()
     {
-        Remote.Unload();
+        AppDomain.Unload(Remote.Domain);
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }
 
@@ -89,7 +89,8 @@ public class Remote : MarshalByRefObject
 {
     public override object InitializeLifetimeService() => null;
 
-    public void Unload() => HttpRuntime.UnloadAppDomain();
+    /// <summary>The site's AppDomain, unloaded from the test's own so that no thread of the test is in it then.</summary>
+    public AppDomain Domain => AppDomain.CurrentDomain;
 
     public Response Process(string verb, string url, string contentType, byte[] body, string cookie)
     {

@@ -36,14 +36,13 @@ public partial class Import : BasePage, System.Web.SessionState.IRequiresSession
         var lstDedIDs = (from ded in dtDeduction.AsEnumerable() select new { SerialNo = ded.Field<Int32>("SERIALNO"), DeductionID = ded.Field<Int32>("DEDUCTIONID") }).ToList();
         var lstChaIDs = (from cha in dtChallan.AsEnumerable() select new { SerialNo = cha.Field<Int32>("SERIALNO"), ChallanID = cha.Field<Int32>("CHALLANID") }).ToList();
         string DedID = string.Empty;
-        // Builds a comma-joined list of deduction IDs, for example ",5,9" trimmed to "5,9".
-        foreach (var d in lstDedIDs)
+        // Builds a comma-joined list of the IDs of this import's deductions, for example ",5,9"
+        // trimmed to "5,9", so that the links of the other stored deductions stay.
+        foreach (var d in lstDedIDs.Join(deduction27, id => id.SerialNo, ded => ded.DeductionSerialNo, (id, ded) => id))
         {
             DedID = DedID + "," + d.DeductionID.ToString();
         }
-        // Substring(1) throws if no deductions came back, so the lookup must return at least one
-        // row.
-        DedID = DedID.Substring(1);
+        DedID = DedID.TrimStart(',');
         (new ImportExportFacade()).DeleteDedChalink(DedID);
         // Links each imported deduction to its challan through two serial-number joins. A
         // deduction whose challan serial has no match gets no link.

@@ -51,17 +51,17 @@ public partial class Import : BasePage
         var dedIDs = existingDeductions.AsEnumerable().Select(ded => new { SerialNo = ded.Field<int>("SERIALNO"), DeductionID = ded.Field<int>("DEDUCTIONID") }).ToList();
         var chaIDs = challans.AsEnumerable().Select(cha => new { SerialNo = cha.Field<int>("SERIALNO"), ChallanID = cha.Field<int>("CHALLANID") }).ToList();
 
-        //This is to find out the list is to delete all the bridge entries
+        //This is to find out the list of the bridge entries to delete
         String StrIDs = String.Empty;
-        // Builds a list such as ",12,15,20". The Substring below strips the leading comma to give
-        // "12,15,20".
-        foreach (var id in dedIDs)
+        // Builds a list of the IDs of this import's deductions such as ",12,15,20". The TrimStart
+        // below strips the leading comma to give "12,15,20".
+        foreach (var id in dedIDs.Join(deduction27, d => d.SerialNo, ded => ded.DeductionSerialNo, (d, ded) => d))
         {
             StrIDs = StrIDs + "," + id.DeductionID.ToString();
         }
-        StrIDs = StrIDs.Substring(1);
+        StrIDs = StrIDs.TrimStart(',');
         // Existing deduction-challan links for these deductions are removed first, so re-importing
-        // does not leave duplicate links.
+        // does not leave duplicate links; the links of the other stored deductions stay.
         new ImportExportFacade().DeleteDedChalink(StrIDs);
 
         // The first join resolves each deduction's serial to its DeductionID. The second resolves

@@ -148,23 +148,23 @@ public partial class Import : BasePage
 
         var ChaIDAll = existingChallanIDs.AsEnumerable().Select(cha => new { SerialNo = cha.Field<int>("SERIALNO"), ChallanID = cha.Field<int>("CHALLANID") }).ToList();
 
-        // Builds a comma-separated ID list, e.g. IDs 5, 7, 9 give ",5,7,9" before the leading
-        // comma is stripped.
+        // Builds a comma-separated list of the IDs of this import's deductions, e.g. IDs 5, 7, 9
+        // give ",5,7,9" before the leading comma is stripped.
         string _DedIDs = string.Empty;
-        foreach (var ids in DedIDALL)
+        foreach (var ids in DedIDALL.Join(deduction26, d => d.SerialNo, ded => ded.DeductionSerialNo, (d, ded) => d))
         {
             _DedIDs += "," + ids.DeductionID.ToString();
         }
 
-        // With no existing deductions the list stays empty and is passed on as an empty string.
+        // With none of them stored the list stays empty and is passed on as an empty string.
         if (_DedIDs.Trim().Length > 0)
         {
             _DedIDs = _DedIDs.Substring(1);
         }
 
         // Existing links for these deductions are deleted before they are rebuilt, so rerunning
-        // the import does not leave duplicate links. The delete is not undone if the insert below
-        // fails.
+        // the import does not leave duplicate links; the links of the other stored deductions
+        // stay. The delete is not undone if the insert below fails.
         new ImportExportFacade().DeleteDedChalink(_DedIDs);
 
         // Each imported record is linked by its deduction serial to a stored deduction and by its

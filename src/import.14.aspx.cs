@@ -163,10 +163,10 @@ public partial class Import : BasePage
                        ).ToList();
 
 
-        // Builds a comma-separated ID list. For example, IDs 5, 7, 9 become ",5,7,9", and the
-        // leading comma is then cut off to give "5,7,9".
+        // Builds a comma-separated list of the IDs of this import's deductions. For example, IDs
+        // 5, 7, 9 become ",5,7,9", and the leading comma is then cut off to give "5,7,9".
         string dedIDlist = string.Empty;
-        foreach (var dedIDs1 in deductionIDs)
+        foreach (var dedIDs1 in deductionIDs.Join(deduction26, d => d.serial, ded => ded.DeductionSerialNo, (d, ded) => d))
         {
             dedIDlist = dedIDlist + "," + dedIDs1.dedID.ToString();
         }
@@ -175,8 +175,8 @@ public partial class Import : BasePage
         {
             dedIDlist = dedIDlist.Substring(1);
         }
-        // Existing links for all of these deductions are removed first, so a re-import does not
-        // leave duplicate or stale links.
+        // Existing links of these deductions are removed first, so a re-import does not leave
+        // duplicate or stale links; the links of the other stored deductions stay.
         new ImportExportFacade().DeleteDedChalink(dedIDlist);
 
         // A link is created only where both the deduction serial and the challan serial resolve. A

@@ -71,6 +71,25 @@ public class Form26And27ImportTests
         }
     }
 
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void ASecondFileKeepsTheChallanLinksOfTheStoredDeductions(int formID)
+    {
+        using (var site = new SiteHost())
+        {
+            Access[] granted = { formID == 2 ? Access.Form26Q : Access.Form27Q };
+            Func<int, byte[]> workbook = rows => formID == 2 ? Workbook26(deductionRows: rows) : Workbook27("UNITED KINGDOM", rows);
+            // The first deduction alone, then the whole file: deductions 2 and 3 are added
+            Upload(site, formID, granted, workbook(1), false, false);
+            Upload(site, formID, granted, workbook(3), false, false);
+
+            Assert.Equal(formID == 2 ? new[] { "1 1", "2 1", "3 2" } : new[] { "1 1", "2 2" },
+                         Rows(site, "SELECT D.SERIALNO, C.SERIALNO FROM DEDUCTIONVIEW D JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID"
+                                    + " JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID ORDER BY D.SERIALNO"));
+        }
+    }
+
     [Fact]
     public void Imports27QWithCountryAndNatureOfRemittanceFromTheirLists()
     {
@@ -118,9 +137,9 @@ public class Form26And27ImportTests
 
     /// <summary>
     /// A 26Q workbook: challan 1 (194C) for two deductions of deductee 1, challan 2 (194J) for one of deductee 2;
-    /// with customer IDs, in the layout with the ReferenceNo column
+    /// with customer IDs, in the layout with the ReferenceNo column; the first deductionRows deductions alone if asked
     /// </summary>
-    internal static byte[] Workbook26(bool customerIDs = false)
+    internal static byte[] Workbook26(bool customerIDs = false, int deductionRows = 3)
     {
         object[][] deductions =
         {
@@ -130,6 +149,7 @@ public class Form26And27ImportTests
             Deductee(2, 1, "C1", "M/s", "ALPHA TRADERS", "AAAFA1234B", "02").Concat(new object[] { "194C", null, 5000, Paid, 1, 50, null, null, null, null, Deducted, null, null, null, null, 1 }).ToArray(),
             Deductee(3, 2, "C2", "Mr", "BETA KUMAR", "ABCPB1234C", "01").Concat(new object[] { "194J", null, 20000, Paid, 10, 2000, null, null, null, null, Deducted, null, null, null, null, 2 }).ToArray()
         };
+        deductions = deductions.Take(2 + deductionRows).ToArray();
         if (!customerIDs)
             deductions = deductions.Select(row => row.Where((cell, i) => i != 2).ToArray()).ToArray();
         object[][] challans =
@@ -147,9 +167,9 @@ public class Form26And27ImportTests
 
     /// <summary>
     /// A 27Q workbook: challans 1 and 2 (195) for two deductions of deductee 1 (the first in country), and one
-    /// deduction of deductee 2 without tax, under a non-deduction reason
+    /// deduction of deductee 2 without tax, under a non-deduction reason; the first deductionRows deductions alone if asked
     /// </summary>
-    internal static byte[] Workbook27(string country)
+    internal static byte[] Workbook27(string country, int deductionRows = 3)
     {
         string[] headers = Form27ColumnList.ColumnNames.Where(name => name != "ReferenceNo").ToArray();
         object[][] deductions =
@@ -160,6 +180,7 @@ public class Form26And27ImportTests
             Deductee(2, 1, null, "M/s", "GAMMA LIMITED", "AABCG1234D", "02").Concat(new object[] { "195", null, 5000, Paid, 10, 500, null, null, 4, 20, Deducted, null, null, null, "N", "DTAA", null, "ROYALTY", "UNITED KINGDOM", 2 }).ToArray(),
             Deductee(3, 2, null, "M/s", "DELTA GMBH", "AABCD1234E", "02").Concat(new object[] { "195", null, 7000, Paid, null, null, null, null, null, null, null, null, "NIL RATE CERTIFICATE", "CERT1234", "N", "DTAA", null, "DIVIDEND", "GERMANY", null }).ToArray()
         };
+        deductions = deductions.Take(2 + deductionRows).ToArray();
         object[][] challans =
         {
             Form27ColumnList.ChallanColumnNames,

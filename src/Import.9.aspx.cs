@@ -67,9 +67,10 @@ public partial class Import : BasePage
             }
         // panRef is cleared at the start of each call.
         panRef = string.Empty;
-        // Both counters start at the branch's current maximum and are post-decremented once per
-        // new deductee, so the first row takes the maximum itself. For example, if pan is 120, the
-        // codes are "000120", "000119" and so on, padded to six digits by D6.
+        // serial is the branch's highest serial number and pan the number that follows its highest
+        // PAN reference or deductee code; both count up once per new deductee, so no number taken
+        // is given again. For example, if serial is 7 and pan is 120, the serials are 8, 9 and
+        // the codes "000120", "000121" and so on, padded to six digits by D6.
         int pan = Convert.ToInt32(new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false).Substring(5));
         int serial = new ImportExportFacade().GetMaxDeducteeSerialNo(SessionHelper.Current.SelectedBranchID, false);
 
@@ -111,12 +112,12 @@ public partial class Import : BasePage
         if (formID == 2)//means (26Q)
         {
             // ToList runs the projection straight away, in list order, so serial and pan are
-            // decremented in the same order as the D26 rows.
+            // incremented in the same order as the D26 rows.
             var newDeductees = D26.Select(ded =>
                 new
                 {
                     BRANCHID = SessionHelper.Current.SelectedBranchID,
-                    SERIALNO = serial--,
+                    SERIALNO = ++serial,
                     COUNTRYID = -1,
                     DEDUCTEENAME = ded.DeducteeName,
                     ZIPCODE = ded.ZipCode,
@@ -130,7 +131,7 @@ public partial class Import : BasePage
                     REMARKS = ded.Remarks,
                     PAN = ded.PAN,
                     ADDRESS = ded.FlatDoorBlockNo + "," + ded.NameOfPremisesBuilding + "," + ded.RoadStreetLane + "," + ded.AreaLocality + "," + ded.CityTownDistrict,
-                    DEDUCTEECODE = pan--.ToString("D6"),
+                    DEDUCTEECODE = pan++.ToString("D6"),
                     CATEGORYID = -1,
                     DEDUCTEEREFERENCENO_NEW = "",
                     RATE_NEW = (int?)null,
@@ -150,7 +151,7 @@ public partial class Import : BasePage
                 new
                 {
                     BRANCHID = SessionHelper.Current.SelectedBranchID,
-                    SERIALNO = serial--,
+                    SERIALNO = ++serial,
                     COUNTRYID = -1,
                     DEDUCTEENAME = ded.DeducteeName,
                     ZIPCODE = ded.ZipCode,
@@ -164,7 +165,7 @@ public partial class Import : BasePage
                     REMARKS = ded.Remarks,
                     PAN = ded.PAN,
                     ADDRESS = ded.FlatDoorBlockNo + "," + ded.NameOfPremisesBuilding + "," + ded.RoadStreetLane + "," + ded.AreaLocality + "," + ded.CityTownDistrict,
-                    DEDUCTEECODE = pan--.ToString("D6"),
+                    DEDUCTEECODE = pan++.ToString("D6"),
                     CATEGORYID = -1,
                     DEDUCTEEREFERENCENO_NEW = "",
                     RATE_NEW = (int?)null,

@@ -74,19 +74,20 @@ public class Form26And27ImportTests
     [Theory]
     [InlineData(2)]
     [InlineData(3)]
-    public void ASecondFileKeepsTheChallanLinksOfTheStoredDeductions(int formID)
+    public void ASecondFileKeepsTheStoredChallanLinksAndNumbersItsNewDeducteeAfterTheStoredOne(int formID)
     {
         using (var site = new SiteHost())
         {
             Access[] granted = { formID == 2 ? Access.Form26Q : Access.Form27Q };
             Func<int, byte[]> workbook = rows => formID == 2 ? Workbook26(deductionRows: rows) : Workbook27("UNITED KINGDOM", rows);
-            // The first deduction alone, then the whole file: deductions 2 and 3 are added
+            // The first deduction alone (deductee 1), then the whole file: deductions 2 and 3 and deductee 2 are added
             Upload(site, formID, granted, workbook(1), false, false);
             Upload(site, formID, granted, workbook(3), false, false);
 
             Assert.Equal(formID == 2 ? new[] { "1 1", "2 1", "3 2" } : new[] { "1 1", "2 2" },
                          Rows(site, "SELECT D.SERIALNO, C.SERIALNO FROM DEDUCTIONVIEW D JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID"
                                     + " JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID ORDER BY D.SERIALNO"));
+            Assert.Equal(new[] { "1 000001", "2 000002" }, Rows(site, "SELECT SERIALNO, DEDUCTEECODE FROM DEDUCTEE ORDER BY DEDUCTEEID"));
         }
     }
 

@@ -561,11 +561,12 @@ public partial class Import : BasePage
                                                   Amount = VIA.Amount
                                               }).ToList();
 
-                // The result of this insert is overwritten by the Section 10 insert before it is
-                // checked, so a Section 16 failure alone does not stop the import or show in the
-                // return value.
                 isImported = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
 
+                if (isImported)
+                {
+                    return isImported;
+                }
 
                 #endregion SECTION16 DETAILS
 
@@ -607,11 +608,15 @@ public partial class Import : BasePage
                 existsSection10Details = null;
                 _Section10 = null;
                 dtExistDeductee = null;
+
+                if (isImported)
+                {
+                    return isImported;
+                }
                 #endregion SECTION10 DETAILS
 
-                // Renumbering the employee serial numbers runs after all inserts, and its string
-                // result replaces isImported outright. That means earlier Section 16 and Section
-                // 10 results are discarded here.
+                // Renumbering the employee serial numbers runs after all inserts have succeeded,
+                // and its string result becomes isImported.
                 String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
                 isImported = Common.ConvertToBoolean(RecNo);
             }
@@ -935,10 +940,12 @@ public partial class Import : BasePage
                                                   Amount = VIA.Amount
                                               }).ToList();
 
-                // As in the reference-number branch, the result of this Section 16 insert is
-                // overwritten by the Section 10 insert that follows.
                 isImported = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
 
+                if (isImported)
+                {
+                    return isImported;
+                }
 
                 #endregion SECTION16 DETAILS
 
@@ -978,10 +985,15 @@ public partial class Import : BasePage
                 existsSection10Details = null;
                 _Section10 = null;
                 dtExistDeductee = null;
+
+                if (isImported)
+                {
+                    return isImported;
+                }
                 #endregion SECTION10 DETAILS
 
-                // This renumbering replaces isImported with its own converted result, as it does
-                // in the reference-number branch.
+                // This renumbering runs after all inserts have succeeded and its converted result
+                // becomes isImported, as it does in the reference-number branch.
                 String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
                 isImported = Common.ConvertToBoolean(RecNo);
             }

@@ -82,7 +82,9 @@ public partial class Import : BasePage
 
             // panRef is reset before building new deductees so that GetMaxPanReference continues
             // numbering from the branch maximum fetched just below. Without the reset it would
-            // continue from whatever an earlier import left behind.
+            // continue from whatever an earlier import left behind. Each new employee takes the
+            // reference its deductee gets, so that the join on name, PAN and PAN reference further
+            // down finds that deductee and no other of the same name and PAN.
             panRef = "";
             string pan = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, true);
 
@@ -99,7 +101,7 @@ public partial class Import : BasePage
                                     Salutation = sal.employee.Salutation,
                                     DeducteeName = sal.employee.DeducteeName,
                                     PAN = sal.employee.PAN,
-                                    PANReference = sal.employee.PAN == "PANAPPLIED" || sal.employee.PAN == "PANINVALID" || sal.employee.PAN == "PANNOTAVBL" ? GetMaxPanReference(pan) : "",
+                                    PANReference = sal.employee.PAN == "PANAPPLIED" || sal.employee.PAN == "PANINVALID" || sal.employee.PAN == "PANNOTAVBL" ? (sal.employee.PANReference = GetMaxPanReference(pan)) : "",
                                     Address1 = sal.employee.Address1,
                                     Address2 = sal.employee.Address2,
                                     Address3 = sal.employee.Address3,

@@ -153,8 +153,8 @@ public partial class Import : BasePage
         }
         else { ShowAlertMessage("Error occurred during importing."); }
 
-        // The warnings file is written only when the import succeeded. After a failure, the user
-        // sees the error alert and no warnings.
+        // The warnings file, or else the success alert, comes only when the import succeeded. After
+        // a failure, the user sees the error alert alone.
         if (partPaymentWarnings.Count > 0 && executeCode != false)
         {
             DataSet Errors = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(partPaymentWarnings.GetType().GetGenericArguments()[0], partPaymentWarnings);
@@ -163,7 +163,7 @@ public partial class Import : BasePage
             hlnkOpenErrors.Text = "View Warning(s)";
             ShowAlertMessage("Some deduction(s) are skipped due to partpayment");
         }
-        else
+        else if (executeCode)
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "alert", "ShowAlert();", true);
 
         // The cached import data and errors are cleared so a later postback cannot re-import the
@@ -194,7 +194,7 @@ public partial class Import : BasePage
             hlnkOpenErrors.Text = "View Warning(s)";
             ShowAlertMessage("Some deduction(s) are skipped due to partpayment");
         }
-        else
+        else if (executeCode)
             ShowAlertMessage("Data imported successfully.");
 
         ViewState["importRecords"] = null;

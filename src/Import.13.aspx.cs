@@ -114,11 +114,10 @@ public partial class Import : BasePage
 				DataTable existingChallan = new ImportExportFacade().GetChallanDetail(SessionHelper.Current.SelectedBranchID, 1, Convert.ToInt32(cmbQuarter.SelectedItem.Value));
 				var deducIDs = existingDeduction.AsEnumerable().Select(ded => new { ERETURNID = ded.Field<int>("ERETURNID"), SERIALNO = ded.Field<int>("SERIALNO"), DEDUCTIONID = ded.Field<int>("DEDUCTIONID") }).ToList();
 				var chalIDs = existingChallan.AsEnumerable().Select(cha => new { ERETURNID = cha.Field<int>("ERETURNID"), SERIALNO = cha.Field<int>("SERIALNO"), CHALLANID = cha.Field<int>("CHALLANID") }).ToList();
-				// Every deduction is joined to every challan that has the same ERETURNID, so one
-				// deduction can get several link rows. Only deductions whose serial number is
-				// already in DEDUCTIONDETAIL are linked, which is why this runs after the first
-				// bulk insert.
-				var list2 = (from d in (from ded in duck join dedIDs in deducIDs on ded.DeductionSerialNo equals dedIDs.SERIALNO select new { ded, dedIDs }) join chaIDs in chalIDs on d.dedIDs.ERETURNID equals chaIDs.ERETURNID select new { ERETURNID = -1, DEDUCTIONID = d.dedIDs.DEDUCTIONID, CHALLANID = chaIDs.CHALLANID, BRANCHID = SessionHelper.Current.SelectedBranchID }).ToList();
+				// Each deduction is joined to the challan of its challan serial number. Only
+				// deductions whose serial number is already in DEDUCTIONDETAIL are linked, which is
+				// why this runs after the first bulk insert.
+				var list2 = (from d in (from ded in duck join dedIDs in deducIDs on ded.DeductionSerialNo equals dedIDs.SERIALNO select new { ded, dedIDs }) join chaIDs in chalIDs on d.ded.ChallanSerialNo equals chaIDs.SERIALNO select new { ERETURNID = -1, DEDUCTIONID = d.dedIDs.DEDUCTIONID, CHALLANID = chaIDs.CHALLANID, BRANCHID = SessionHelper.Current.SelectedBranchID }).ToList();
 				if (!DB.BulkInsert(ToNullDataTable(list2), "DEDCHALINK")) return false;
 				//2021-12-28 IImported Challan allocation TO Deduction is write above
 			}

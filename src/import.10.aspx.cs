@@ -112,8 +112,8 @@ public partial class Import : BasePage
                     sb = sb.Append(de.DEDUCTEEID + ",");
 
                 }
-                // Drops the trailing comma, so "12,15," becomes "12,15".
-                String ids = sb.ToString().Substring(0, sb.ToString().Length - 1);
+                // Drops the trailing comma, so "12,15," becomes "12,15"; a batch with no rows gives "".
+                String ids = sb.ToString().TrimEnd(',');
 
                 // Deductee totals are updated only after their deductions are stored. A failed
                 // insert ends the import without updating that batch's totals.

@@ -87,6 +87,7 @@ public class Form26And27ImportTests
             Assert.Equal(formID == 2 ? new[] { "1 1", "2 1", "3 2" } : new[] { "1 1", "2 2" },
                          Rows(site, "SELECT D.SERIALNO, C.SERIALNO FROM DEDUCTIONVIEW D JOIN LINKVIEW L ON L.DEDUCTIONID = D.DEDUCTIONID"
                                     + " JOIN CHALLANVIEW C ON C.CHALLANID = L.CHALLANID ORDER BY D.SERIALNO"));
+            // Deductee 2 takes the serial number and code after those of deductee 1
             Assert.Equal(new[] { "1 000001", "2 000002" }, Rows(site, "SELECT SERIALNO, DEDUCTEECODE FROM DEDUCTEE ORDER BY DEDUCTEEID"));
         }
     }

@@ -116,7 +116,30 @@ public class SalaryImportTests
         }
     }
 
-    /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, and presses Import; with customer IDs, the box ticked.</summary>
+    [Fact]
+    public void ListsTwoEmployeesGivenOneReferenceNumber()
+    {
+        using (var site = new SiteHost())
+        {
+            // The Bulk Challan licence offers the customer-ID box; Asha takes Ravi's reference number, with Sita between them
+            Browser browser = Open(site, 1, 4, Access.Form24Q, Access.BulkChallan);
+            object[] ravi = Ravi(), sita = Sita(300000), asha = Sita(300000);
+            ravi[0] = asha[0] = "E1";
+            sita[0] = "E2";
+            asha[2] = "ASHA RAO";
+            asha[3] = "ABCPR9012C";
+
+            string html = Import(browser, Sheet(ravi, sita, asha), customerIDs: true);
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            Assert.Contains("Name Mismatch Found", errors);
+            Assert.Contains("PAN Mismatch Found", errors);
+            Assert.Empty(Column(site, "SELECT SALARYDETAILID FROM SALARYDETAIL"));
+        }
+    }
+
+    /// <summary>Uploads the workbook as salary details of Form 24Q, quarter 4, with the customer-ID box ticked if asked, and presses Import.</summary>
     static string Import(Browser browser, byte[] xls, bool customerIDs = false)
     {
         var fields = new Dictionary<string, string>

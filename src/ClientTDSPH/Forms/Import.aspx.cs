@@ -113,7 +113,7 @@
             }
 
             // First levl Sorting
-            listOfSalarySorted = listOfSalary.OrderBy(item => item.employee.SerialNumber).ToList();
+            listOfSalarySorted = listOfSalary.OrderBy(item => this.chkCustID.Checked ? item.employee.ReferenceNumber : string.Empty).ThenBy(item => item.employee.SerialNumber).ToList();
 
             // Resetting to default value
             rowNo = listOfSalarySorted[0].employee.RowNo;
@@ -129,8 +129,7 @@
             for (int i = 1; i < listOfSalarySorted.Count; i++)
             {
                 // With the reference option on, groups are keyed by reference number instead of
-                // serial number. Rows are still ordered by serial, so equal reference numbers are
-                // only grouped when they are adjacent in that order.
+                // serial number, and rows are ordered by reference number first.
                 if (!this.chkCustID.Checked)
                 {
                     if (serialNo == listOfSalarySorted[i].employee.SerialNumber)

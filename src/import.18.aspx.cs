@@ -55,7 +55,7 @@ public struct ImportChallan
             return false;
         }
 
-        return challan.Equals(challan.ChallanSNo);
+        return this.ChallanSNo.Equals(challan.ChallanSNo);
     }
 
     // If Equals() returns true for a pair of objects  
@@ -103,7 +103,7 @@ public struct ImportDeductee
             return false;
         }
 
-        return deductee.Equals(deductee.ReferenceNo) && deductee.Equals(deductee.Serailno) && this.RowNo.Equals(deductee.RowNo);
+        return string.Equals(this.ReferenceNo, deductee.ReferenceNo) && this.Serailno.Equals(deductee.Serailno) && this.RowNo.Equals(deductee.RowNo);
     }
 
     public override int GetHashCode()
@@ -141,7 +141,7 @@ public struct ImportDeduction
             return false;
         }
 
-        return deduction.Equals(deduction.DeductionSerialNo);
+        return this.DeductionSerialNo.Equals(deduction.DeductionSerialNo);
     }
 
     // If Equals() returns true for a pair of objects  
@@ -190,7 +190,7 @@ public struct ImportSalary
             return false;
         }
 
-        return salary.Equals(salary.SerialNo) && salary.Equals(salary.ReferenceNo) && salary.Equals(salary.SalarySectionID);
+        return this.SerialNo.Equals(salary.SerialNo) && string.Equals(this.ReferenceNo, salary.ReferenceNo) && this.SalarySectionID.Equals(salary.SalarySectionID);
     }
 
     // If Equals() returns true for a pair of objects  

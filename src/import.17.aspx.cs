@@ -207,7 +207,7 @@ public partial class Import : BasePage
                             ColumnID = 4,
                             Description = string.Format("Name Mismatch Found; For Employee ID: {0} in reference row {1}, " +
                                                             ";Name given is '{2}'; In row {3} name is given as '{4}'"
-                                                            , firstSerialNo, firstRow, firstEmpName,
+                                                            , firstSerialNo, firstRow + rowCounter, firstEmpName,
                                                             deductionForm24OrderedList[i].RowNo + rowCounter, deductionForm24OrderedList[i].EmployeeName)
 
                         });
@@ -224,7 +224,7 @@ public partial class Import : BasePage
                             Description = string.Format("PAN Mismatch Found; For Employee Name: '{0}' in reference row {1}, " +
                                                             "PAN given is '{2}'; In row {3} PAN is given as '{4}'"
                                                             , firstEmpName, firstRow + rowCounter, firstPan,
-                                                            deductionForm24OrderedList[i].RowNo, deductionForm24OrderedList[i].PAN)
+                                                            deductionForm24OrderedList[i].RowNo + rowCounter, deductionForm24OrderedList[i].PAN)
                         });
                     }
                     
@@ -254,7 +254,7 @@ public partial class Import : BasePage
                 // Records with the same serial number only move the reference forward.
                 if (firstSerialNo != list24[i].EmployeeSerialNO)
                 {
-                    if (firstPan != "PANAPPLIED" || firstPan != "PANINVALID" || firstPan != "PANNOTAVBL")
+                    if (firstPan != "PANAPPLIED" && firstPan != "PANINVALID" && firstPan != "PANNOTAVBL")
                     {
                         if (firstEmpName == list24[i].EmployeeName && firstPan==list24[i].PAN )
                         {
@@ -334,7 +334,7 @@ public partial class Import : BasePage
                                 ColumnID = 2,
                                 Description = string.Format("Deductee Serial No. Mismatch Found; For Deductee : {0} in reference row {1}, " +
                                                             "Serial No. given is '{2}'; In row {3} Serial No. is given as '{4}'"
-                                                            , firstName, firstRow, firstSerialNo,
+                                                            , firstName, firstRow + rowCounter, firstSerialNo,
                                                             list26[i].RowNo + rowCounter, list26[i].DeducteeSerialNo)
                             });
                         }

@@ -1573,12 +1573,10 @@ public partial class Import : BasePage
 					deductionForm24.Mode = "O";
 					if (!chkDeleteRecords.Checked)
 					{	
-						// isPPExist is set on the first deduction whose serial has a part payment
-						// and is not reset inside the loop. Every later row then goes to the
-						// part-payment list instead of deductionList.
+						// isPPExist is set for each deduction whose serial has a part payment. Such a
+						// row goes to the part-payment list instead of deductionList.
 						if (idCount.Count > 0)
-							if (idCount.Exists(item => item == deductionForm24.DeductionSerialNo) == true)
-								isPPExist = true;
+							isPPExist = idCount.Exists(item => item == deductionForm24.DeductionSerialNo);
 					}
 
 					if (hasError == false)

@@ -1990,10 +1990,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     // keeps it from being read as null.
                     if (Partpaymentlist.Count() > 0)
                     {
-                        if (Partpaymentlist.Exists(item => item == deductionForm26.DeductionSerialNo))
-                        {
-                            partpaymentcheck = true;
-                        }
+                        partpaymentcheck = Partpaymentlist.Exists(item => item == deductionForm26.DeductionSerialNo);
                     }
                 }
                 if (!hasErrors)

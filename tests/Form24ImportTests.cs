@@ -66,6 +66,18 @@ public class Form24ImportTests
         }
     }
 
+    [Fact]
+    public void KeepsAStoredDeductionPaidInPartsAndImportsTheRowsAfterIt()
+    {
+        using (SiteHost site = Site())
+        {
+            PartPaid(site, 1, 1, "92B");
+            Import24(site.Browser(), Workbook.Form24(1000));
+
+            Assert.Equal(new[] { "1 0", "2 1040", "3 1040" }, Rows(site, "SELECT SERIALNO, TDS FROM DEDUCTIONVIEW ORDER BY SERIALNO"));
+        }
+    }
+
     /// <summary>The numbers of challans, deductees, employees, deductions and links.</summary>
     static long[] Counts(SiteHost site)
     {

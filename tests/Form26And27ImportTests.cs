@@ -129,6 +129,18 @@ public class Form26And27ImportTests
         }
     }
 
+    [Fact]
+    public void KeepsAStored26QDeductionPaidInPartsAndImportsTheRowsAfterIt()
+    {
+        using (var site = new SiteHost())
+        {
+            PartPaid(site, 2, 1, "194C");
+            Import26(site);
+
+            Assert.Equal(new[] { "1 0", "2 50", "3 2000" }, Rows(site, "SELECT SERIALNO, TDS FROM DEDUCTIONVIEW ORDER BY SERIALNO"));
+        }
+    }
+
     /// <summary>Uploads the 26Q workbook; with customer IDs, in the layout with the ReferenceNo column and the box ticked</summary>
     static string Import26(SiteHost site, bool onlyMaster = false, bool customerIDs = false)
     {

@@ -59,6 +59,14 @@ public static class SiteData
                    + " VALUES (1, @p0, @p1, 'ACME INDUSTRIES LTD', 'MUMA12345B', 'AAACA1234F', 1, 9)", form, quarter);
     }
 
+    /// <summary>A stored deduction of branch 1 for the form and quarter 1, of the serial number and section, paid in two parts (linked to two challans).</summary>
+    public static void PartPaid(SiteHost site, int form, int serialNo, string section)
+    {
+        Rows(site, "INSERT INTO DEDUCTIONDETAIL (BranchID, FormID, Quarter, DeductionSerialNo, SectionID)"
+                   + " SELECT 1, @p0, 1, @p1, SECTIONID FROM TAXSECTION WHERE FORMTYPE = @p0 AND SECTIONNAME = @p2", form, serialNo, section);
+        Rows(site, "INSERT INTO DEDCHALINK (DeductionID, ChallanID, BranchID) SELECT MAX(DEDUCTIONID), 1, 1 FROM DEDUCTIONDETAIL UNION ALL SELECT MAX(DEDUCTIONID), 2, 1 FROM DEDUCTIONDETAIL");
+    }
+
     /// <summary>Branch 1 with its deductor for the form and quarter, a licence granting the features for 2019, and the page opened in a new browser.</summary>
     public static Browser Open(SiteHost site, int form, int quarter, params Access[] granted)
     {

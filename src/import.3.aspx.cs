@@ -453,7 +453,7 @@ public partial class Import : BasePage
 				// which fields are blanked.
 				if (challan.ModeOfPayment == ModeOfPayment.ChequeDD)
 				{
-					paymentColumn = Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012 ? 15 : 14;
+					paymentColumn = Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012 ? 14 : 12;
 					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
 					if (ValidateNumber(inputValue))
 					{
@@ -532,8 +532,8 @@ public partial class Import : BasePage
 						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, paymentColumn, columnNamesChallan[paymentColumn], "Cheque/DD Number is mandatory"));
 					}
 					paymentColumn++;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
-					if (challanTable.Rows[_chalLanRow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][paymentColumn]).Trim();
+					if (challanTable.Rows[_chalLanRow][paymentColumn].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -556,7 +556,8 @@ public partial class Import : BasePage
 						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, paymentColumn, columnNamesChallan[paymentColumn], "Specify Valid Date"));
 					}
 					_errorrow++;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					paymentColumn++;
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][paymentColumn]).Trim();
 					var errmsg1 = "";
 					if (ValidateLength(inputValue, 75, true, out errmsg1))
 					{

@@ -78,6 +78,20 @@ public class Form24ImportTests
         }
     }
 
+    [Fact]
+    public void ReadsTheChequeNumberDateAndBankOfAChallanPaidByCheque()
+    {
+        using (SiteHost site = Site())
+        {
+            object[] cheque = Workbook.Challan24(1, 2000, 80).Take(14).Concat(new object[] { "Cheque/DD", "123456", new DateTime(2019, 5, 5), "STATE BANK" }).ToArray();
+            string html = Import24(site.Browser(), Workbook.Xls(new[] { Workbook.DeductionHeaders24, new object[0], Workbook.Deduction24(1, 1, "ASHA RAO", "ABCPR1234K", 1000, 40, 1) },
+                                                               new[] { Workbook.ChallanHeaders24, new object[0], cheque }));
+
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
+            Assert.Equal(new[] { "123456 2019-05-05 STATE BANK" }, Rows(site, "SELECT m_ChequeNumber, date(m_ChequeDate), m_BankNameIfCheque FROM CHALLANDETAIL"));
+        }
+    }
+
     /// <summary>The numbers of challans, deductees, employees, deductions and links.</summary>
     static long[] Counts(SiteHost site)
     {

@@ -363,10 +363,9 @@ public partial class Import : BasePage
 					{
 						if (ValidateDecimalNumber(inputValue))
 						{
-							// The total must equal the exact floating-point sum of the component
-							// cells, with no tolerance. Example: 1000 + 100 + 20 must be entered
-							// as exactly 1120.
-							if (challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others+ challan.Fee == Convert.ToDouble(inputValue))
+							// The total must equal the sum of the component cells, rounded to the
+							// paise. Example: 1000 + 100 + 20 must be entered as 1120.
+							if (Math.Round(challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others+ challan.Fee, 2) == Convert.ToDouble(inputValue))
 							{
 								challan.TotalChallanAmount = Convert.ToDouble(inputValue);
 							}

@@ -268,12 +268,14 @@ public partial class Import : BasePage, IRequiresSessionState
             }
             //Validate Surcharge
             inputValue = Convert.ToString(dtChallans.Rows[rowNo][colNo]).Trim();
-            // Surcharge is only checked for format and is never assigned. It therefore stays 0 in
-            // the total comparison below.
             if (inputValue.Length > 0 && !ValidateDecimalNumber(inputValue))
             {
                 hasErrors = true;
                 challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Surcharge amount should not be specified for Form26"));
+            }
+            else if (inputValue.Length > 0)
+            {
+                challan.Surcharge = Convert.ToDouble(inputValue);
             }
             colNo++;
             //Validate Cess
@@ -345,10 +347,10 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 if (ValidateDecimalNumber(inputValue))
                 {
-                    // The total must equal the component sum exactly, compared as doubles. For
-                    // example, 1000 + 20 + 0 + 0 + 0 + 0 (income tax, fee, cess and the rest) must
-                    // be entered as 1020.
-                    if ((challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others + challan.Fee) == Convert.ToDouble(inputValue))
+                    // The total must equal the component sum, rounded to the paise. For example,
+                    // 1000 + 20 + 0 + 0 + 0 + 0 (income tax, fee, cess and the rest) must be
+                    // entered as 1020.
+                    if (Math.Round(challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others + challan.Fee, 2) == Convert.ToDouble(inputValue))
                     {
                         challan.TotalChallanAmount = Convert.ToDouble(inputValue);
                     }

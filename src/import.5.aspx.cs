@@ -392,9 +392,9 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 if (ValidateDecimalNumber(inputValue))
                 {
-                    // The total must equal the sum of the seven components exactly. For example,
-                    // 1000 + 100 + 40 + 0 + 0 + 0 + 0 requires a total of 1140.
-                    if ((challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others + challan.Fee) == Convert.ToDouble(inputValue))
+                    // The total must equal the sum of the seven components, rounded to the paise.
+                    // For example, 1000 + 100 + 40 + 0 + 0 + 0 + 0 requires a total of 1140.
+                    if (Math.Round(challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others + challan.Fee, 2) == Convert.ToDouble(inputValue))
                     {
                         challan.TotalChallanAmount = Convert.ToDouble(inputValue);
                     }

@@ -198,6 +198,24 @@ public partial class Import : BasePage, IRequiresSessionState
                 challan.IncomeTax = 0;
             }
 
+            inputValue = Convert.ToString(dtChallan.Rows[rowNo][3]).Trim();
+            if (inputValue.Length > 0)
+            {
+                if (ValidateDecimalNumber(inputValue))
+                {
+                    challan.Fee = Convert.ToDouble(inputValue);
+                }
+                else
+                {
+                    isErrors = true;
+                    challanErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ChallanColumnNames[3], "Specify Valid Amount"));
+                }
+            }
+            else
+            {
+                challan.Fee = 0;
+            }
+
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][4]).Trim();
             if (inputValue.Length > 0)
             {
@@ -289,13 +307,13 @@ public partial class Import : BasePage, IRequiresSessionState
             }
 
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][9]).Trim();
-            // The total must be above 0. It must also equal the six components exactly, compared
-            // as doubles. For example, 100 + 10 + 3 + 0 + 0 + 0 must be given as 113.
+            // The total must be above 0. It must also equal the seven components, rounded to the
+            // paise. For example, 100 + 10 + 3 + 0 + 0 + 0 + 0 must be given as 113.
             if (Common.ConvertToDouble(inputValue) > 0)
             {
                 if (ValidateDecimalNumber(inputValue))
                 {
-                    if ((challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others) == Convert.ToDouble(inputValue))
+                    if (Math.Round(challan.IncomeTax + challan.Surcharge + challan.EducationCess + challan.Interest + challan.Penalty + challan.Others + challan.Fee, 2) == Convert.ToDouble(inputValue))
                     {
                         challan.TotalChallanAmount = Convert.ToDouble(inputValue);
                     }

@@ -141,6 +141,26 @@ public class Form26And27ImportTests
         }
     }
 
+    /// <summary>A 26Q challan with surcharge, a 27Q one with paise: each total is the sum of the challan's amounts</summary>
+    [Theory]
+    [InlineData(2, "194C", 150, 10, 0, 160)]
+    [InlineData(3, "195", 150.1, 0, 10.2, 160.3)]
+    public void ImportsAChallanWhoseTotalIsTheSumOfItsAmounts(int formID, string section, double incomeTax, double surcharge, double cess, double total)
+    {
+        using (var site = new SiteHost())
+        {
+            object[] challan = Challan(1, section, incomeTax, cess);
+            challan[4] = surcharge;
+            challan[9] = total;
+            string[] headers = (formID == 2 ? Form26ColumnList.ColumnNames : Form27ColumnList.ColumnNames).Where(name => name != "ReferenceNo").ToArray();
+            Upload(site, formID, new[] { formID == 2 ? Access.Form26Q : Access.Form27Q },
+                   Workbook.Xls(new object[][] { headers, new object[] { "" } }, new[] { Form26ColumnList.ChallanColumnNames, new object[] { "" }, challan }), false, false);
+
+            Assert.Equal(new[] { incomeTax + " " + surcharge + " " + cess + " " + total },
+                         Rows(site, "SELECT m_IncomeTax, m_SurchargeAmount, m_EducationalCessAmount, m_TotalChallanAmount FROM CHALLANDETAIL"));
+        }
+    }
+
     /// <summary>Uploads the 26Q workbook; with customer IDs, in the layout with the ReferenceNo column and the box ticked</summary>
     static string Import26(SiteHost site, bool onlyMaster = false, bool customerIDs = false)
     {

@@ -18,7 +18,7 @@ public class Form27EImportTests
     {
         using (var site = new SiteHost())
         {
-            string html = Import(site, Collected);
+            string html = Import(site, Workbook27E(Collected));
 
             Assert.Equal(new[] { "Data imported successfully." }, Alerts(html));
             Assert.Equal(new[] { "1 206CE 300 300" },
@@ -40,7 +40,7 @@ public class Form27EImportTests
     {
         using (var site = new SiteHost())
         {
-            string html = Import(site, "31/02/2019");
+            string html = Import(site, Workbook27E("31/02/2019"));
 
             Assert.Contains("Invalid data found in uploaded file", html);
             string errors = File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
@@ -52,10 +52,22 @@ public class Form27EImportTests
         }
     }
 
-    /// <summary>Uploads the 27EQ workbook</summary>
-    static string Import(SiteHost site, object secondDate)
+    [Fact]
+    public void ImportsAChallanWhoseTotalIsTheSumOfItsAmountsWithPaiseAndFee()
     {
-        return Open(site, 4, 1, Access.Form27EQ).Upload("uploadfile", "collections.xls", Workbook27E(secondDate), "btnImport",
+        using (var site = new SiteHost())
+        {
+            object[] challan = { 1, "206CE", 150.1, 20, null, 10.2, null, null, null, 180.3, "200-Payable by Taxpayer", 10001, Paid, "0510308", "Bank Challan" };
+            Import(site, Workbook.Xls(new object[][] { Form27EColumnList.ColumnNames, new object[] { "" } }, new[] { Form27EColumnList.ChallanColumnNames, new object[] { "" }, challan }));
+
+            Assert.Equal(new[] { "150.1 20 10.2 180.3" }, Rows(site, "SELECT m_IncomeTax, m_Fee, m_EducationalCessAmount, m_TotalChallanAmount FROM CHALLANDETAIL"));
+        }
+    }
+
+    /// <summary>Uploads a 27EQ workbook</summary>
+    static string Import(SiteHost site, byte[] workbook)
+    {
+        return Open(site, 4, 1, Access.Form27EQ).Upload("uploadfile", "collections.xls", workbook, "btnImport",
                                                         new Dictionary<string, string> { ["cmbForm"] = "4", ["cmbQuarter"] = "1" });
     }
 

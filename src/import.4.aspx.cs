@@ -1233,6 +1233,11 @@ public partial class Import : BasePage, IRequiresSessionState
                                 errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));
                             }
                         }
+                        else
+                        {
+                            hasErrors = true;
+                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section is not valid"));
+                        }
                         // A deduction serial number already linked in storage must keep its stored
                         // section.
                         Deduction Lo = deductionlist.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).Count() > 0 ? deductionlist.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).First() : null;

@@ -1490,6 +1490,11 @@ public partial class Import : BasePage, IRequiresSessionState
                     }
 
                 }
+                else
+                {
+                    errflg = true;
+                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section is not valid"));
+                }
                 // A deduction serial number already stored must keep its stored section.
                 int indexOfAddedDeduction = lisdeduction.FindIndex(item => item.DeductionSerialNo == deductionForm27.DeductionSerialNo);
                 if (indexOfAddedDeduction != -1 && deductionForm27.SectionID != lisdeduction[indexOfAddedDeduction].SectionID )

@@ -1021,6 +1021,11 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     deductionForm27.SectionID = sectionId;
                 }
+                else
+                {
+                    isErrors = true;
+                    deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Section is not valid"));
+                }
                
                 // This is to check whether Section can be updated or not
                 if (deducAlreadyLinkedWithPayment.Where(item => item.DeductionSerialNo == deductionForm27.DeductionSerialNo).Count() > 0)

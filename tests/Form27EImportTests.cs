@@ -53,6 +53,18 @@ public class Form27EImportTests
     }
 
     [Fact]
+    public void ACollectionUnderASectionNotInTheListIsReported()
+    {
+        using (var site = new SiteHost())
+        {
+            string html = Import(site, Workbook27E(Collected, "206CZ"));
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            Assert.Contains("Section is not valid", File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html")));
+        }
+    }
+
+    [Fact]
     public void ImportsAChallanWhoseTotalIsTheSumOfItsAmountsWithPaiseAndFee()
     {
         using (var site = new SiteHost())
@@ -73,16 +85,16 @@ public class Form27EImportTests
 
     /// <summary>
     /// A 27EQ workbook: one challan (206CE, 300 paid by bank challan) for a collection of 100 from RAVI METALS
-    /// and one of 200 (collected on secondDate) from SURESH KUMAR
+    /// and one of 200 (collected on secondDate, under the section given) from SURESH KUMAR
     /// </summary>
-    internal static byte[] Workbook27E(object secondDate)
+    internal static byte[] Workbook27E(object secondDate, string secondSection = "206CE")
     {
         object[][] collections =
         {
             Form27EColumnList.ColumnNames,
             new object[] { "" },
             Collection(1, 1, "M/s", "RAVI METALS", "AAAFR1234B", 10000, 100, Collected),
-            Collection(2, 2, "Mr", "SURESH KUMAR", "ABCPK1234C", 20000, 200, secondDate)
+            Collection(2, 2, "Mr", "SURESH KUMAR", "ABCPK1234C", 20000, 200, secondDate, secondSection)
         };
         object[][] challans =
         {
@@ -94,12 +106,12 @@ public class Form27EImportTests
     }
 
     /// <summary>
-    /// A collection row of section 206CE at 1%, linked to challan 1: the amount is both the value of purchase and
+    /// A collection row of the section (206CE) at 1%, linked to challan 1: the amount is both the value of purchase and
     /// the amount received, on 5 May 2019
     /// </summary>
-    static object[] Collection(int serialNo, int collecteeSerialNo, string title, string name, string pan, double amount, double tax, object collected)
+    static object[] Collection(int serialNo, int collecteeSerialNo, string title, string name, string pan, double amount, double tax, object collected, string section = "206CE")
     {
         return new object[] { serialNo, collecteeSerialNo, title, name, pan, "", "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", "400001", null, null,
-                              "206CE", amount, amount, Collected, 1, tax, null, null, null, null, collected, null, null, null, null, 1 };
+                              section, amount, amount, Collected, 1, tax, null, null, null, null, collected, null, null, null, null, 1 };
     }
 }

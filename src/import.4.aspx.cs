@@ -1225,9 +1225,10 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                                 deductionForm26.SectionID = taxSectionID;
 
-                            // The payment date is read from fixed column 18 rather than colNo, to
-                            // test whether 194N is used before 01/09/2019.
-                            if (Common.ConvertToDateTime(dtDeductions.Rows[rowNo][18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
+                            // The payment date is read from fixed column 18 (19 with the IsKB
+                            // ReferenceNo column) rather than colNo, to test whether 194N is used
+                            // before 01/09/2019.
+                            if (Common.ConvertToDateTime(dtDeductions.Rows[rowNo][IsKB ? 19 : 18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
                             {
                                 hasErrors = true;
                                 errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));

@@ -1481,9 +1481,9 @@ public partial class Import : BasePage, IRequiresSessionState
                     {
                         deductionForm27.SectionID = k;
                     }
-                    // Column 18 is read directly as the credited date to check 194N's start of
-                    // 01/09/2019, whatever the cursor position.
-                    if (Common.ConvertToDateTime(excelData.Rows[rowcount][18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
+                    // The credited date (column 18, or 19 with the IsKB ReferenceNo column) is read
+                    // directly to check 194N's start of 01/09/2019, whatever the cursor position.
+                    if (Common.ConvertToDateTime(excelData.Rows[rowcount][IsKB ? 19 : 18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
                     {
                         errflg = true;
                         lstErrorMsg1.Add(CreateError(rowcount + ii, 16, Form26ColumnList.ColumnNames[16], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));

@@ -161,6 +161,25 @@ public class Form26And27ImportTests
         }
     }
 
+    [Fact]
+    public void With27QCustomerIDsA194NPaymentBeforeSeptember2019IsReported()
+    {
+        using (var site = new SiteHost())
+        {
+            object[][] deductions =
+            {
+                Form27ColumnList.ColumnNames,
+                new object[] { "" },
+                Deductee(1, 1, "C1", "M/s", "GAMMA LIMITED", "AABCG1234D", "02").Concat(new object[] { "194N", null, 50000, Paid, 2, 1000, null, null, 4, 40, Deducted, null, null, null, "N", "DTAA", null, "ROYALTY", "UNITED KINGDOM", 1 }).ToArray()
+            };
+            string html = Upload(site, 3, new[] { Access.Form27Q, Access.BulkChallan },
+                                 Workbook.Xls(deductions, new[] { Form27ColumnList.ChallanColumnNames, new object[] { "" }, Challan(1, "194N", 1000, 40) }), false, true);
+
+            Assert.Contains("Invalid data found in uploaded file", html);
+            Assert.Contains("Section 194N is applicable from 01/09/2019 onwards.", File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html")));
+        }
+    }
+
     /// <summary>Uploads the 26Q workbook; with customer IDs, in the layout with the ReferenceNo column and the box ticked</summary>
     static string Import26(SiteHost site, bool onlyMaster = false, bool customerIDs = false)
     {

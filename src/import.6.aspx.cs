@@ -1315,8 +1315,10 @@ public partial class Import : BasePage, IRequiresSessionState
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][26]).Trim();
             if (inputValue.Trim().Length > 0)
             {
-                // An invalid certificate date adds no error. The value then stays at the default
-                // date set at 663.
+                if (dtDeduction.Rows[rowNo][26].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+                {
+                    inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
+                }
                 if (ValidateDate(inputValue))
                 {
                     if (ValidateDateQuarter(inputValue))
@@ -1328,6 +1330,11 @@ public partial class Import : BasePage, IRequiresSessionState
                         isErrors = true;
                         deductionErrorList.Add(CreateError(rowNo + row, 26, Form27EColumnList.ColumnNames[26], "Date should be with in the quarter of financial year"));
                     }
+                }
+                else
+                {
+                    isErrors = true;
+                    deductionErrorList.Add(CreateError(rowNo + row, 26, Form27EColumnList.ColumnNames[26], "Specify Valid Date"));
                 }
             }
 

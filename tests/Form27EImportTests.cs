@@ -65,6 +65,16 @@ public class Form27EImportTests
     }
 
     [Fact]
+    public void ImportsTheCertificateDateOfACollection()
+    {
+        using (var site = new SiteHost())
+        {
+            Assert.Equal(new[] { "Data imported successfully." }, Alerts(Import(site, Workbook27E(Collected, certificateDate: Paid))));
+            Assert.Equal(new[] { "2 2019-06-06" }, Rows(site, "SELECT SerialNo, date(CertificateDate) FROM DEDUCTIONDETAIL WHERE CertificateDate IS NOT NULL"));
+        }
+    }
+
+    [Fact]
     public void ImportsAChallanWhoseTotalIsTheSumOfItsAmountsWithPaiseAndFee()
     {
         using (var site = new SiteHost())
@@ -85,16 +95,16 @@ public class Form27EImportTests
 
     /// <summary>
     /// A 27EQ workbook: one challan (206CE, 300 paid by bank challan) for a collection of 100 from RAVI METALS
-    /// and one of 200 (collected on secondDate, under the section given) from SURESH KUMAR
+    /// and one of 200 (collected on secondDate, under the section and with the certificate date given) from SURESH KUMAR
     /// </summary>
-    internal static byte[] Workbook27E(object secondDate, string secondSection = "206CE")
+    internal static byte[] Workbook27E(object secondDate, string secondSection = "206CE", object certificateDate = null)
     {
         object[][] collections =
         {
             Form27EColumnList.ColumnNames,
             new object[] { "" },
             Collection(1, 1, "M/s", "RAVI METALS", "AAAFR1234B", 10000, 100, Collected),
-            Collection(2, 2, "Mr", "SURESH KUMAR", "ABCPK1234C", 20000, 200, secondDate, secondSection)
+            Collection(2, 2, "Mr", "SURESH KUMAR", "ABCPK1234C", 20000, 200, secondDate, secondSection, certificateDate)
         };
         object[][] challans =
         {
@@ -109,9 +119,10 @@ public class Form27EImportTests
     /// A collection row of the section (206CE) at 1%, linked to challan 1: the amount is both the value of purchase and
     /// the amount received, on 5 May 2019
     /// </summary>
-    static object[] Collection(int serialNo, int collecteeSerialNo, string title, string name, string pan, double amount, double tax, object collected, string section = "206CE")
+    static object[] Collection(int serialNo, int collecteeSerialNo, string title, string name, string pan, double amount, double tax, object collected,
+                               string section = "206CE", object certificateDate = null)
     {
         return new object[] { serialNo, collecteeSerialNo, title, name, pan, "", "12", "Sea View", "Marine Drive", "Fort", "Mumbai", "MAHARASHTRA", "400001", null, null,
-                              section, amount, amount, Collected, 1, tax, null, null, null, null, collected, null, null, null, null, 1 };
+                              section, amount, amount, Collected, 1, tax, null, null, null, null, collected, certificateDate, null, null, null, 1 };
     }
 }

@@ -1100,7 +1100,7 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 13, Form24ColumnList.ColumnNames[11], errormsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 13, Form24ColumnList.ColumnNames[13], errormsg));
 								}
 							}
 							else
@@ -1123,7 +1123,7 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 14, Form24ColumnList.ColumnNames[11], errormsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 14, Form24ColumnList.ColumnNames[14], errormsg));
 								}
 							}
 							else

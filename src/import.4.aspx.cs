@@ -955,7 +955,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (!ValidateLength(inputValue, 20, false, out dateFormatError))
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Code"));
+                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Code"));
                 }
                 else
                 {
@@ -966,7 +966,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify valid Code"));
+                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify valid Code"));
                     }
                 }
                 colNo++;

@@ -1170,7 +1170,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (!ValidateLength(inputValue, 20, false, out errorMessage))
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Code"));
+                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Code"));
             }
             else if (ValidateAlphaNumeric(inputValue))
             {
@@ -1181,7 +1181,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify valid Code"));
+                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify valid Code"));
 
             }
             #endregion
@@ -1267,7 +1267,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, 13, Form24ColumnList.ColumnNames[11], errorValue));
+                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
 
                     }
                 }
@@ -1275,7 +1275,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     errflg = true;
 
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 13, Form24ColumnList.ColumnNames[13], "Character '^' not allowed."));
+                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }
@@ -1297,13 +1297,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, 14, Form24ColumnList.ColumnNames[11], errorValue));
+                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 14, Form24ColumnList.ColumnNames[14], "Character '^' not allowed."));
+                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }

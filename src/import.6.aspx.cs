@@ -1034,7 +1034,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (deductionForm27.SectionID != objDeduction.SectionID)
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 16, Form26ColumnList.ColumnNames[16], "Deduction is already linked with section " + objDeduction.SectionName + "; Section can not be updated"));
+                        deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Deduction is already linked with section " + objDeduction.SectionName + "; Section can not be updated"));
                     }
                 }
             }
@@ -1368,7 +1368,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 29, Form27EColumnList.ColumnNames[15], "Special characters are not allowed for certificate no."));
+                    deductionErrorList.Add(CreateError(rowNo + row, 29, Form27EColumnList.ColumnNames[29], "Special characters are not allowed for certificate no."));
                 }
             }
             else

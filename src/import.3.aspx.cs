@@ -394,7 +394,7 @@ public partial class Import : BasePage
 					{
 						
                         // Only the two listed texts set MinorHead. Any other non-empty text is
-                        // accepted and leaves MinorHead unset.
+                        // rejected.
                         switch (inputValue)
                         {
                             case "200-Payable by Taxpayer":
@@ -404,6 +404,8 @@ public partial class Import : BasePage
                                 challan.MinorHead = 400;
                                 break;
                             default:
+                                hasError = true;
+                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify valid Type of Payment."));
                                 break;
                         }
                     }

@@ -378,8 +378,8 @@ public partial class Import : BasePage, IRequiresSessionState
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][colNo]).Trim();
                 if (inputValue.Length > 0)
                 {
-                    // Only these two exact strings set MinorHead. Any other non-empty text passes
-                    // without an error and leaves MinorHead unset.
+                    // Only these two exact strings set MinorHead. Any other non-empty text is
+                    // rejected.
                     switch (inputValue)
                     {
                         case "200-Payable by Taxpayer":
@@ -387,6 +387,10 @@ public partial class Import : BasePage, IRequiresSessionState
                             break;
                         case "400-Regular Assessment (Raised by I. T. Dept.)":
                             challan.MinorHead = 400;
+                            break;
+                        default:
+                            hasErrors = true;
+                            challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify valid Type of Payment."));
                             break;
                     }
                 }

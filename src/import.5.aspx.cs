@@ -425,7 +425,7 @@ public partial class Import : BasePage, IRequiresSessionState
             #region Type of Payment
 
             // The type-of-payment text must match one of these two strings exactly to set
-            // MinorHead.
+            // MinorHead; any other text is rejected.
             if (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012)
             {
                 inputValue = Convert.ToString(challanData.Rows[rowcount][serialOrder]).Trim();
@@ -441,6 +441,8 @@ public partial class Import : BasePage, IRequiresSessionState
                             challan.MinorHead = 400;
                             break;
                         default:
+                            errflg = true;
+                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify valid Type of Payment."));
                             break;
                     }
                 }

@@ -339,8 +339,8 @@ public partial class Import : BasePage, IRequiresSessionState
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][10]).Trim();
             if (inputValue.Length > 0)
             {
-                // Only these two exact texts set MinorHead. Any other non-blank text leaves it
-                // unset and adds no error.
+                // Only these two exact texts set MinorHead. Any other non-blank text is
+                // rejected.
                 switch (inputValue)
                 {
                     case "200-Payable by Taxpayer":
@@ -350,6 +350,8 @@ public partial class Import : BasePage, IRequiresSessionState
 					    challan.MinorHead = 400;
 					    break;
 		            default:
+		                isErrors = true;
+		                challanErrorList.Add(CreateError(rowNo + row, 10, Form27EColumnList.ChallanColumnNames[10], "Specify valid Type of Payment."));
 		                break;
                 }
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
@@ -122,7 +121,7 @@ public class Form26And27ImportTests
             string html = Import27(site, "");
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            string errors = File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
+            string errors = ErrorList(site);
             Assert.Contains("Select Country of Residence", errors);
             Assert.Empty(Rows(site, "SELECT * FROM DEDUCTEE"));
             Assert.Empty(Rows(site, "SELECT * FROM DEDUCTIONDETAIL"));
@@ -176,7 +175,7 @@ public class Form26And27ImportTests
                                  Workbook.Xls(deductions, new[] { Form27ColumnList.ChallanColumnNames, new object[] { "" }, Challan(1, "194N", 1000, 40) }), false, true);
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            Assert.Contains("Section 194N is applicable from 01/09/2019 onwards.", File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html")));
+            Assert.Contains("Section 194N is applicable from 01/09/2019 onwards.", ErrorList(site));
         }
     }
 

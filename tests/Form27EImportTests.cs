@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
 using Xunit;
@@ -43,7 +42,7 @@ public class Form27EImportTests
             string html = Import(site, Workbook27E("31/02/2019"));
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            string errors = File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
+            string errors = ErrorList(site);
             Assert.Contains("Date of Collection", errors);
             Assert.Contains("Specify Valid Date", errors);
             Assert.Empty(Rows(site, "SELECT * FROM CHALLANDETAIL"));
@@ -60,7 +59,7 @@ public class Form27EImportTests
             string html = Import(site, Workbook27E(Collected, "206CZ"));
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            Assert.Contains("Section is not valid", File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html")));
+            Assert.Contains("Section is not valid", ErrorList(site));
         }
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Jalsano.TDS.BusinessObjects;
 using Jalsano.WebLicense;
@@ -64,7 +63,7 @@ public class SalaryImportTests
             string html = Import(browser, Sheet(Ravi(), row));
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            string errors = ErrorList(site);
             Assert.Contains("To date should be greater than from date", errors);
             Assert.Contains("Employment To", errors);
             Assert.Empty(Column(site, "SELECT SALARYDETAILID FROM SALARYDETAIL"));
@@ -109,7 +108,7 @@ public class SalaryImportTests
             string html = Import(browser, Sheet(superannuation, perquisites));
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            string errors = ErrorList(site);
             Assert.Contains("Specify Name of the superannuation fund", errors);
             Assert.Contains("Specify Contribution From Date", errors);
             Assert.DoesNotContain("Amount is mismatching", errors);
@@ -132,7 +131,7 @@ public class SalaryImportTests
             string html = Import(browser, Sheet(ravi, sita, asha), customerIDs: true);
 
             Assert.Contains("Invalid data found in uploaded file", html);
-            string errors = File.ReadAllText(Directory.GetFiles(site.Root, "ErrorList.html", SearchOption.AllDirectories).Single());
+            string errors = ErrorList(site);
             Assert.Contains("Name Mismatch Found", errors);
             Assert.Contains("PAN Mismatch Found", errors);
             Assert.Empty(Column(site, "SELECT SALARYDETAILID FROM SALARYDETAIL"));

@@ -90,4 +90,8 @@ public static class SiteData
     /// <summary>The messages the page raised (its alerts, other than the one in the markup's ShowAlert function), as written in the script.</summary>
     public static string[] Alerts(string html) =>
         Regex.Matches(html, @"(?<!function ShowAlert\(\) \{\s*)alert\('((?:[^'\\]|\\.)*)'\)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+    /// <summary>The error list the page wrote for the rows in error (branch 1, 2019-20).</summary>
+    public static string ErrorList(SiteHost site) =>
+        File.ReadAllText(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "ExcelImport", "ErrorList.html"));
 }

@@ -87,7 +87,7 @@ public class DatabaseTests : IDisposable
     [Fact]
     public void ReadBackGivesTheNamesThePageReadsForEveryInsertLayout()
     {
-        // Form 24Q deductee with its employee row (Import.8), salary employee (Import.16), 26Q deductee with its non-employee row (Import.9)
+        // Form 24Q deductee with its employee row (Import.Records), salary employee (Import.SalaryDetails), 26Q deductee with its non-employee row (Import.DeducteesAndDeductions)
         Assert.True(DB.BulkInsert(Table(new[] { "m_BranchId", "m_FormId", "m_Name", "m_PAN", "m_PANReference", "m_ReferenceNo", "m_SerialNumber" },
                                         new object[] { 1, 1, "ASHA RAO", "ABCPR1234K", null, "C1", 7 }), "DEDUCTEE"));
         Assert.True(DB.BulkInsert(Table(new[] { "EmployeeSerNo", "LinkDeducteeID", "EmpDetailDeducteeID" }, new object[] { 7, -1, 1 }), "EMPLOYEE"));
@@ -107,7 +107,7 @@ public class DatabaseTests : IDisposable
         Assert.Equal("2 NOPAN00001", Rows(byPan).Select(row => (int)row["DEDUCTEEID"] + " " + (string)row["PANREFERENCE"]).Single());
         Assert.Equal("", Rows(new ImportFVUFacade().GetDeducteeDetail(1, false, false)).First()["PANREFERENCE"]);
 
-        // Deductions by three layouts (Import.12, Import.13, import.10) and a challan (Import.8)
+        // Deductions by three layouts (Import.Form27DeductionList, Import.Form24DeductionListVB, Import.Form24DeductionList) and a challan (Import.Records)
         Assert.True(DB.BulkInsert(Table(new[] { "DeductionSerialNo", "Quarter", "BranchID", "FormID", "DeducteeID", "TaxAmount", "SerialNo" },
                                         new object[] { 5, 1, 1, 1, 1, 100m, 5 }), "DEDUCTIONDETAIL"));
         Assert.True(DB.BulkInsert(Table(new[] { "DEDUCTIONSERIALNO", "ERETURNID", "QUARTER", "BRANCHID", "FORMID", "DEDUCTEEID", "INCOMETAXAMOUNT", "SURCHARGE", "CESSAMOUNT" },

@@ -16,7 +16,7 @@ public partial class Import : BasePage
     /// These fields are static, so one value is shared by every request and user in the application
     /// domain, not kept per page instance.
     /// </summary>
-    static short _index = 0;
+    static short custIDColumnOffset = 0;
     static Boolean IsKB = false;
     static Boolean IsCBI = false;
     static Boolean IsFENNORIX = false;

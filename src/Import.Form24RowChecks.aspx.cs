@@ -1550,7 +1550,7 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, (29 + _index), Form24ColumnList.ColumnNames[29], "Specify only Number"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, (29 + custIDColumnOffset), Form24ColumnList.ColumnNames[29], "Specify only Number"));
 							}
 						}
 					
@@ -1561,7 +1561,7 @@ public partial class Import : BasePage
 						if (deductionForm24.CessRate == 0)
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 24 + _index, Form24ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 24 + custIDColumnOffset, Form24ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
 						}
 						if (deductionForm24.CessAmount == 0)
 						{

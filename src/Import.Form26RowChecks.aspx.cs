@@ -1847,7 +1847,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 29 + _index, Form24ColumnList.ColumnNames[29], "Specify only Number"));
+                            errorlist.Add(CreateError(rowNo + columnCount, 29 + custIDColumnOffset, Form24ColumnList.ColumnNames[29], "Specify only Number"));
                         }
                     }
 

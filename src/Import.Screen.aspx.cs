@@ -218,11 +218,11 @@ public partial class Import : BasePage
 
         if (chkCustID.Visible)
         {    //display correct images
-            _index = 1;
+            custIDColumnOffset = 1;
         }
         else
         {
-            _index = 0;
+            custIDColumnOffset = 0;
         }
 
         EnableDisableControls();

@@ -26,12 +26,12 @@ public partial class Import : BasePage
         // work. KillExcel ends only the processes whose Id is missing from this snapshot, so this
         // method must run first.
         Process[] AllProcesses = Process.GetProcessesByName("excel");
-        myHashtable = new Hashtable();
+        excelProcessIds = new Hashtable();
         int ExcelCount = 0;
         // check to kill the right process
         foreach (Process ExcelProcess in AllProcesses)
         {
-            myHashtable.Add(ExcelProcess.Id, ExcelCount);
+            excelProcessIds.Add(ExcelProcess.Id, ExcelCount);
 
             ExcelCount = ExcelCount + 1;
         }
@@ -49,7 +49,7 @@ public partial class Import : BasePage
         {
             // The Id is the key and the count is only a filler value, so only presence in the
             // snapshot decides which processes survive.
-            if (!myHashtable.ContainsKey(ExcelProcess.Id))
+            if (!excelProcessIds.ContainsKey(ExcelProcess.Id))
             {
                 ExcelProcess.Kill();
             }

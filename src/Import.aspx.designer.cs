@@ -177,7 +177,7 @@ public partial class Import : BasePage, global::System.Web.SessionState.IRequire
     /// The Hashtable is untyped, so its keys and values are plain objects and must be cast when
     /// read. It starts out empty on every request.
     /// </summary>
-    private Hashtable myHashtable = new Hashtable();
+    private Hashtable excelProcessIds = new Hashtable();
 
     #endregion Fields 
 }

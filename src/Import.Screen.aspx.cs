@@ -157,8 +157,8 @@ public partial class Import : BasePage
         }
         else
         {
-            string __target = Request["__EVENTARGUMENT"];
-            if (__target == "Delete")
+            string eventArgument = Request["__EVENTARGUMENT"];
+            if (eventArgument == "Delete")
             {
                 filePath = ViewState["filePath"].ToString();
                 
@@ -205,7 +205,7 @@ public partial class Import : BasePage
                 }
             }
 
-            if (__target == "HideCheckBox")
+            if (eventArgument == "HideCheckBox")
             {
                 if (cmbForm.SelectedItem.Value != "2")
                 {
@@ -735,24 +735,24 @@ public partial class Import : BasePage
         Dictionary<string, int> dict = new Dictionary<string, int>();
         MessageQueue[] privateQueues = MessageQueue.GetPrivateQueuesByMachine(".");
         MessageQueue queue = null;
-        var privateQueues1 =
-            (from queue1 in privateQueues
-             where !string.IsNullOrEmpty(queuePath) && queue1.Path.ToLower().Contains(queuePath.ToLower().Substring(1))
+        var importQueues =
+            (from messageQueue in privateQueues
+             where !string.IsNullOrEmpty(queuePath) && messageQueue.Path.ToLower().Contains(queuePath.ToLower().Substring(1))
              select new
              {
-                 queue2 = queue1.Path
+                 Path = messageQueue.Path
              });
-        if (privateQueues1.Count() == 0)
+        if (importQueues.Count() == 0)
         {
             ShowAlertMessage("No Queues found.");
             return;
         }
         else
         {
-            foreach (var privateQueue in privateQueues1)
+            foreach (var privateQueue in importQueues)
             {
-                queue = new MessageQueue(".\\" + privateQueue.queue2.Substring(privateQueue.queue2.IndexOf("\\") +1 ));
-                dict.Add(".\\" + privateQueue.queue2.Substring(privateQueue.queue2.IndexOf("\\") + 1), queue.GetAllMessages().Length);
+                queue = new MessageQueue(".\\" + privateQueue.Path.Substring(privateQueue.Path.IndexOf("\\") +1 ));
+                dict.Add(".\\" + privateQueue.Path.Substring(privateQueue.Path.IndexOf("\\") + 1), queue.GetAllMessages().Length);
                 queue.Dispose();
             }
 

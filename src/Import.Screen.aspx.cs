@@ -117,7 +117,7 @@ public partial class Import : BasePage
                 lblCustID.Visible = false;
             }
 
-            IsKB = chkCustID.Visible || chkCustID.Checked ? true : false;
+            IsKB = chkCustID.Visible || chkCustID.Checked;
             #endregion KnowledgeBase
 
             #region CheckBoxDelete
@@ -336,7 +336,7 @@ public partial class Import : BasePage
 
                 #region Foldering
                 string serverPath = Server.MapPath("~");
-                int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                int branchID = SessionHelper.Current.SelectedBranchID;
                 int fyear = Common.ConvertToInt(SessionHelper.Current.FinYear);
                 string finYear = Common.ConvertToString(fyear) + "-" + Common.ConvertToString(fyear + 1).Substring(2);
                 string folderPath = "";
@@ -689,7 +689,7 @@ public partial class Import : BasePage
     {
         if (!string.IsNullOrEmpty(queuePath))
         {    
-            var importDetails = new ImportExportFacade().GetCurImportDetails(Convert.ToInt32(SessionHelper.Current.SelectedBranchID));
+            var importDetails = new ImportExportFacade().GetCurImportDetails(SessionHelper.Current.SelectedBranchID);
             if (importDetails != null && importDetails.CurStatus != Status.NoReq)
             {
                 if(importDetails.CurStatus == Status.Imported || importDetails.CurStatus == Status.Failed)
@@ -764,15 +764,15 @@ public partial class Import : BasePage
 
             Message msg = new Message();
             msg.Formatter = new BinaryMessageFormatter();
-            msg.Body = filePath + "^" + branchId + "^" + chkDeleteRecords.Checked + "^" + Convert.ToString(cmbForm.SelectedItem.Value)
-                       + "^" + Convert.ToString(cmbQuarter.SelectedItem.Value) + "^" + kbImport + "^" + chkCustID.Checked + "^" + connString
+            msg.Body = filePath + "^" + branchId + "^" + chkDeleteRecords.Checked + "^" + cmbForm.SelectedItem.Value
+                       + "^" + cmbQuarter.SelectedItem.Value + "^" + kbImport + "^" + chkCustID.Checked + "^" + connString
                        + "^" + finyear + "^" + rdbSalaryImport.Checked.ToString();
             queue.Send(msg);
             queue.Dispose();
             ImportStatus status = new ImportStatus
             {
                 BranchID = SessionHelper.Current.SelectedBranchID,
-                MonthId = Convert.ToInt32(quarter),
+                MonthId = quarter,
                 IsValid = false,
                 IsRequestActive = true,
                 QueueId = msg.Id.Substring(msg.Id.LastIndexOf("\\") + 1),

@@ -270,7 +270,7 @@ public partial class Import : BasePage
             }
         }
 
-        int branchId = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+        int branchId = SessionHelper.Current.SelectedBranchID;
         int iFinYear = Jalsano.Framework.Common.ConvertToInt(SessionHelper.Current.FinYear);
         // Builds the financial year label from the start year and the last two digits of the next
         // year. For example, 2012 becomes "2012-13".

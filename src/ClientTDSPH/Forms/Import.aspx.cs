@@ -723,7 +723,7 @@
         /// <param name="errorFilePath">Error file path</param>
         private void UpdateErrorLink(string errorFilePath)
         {
-            int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+            int branchID = SessionHelper.Current.SelectedBranchID;
             int fYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
             // Builds a label such as 2015-16 from the year and the last two digits of the next
             // year. The link path must use this same form.

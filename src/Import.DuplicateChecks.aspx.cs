@@ -41,7 +41,7 @@ public partial class Import : BasePage
     {
         // Salary data is annual, so the quarter is fixed to the fourth entry in the list and both
         // selectors are locked so it cannot be changed.
-        if (rdbSalaryImport.Checked == true)
+        if (rdbSalaryImport.Checked)
         {
             cmbForm.Enabled = false;
             cmbQuarter.SelectedIndex = 3;
@@ -141,7 +141,7 @@ public partial class Import : BasePage
     private List<ErrorList> ValidateDuplicateRecords(List<DeductionForm24> deductionForm24List)
     {
         List<ErrorList> errorList = new List<ErrorList>();
-        if (chkCustID.Checked == false || chkCustID.Visible == false)
+        if (!chkCustID.Checked || !chkCustID.Visible)
         {
             // The checks below read element 0 directly, so an empty list must return before any of
             // them run.
@@ -305,11 +305,11 @@ public partial class Import : BasePage
     private List<ErrorList> ValidateDuplicateRecords(List<DeductionForm26> deductionForm26List)
     {
         List<ErrorList> errorList = new List<ErrorList>();
-        if (chkCustID.Checked == false || chkCustID.Visible == false)
+        if (!chkCustID.Checked || !chkCustID.Visible)
         {
             // Element 0 is read without a check below, so an empty list returns here.
             if (deductionForm26List.Count == 0) return errorList;
-            if (IsFENNORIX == false )
+            if (!IsFENNORIX)
             {
                 int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Sorting by name and then PAN makes records for one deductee adjacent, so one
@@ -514,11 +514,11 @@ public partial class Import : BasePage
     private List<ErrorList> ValidateDuplicateRecords(List<DeductionForm27> deductionForm27List)
     {
         List<ErrorList> errorList = new List<ErrorList>();
-        if (chkCustID.Checked == false || chkCustID.Visible == false)
+        if (!chkCustID.Checked || !chkCustID.Visible)
         {
             // Element 0 is read without a check below, so an empty list returns here.
             if (deductionForm27List.Count == 0) return errorList;
-            if (IsFENNORIX == false)
+            if (!IsFENNORIX)
             {
                 int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Name then PAN order puts a deductee's records side by side for the serial

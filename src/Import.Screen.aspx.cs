@@ -467,7 +467,7 @@ public partial class Import : BasePage
                                         {
                                             ViewState["errorList"] = errList;
                                             ViewState["importRecords"] = form26Import;
-                                            if (chkMaster.Checked == false)
+                                            if (!chkMaster.Checked)
                                             {
                                                 ScriptManager.RegisterStartupScript(Page, Page.GetType(), "ConfirmDelete", "ConfirmDelete();", true);
                                             }

@@ -175,7 +175,7 @@ public partial class Import : BasePage
                         form24Import = (ImportExportForm24)ViewState["importRecords"];
                         ImportForm24(filePath, (List<ErrorList>)ViewState["errorList"]);
                     }
-                    else if (Convert.ToInt32(cmbForm.SelectedItem.Value) == 2)
+                    else if (Convert.ToInt32(cmbForm.SelectedItem.Value) == (int)FormName.Form26Q)
                     {
                         form26Import = (ImportExportForm26)ViewState["importRecords"];
                         ImportForm26(form26Import, filePath, (List<ErrorList>)ViewState["errorList"]);

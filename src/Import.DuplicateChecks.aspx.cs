@@ -150,7 +150,7 @@ public partial class Import : BasePage
             int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
             // Sorting by name and then PAN puts records for the same person next to each other, so
             // each one only needs comparing with the first of its run.
-            var list24 = deductionForm24List.OrderBy(item => item.EmployeeName).ThenBy(abc=>abc.PAN).ToList();
+            var list24 = deductionForm24List.OrderBy(item => item.EmployeeName).ThenBy(item=>item.PAN).ToList();
             //no duplicate record with same ser no. and not pan not found
             int firstRow = list24[0].RowNo;
             int firstSerialNo = list24[0].EmployeeSerialNO;
@@ -314,7 +314,7 @@ public partial class Import : BasePage
                 int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Sorting by name and then PAN makes records for one deductee adjacent, so one
                 // pass against the first of each run finds every differing serial.
-                var list26 = deductionForm26List.OrderBy(item => item.DeducteeName).ThenBy(abc => abc.PAN).ToList();
+                var list26 = deductionForm26List.OrderBy(item => item.DeducteeName).ThenBy(item => item.PAN).ToList();
                 //no duplicate record with same ser no. and not pan not found
                 int firstRow = list26[0].RowNo;
                 int firstSerialNo = list26[0].DeducteeSerialNo;
@@ -427,48 +427,48 @@ public partial class Import : BasePage
                 int counter = 0;
                 // A reference number may appear in more than one branch; only a repeat within the
                 // same branch counts.
-                foreach (DeductionForm26 abc in deductionForm26List.OrderBy(item => item.BranchID).ThenBy(item => item.CustID).ToList())
+                foreach (DeductionForm26 deduction in deductionForm26List.OrderBy(item => item.BranchID).ThenBy(item => item.CustID).ToList())
                 {
                     // The first record seeds the reference values and, because of the counter test
                     // below, is never reported itself.
                     if (counter == 0)
                     {
-                        firstBranchId = abc.BranchID;
-                        firstCustId = abc.CustID;
-                        firstDeductee = abc.DeducteeName;
-                        firstPan = abc.PAN;
+                        firstBranchId = deduction.BranchID;
+                        firstCustId = deduction.CustID;
+                        firstDeductee = deduction.DeducteeName;
+                        firstPan = deduction.PAN;
                     }
                     // Every repeat of a branch and customer ID after the first row is reported as
                     // a duplicate.
-                    if (counter > 0 && firstBranchId == abc.BranchID && firstCustId == abc.CustID)
+                    if (counter > 0 && firstBranchId == deduction.BranchID && firstCustId == deduction.CustID)
                     {
                         //duplicate reference number found
                         errorList.Add(new ErrorList
                         {
-                            RowNo = abc.RowNo + 1,
+                            RowNo = deduction.RowNo + 1,
                             ColName = @"Customer ID (Reference No)",
                             ColumnID = 4,
                             Description = string.Format("Duplicate Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                        firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                        firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                         });
                     }
                     // This also matches the first record against itself, which adds nothing
                     // because all its fields are equal.
-                    if (firstBranchId == abc.BranchID && firstCustId == abc.CustID)
+                    if (firstBranchId == deduction.BranchID && firstCustId == deduction.CustID)
                     {                        
                         // For these placeholder PAN values the PAN cannot tell people apart, so
                         // the name must also match the first record.
-                        if (abc.PAN == "PANNOTAVBL" || abc.PAN == "PANINVALID" || abc.PAN == "PANAPPLIED")
+                        if (deduction.PAN == "PANNOTAVBL" || deduction.PAN == "PANINVALID" || deduction.PAN == "PANAPPLIED")
                         {
-                            if (firstDeductee != abc.DeducteeName || firstPan != abc.PAN)
+                            if (firstDeductee != deduction.DeducteeName || firstPan != deduction.PAN)
                             {
                                 errorList.Add(new ErrorList
                                 {
-                                    RowNo = abc.RowNo + 1,
+                                    RowNo = deduction.RowNo + 1,
                                     ColName = @"Customer ID (Reference No)",
                                     ColumnID = 4,
                                     Description = string.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                                firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                                firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                                 });
                             }
                         }
@@ -476,15 +476,15 @@ public partial class Import : BasePage
                         {
                             // With a real PAN, a repeat is flagged only if the PAN differs; the
                             // name is not compared.
-                            if (firstPan != abc.PAN)
+                            if (firstPan != deduction.PAN)
                             {
                                 errorList.Add(new ErrorList
                                 {
-                                    RowNo = abc.RowNo + 1,
+                                    RowNo = deduction.RowNo + 1,
                                     ColName = @"Customer ID (Reference No)",
                                     ColumnID = 5,
                                     Description = string.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                                firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                                firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                                 });
                             }
                         }
@@ -493,10 +493,10 @@ public partial class Import : BasePage
                     {
                         // A new branch or customer ID becomes the reference for the rows that
                         // follow.
-                        firstBranchId = abc.BranchID;
-                        firstCustId = abc.CustID;
-                        firstDeductee = abc.DeducteeName;
-                        firstPan = abc.PAN;
+                        firstBranchId = deduction.BranchID;
+                        firstCustId = deduction.CustID;
+                        firstDeductee = deduction.DeducteeName;
+                        firstPan = deduction.PAN;
                     }
                     counter += 1;
                 }
@@ -523,7 +523,7 @@ public partial class Import : BasePage
                 int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Name then PAN order puts a deductee's records side by side for the serial
                 // comparison.
-                var list27 = deductionForm27List.OrderBy(item => item.DeducteeName).ThenBy(abc => abc.PAN).ToList();
+                var list27 = deductionForm27List.OrderBy(item => item.DeducteeName).ThenBy(item => item.PAN).ToList();
                 //no duplicate record with same ser no. and not pan not found
                 int firstRow = list27[0].RowNo;
                 int firstSerialNo = list27[0].DeducteeSerialNo;
@@ -615,59 +615,59 @@ public partial class Import : BasePage
                 string firstDeductee = "";
                 string firstPan = "";
                 int counter = 0;
-                foreach (DeductionForm27 abc in deductionForm27List.OrderBy(item => item.BranchID).ThenBy(item => item.CustID).ToList())
+                foreach (DeductionForm27 deduction in deductionForm27List.OrderBy(item => item.BranchID).ThenBy(item => item.CustID).ToList())
                 {
                     // The first record seeds the reference values and is never itself reported.
                     if (counter == 0)
                     {
-                        firstBranchId = abc.BranchID;
-                        firstCustId = abc.CustID;
-                        firstDeductee = abc.DeducteeName;
-                        firstPan = abc.PAN;
+                        firstBranchId = deduction.BranchID;
+                        firstCustId = deduction.CustID;
+                        firstDeductee = deduction.DeducteeName;
+                        firstPan = deduction.PAN;
                     }
                     // Every later row with the same branch and customer ID is reported as a
                     // duplicate.
-                    if (counter > 0 && firstBranchId == abc.BranchID && firstCustId == abc.CustID)
+                    if (counter > 0 && firstBranchId == deduction.BranchID && firstCustId == deduction.CustID)
                     {
                         //duplicate reference number found
                         errorList.Add(new ErrorList
                         {
-                            RowNo = abc.RowNo + 1,
+                            RowNo = deduction.RowNo + 1,
                             ColName = @"Customer ID (Reference No)",
                             ColumnID = 4,
                             Description = string.Format("Duplicate Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                        firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                        firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                         });
                     }
-                    if (firstBranchId == abc.BranchID && firstCustId == abc.CustID)
+                    if (firstBranchId == deduction.BranchID && firstCustId == deduction.CustID)
                     {
                         // Placeholder PAN values need the name to match too; a real PAN needs only
                         // the PAN to match.
-                        if (abc.PAN == "PANNOTAVBL" || abc.PAN == "PANINVALID" || abc.PAN == "PANAPPLIED")
+                        if (deduction.PAN == "PANNOTAVBL" || deduction.PAN == "PANINVALID" || deduction.PAN == "PANAPPLIED")
                         {
-                            if (firstDeductee != abc.DeducteeName || firstPan != abc.PAN)
+                            if (firstDeductee != deduction.DeducteeName || firstPan != deduction.PAN)
                             {
                                 errorList.Add(new ErrorList
                                 {
-                                    RowNo = abc.RowNo + 1,
+                                    RowNo = deduction.RowNo + 1,
                                     ColName = @"Customer ID (Reference No)",
                                     ColumnID = 4,
                                     Description = string.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                                firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                                firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                                 });
                             }
                         }
                         else
                         {
-                            if (firstPan != abc.PAN)
+                            if (firstPan != deduction.PAN)
                             {
                                 errorList.Add(new ErrorList
                                 {
-                                    RowNo = abc.RowNo + 1,
+                                    RowNo = deduction.RowNo + 1,
                                     ColName = @"Customer ID (Reference No)",
                                     ColumnID = 5,
                                     Description = string.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}'",
-                                                                firstCustId, (abc.RowNo + 1), firstDeductee, firstPan)
+                                                                firstCustId, (deduction.RowNo + 1), firstDeductee, firstPan)
                                 });
                             }
                         }
@@ -675,10 +675,10 @@ public partial class Import : BasePage
                     else
                     {
                         // A new branch or customer ID resets the reference values.
-                        firstBranchId = abc.BranchID;
-                        firstCustId = abc.CustID;
-                        firstDeductee = abc.DeducteeName;
-                        firstPan = abc.PAN;
+                        firstBranchId = deduction.BranchID;
+                        firstCustId = deduction.CustID;
+                        firstDeductee = deduction.DeducteeName;
+                        firstPan = deduction.PAN;
                     }
                     counter += 1;
                 }

@@ -57,7 +57,7 @@
             // a single pass comparing each row with the first row of its group finds every serial
             // or reference mismatch. An unsorted list would split a group and start a new
             // reference too early.
-            List<ImportExportSalary> listOfSalarySorted = listOfSalary.OrderBy(item => item.employee.DeducteeName).ThenBy(abc => abc.employee.PAN).ToList();
+            List<ImportExportSalary> listOfSalarySorted = listOfSalary.OrderBy(item => item.employee.DeducteeName).ThenBy(item => item.employee.PAN).ToList();
 
             // The first row of each group is the reference row; later rows in the same group are
             // compared against these saved values.

@@ -109,17 +109,17 @@ public partial class Import : BasePage
     private void ValidateAckNo(string stringToValidate, out string errMessage)
     {
         errMessage = string.Empty;
-        string ackNo = "15CA Ack.No. entered is not correct.\n";
+        string errHeader = "15CA Ack.No. entered is not correct.\n";
         // Length is measured after trimming, so leading or trailing blanks do not count toward the
         // 12 to 15 characters.
         if (stringToValidate.Trim().Length < 12 || stringToValidate.Trim().Length > 15)
         {
-            errMessage = ackNo + "15CA Ack.No. should be of 12-15 characters.";
+            errMessage = errHeader + "15CA Ack.No. should be of 12-15 characters.";
             return;
         }
         else if (stringToValidate.Contains(" "))
         {
-            errMessage = ackNo + "15CA Ack.No. should not contain blank space(s).";
+            errMessage = errHeader + "15CA Ack.No. should not contain blank space(s).";
             return;
         }
         else
@@ -129,7 +129,7 @@ public partial class Import : BasePage
             if (r.IsMatch(stringToValidate.Trim()))
             {
                 errMessage  = "15CA Ack.No. should be alphanumeric characters";
-                errMessage = ackNo + errMessage;
+                errMessage = errHeader + errMessage;
             }
         }
     }

@@ -756,11 +756,11 @@
             {
                 string[] fileList = Directory.GetFiles(folderPath);
                 FileInfo info;
-                foreach (string svcoFile in fileList)
+                foreach (string fileName in fileList)
                 {
                     try
                     {
-                        info = new FileInfo(svcoFile);
+                        info = new FileInfo(fileName);
                         // Only .html and .xml files are removed; other files in the folder are
                         // kept.
                         if (info.Extension == ".html" || info.Extension == ".xml")
@@ -772,7 +772,7 @@
                                 info.IsReadOnly = false;
                             }
 
-                            File.Delete(svcoFile);
+                            File.Delete(fileName);
 
                             // To update the error link on UI
                             UpdateErrorLink(errorFilePath);

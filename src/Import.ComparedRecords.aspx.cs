@@ -85,7 +85,7 @@ public struct ImportDeductee
         set;
     }
 
-    public int Serailno
+    public int SerialNo
     {
         get;
         set;
@@ -103,14 +103,14 @@ public struct ImportDeductee
             return false;
         }
 
-        return string.Equals(this.ReferenceNo, deductee.ReferenceNo) && this.Serailno.Equals(deductee.Serailno) && this.RowNo.Equals(deductee.RowNo);
+        return string.Equals(this.ReferenceNo, deductee.ReferenceNo) && this.SerialNo.Equals(deductee.SerialNo) && this.RowNo.Equals(deductee.RowNo);
     }
 
     public override int GetHashCode()
     {
         // A null reference number contributes 0 to the hash.
         int hReferenceNo = this.ReferenceNo != null ? this.ReferenceNo.GetHashCode() : 0;
-        int hSerialNo = this.Serailno != 0 ? this.Serailno.GetHashCode() : 0;
+        int hSerialNo = this.SerialNo != 0 ? this.SerialNo.GetHashCode() : 0;
         // RowNo is left out of the hash, so rows that differ only in row number hash the same.
         int hRowNo = 0;
 

@@ -173,8 +173,7 @@ public partial class Import : BasePage
     private void GenerateErrorFile(DataSet dataSet, string destinationPath)
     {
         DirectoryInfo tmpDirInfo = Directory.GetParent(destinationPath);
-        string xmlFilepath = tmpDirInfo.FullName;
-        string expFilePath = xmlFilepath;
+        string expFilePath = tmpDirInfo.FullName;
 
         // The XML root element is taken from this name, and the stylesheet reads the data under
         // that root.
@@ -229,8 +228,7 @@ public partial class Import : BasePage
     private void GenerateWarningsFile(DataSet dataSet, string destinationPath)
     {
         DirectoryInfo tmpDirInfo = Directory.GetParent(destinationPath);
-        string xmlFilepath = tmpDirInfo.FullName;
-        string expFilePath = xmlFilepath;
+        string expFilePath = tmpDirInfo.FullName;
 
         dataSet.DataSetName = "DocumentElement";
         if (dataSet.Tables.Count == 1)

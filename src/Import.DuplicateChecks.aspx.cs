@@ -147,7 +147,7 @@ public partial class Import : BasePage
             // them run.
             if (deductionForm24List.Count == 0) return errorList;
             // Added to RowNo to turn a record position into the sheet row shown in messages.
-            int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
+            int headerRow = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
             // Sorting by name and then PAN puts records for the same person next to each other, so
             // each one only needs comparing with the first of its run.
             var list24 = deductionForm24List.OrderBy(item => item.EmployeeName).ThenBy(item=>item.PAN).ToList();
@@ -171,8 +171,8 @@ public partial class Import : BasePage
                             ColumnID = 2,
                             Description = string.Format("Employee Serial No. Mismatch Found; For Employee : {0} in reference row {1}, " +
                                                         "Serial No. given is '{2}'; In row {3} Serial No. is given as '{4}'"
-                                                        , firstEmpName, firstRow + rowCounter, firstSerialNo,
-                                                        list24[i].RowNo + rowCounter, list24[i].EmployeeSerialNO)
+                                                        , firstEmpName, firstRow + headerRow, firstSerialNo,
+                                                        list24[i].RowNo + headerRow, list24[i].EmployeeSerialNO)
                         });
                     }
                 }
@@ -207,8 +207,8 @@ public partial class Import : BasePage
                             ColumnID = 4,
                             Description = string.Format("Name Mismatch Found; For Employee ID: {0} in reference row {1}, " +
                                                             ";Name given is '{2}'; In row {3} name is given as '{4}'"
-                                                            , firstSerialNo, firstRow + rowCounter, firstEmpName,
-                                                            deductionForm24OrderedList[i].RowNo + rowCounter, deductionForm24OrderedList[i].EmployeeName)
+                                                            , firstSerialNo, firstRow + headerRow, firstEmpName,
+                                                            deductionForm24OrderedList[i].RowNo + headerRow, deductionForm24OrderedList[i].EmployeeName)
 
                         });
                     }
@@ -223,8 +223,8 @@ public partial class Import : BasePage
                             ColumnID = 5,
                             Description = string.Format("PAN Mismatch Found; For Employee Name: '{0}' in reference row {1}, " +
                                                             "PAN given is '{2}'; In row {3} PAN is given as '{4}'"
-                                                            , firstEmpName, firstRow + rowCounter, firstPan,
-                                                            deductionForm24OrderedList[i].RowNo + rowCounter, deductionForm24OrderedList[i].PAN)
+                                                            , firstEmpName, firstRow + headerRow, firstPan,
+                                                            deductionForm24OrderedList[i].RowNo + headerRow, deductionForm24OrderedList[i].PAN)
                         });
                     }
                     
@@ -266,7 +266,7 @@ public partial class Import : BasePage
                                 Description = string.Format("Employee Serial no. Mismatch Found; For Employee Name: {0} " +
                                                             "in reference row {1}, Employee Serial No. given is '{2}'; In row {3} Employee Serial No. is given as '{4}'"
                                                             , firstEmpName, firstRow, firstSerialNo,
-                                                            list24[i].RowNo + rowCounter, list24[i].EmployeeSerialNO)
+                                                            list24[i].RowNo + headerRow, list24[i].EmployeeSerialNO)
                             });
                         }
                         else
@@ -311,7 +311,7 @@ public partial class Import : BasePage
             if (deductionForm26List.Count == 0) return errorList;
             if (!IsFENNORIX)
             {
-                int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
+                int headerRow = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Sorting by name and then PAN makes records for one deductee adjacent, so one
                 // pass against the first of each run finds every differing serial.
                 var list26 = deductionForm26List.OrderBy(item => item.DeducteeName).ThenBy(item => item.PAN).ToList();
@@ -334,8 +334,8 @@ public partial class Import : BasePage
                                 ColumnID = 2,
                                 Description = string.Format("Deductee Serial No. Mismatch Found; For Deductee : {0} in reference row {1}, " +
                                                             "Serial No. given is '{2}'; In row {3} Serial No. is given as '{4}'"
-                                                            , firstName, firstRow + rowCounter, firstSerialNo,
-                                                            list26[i].RowNo + rowCounter, list26[i].DeducteeSerialNo)
+                                                            , firstName, firstRow + headerRow, firstSerialNo,
+                                                            list26[i].RowNo + headerRow, list26[i].DeducteeSerialNo)
                             });
                         }
                     }
@@ -374,7 +374,7 @@ public partial class Import : BasePage
                                 Description = string.Format("Name Mismatch Found; For Deductee ID: {0} in reference row {1}, " +
                                                             "Name given is '{2}'; In row {3} name is given as '{4}'"
                                                             , firstSerialNo, firstRow, firstName,
-                                                            list26[i].RowNo + rowCounter, list26[i].DeducteeName)
+                                                            list26[i].RowNo + headerRow, list26[i].DeducteeName)
 
                             });
                         }
@@ -388,7 +388,7 @@ public partial class Import : BasePage
                                 Description = string.Format("PAN Mismatch Found; For Employee Name: '{0}' in reference row {1}, " +
                                                             "PAN given is '{2}'; In row {3} PAN is given as '{4}'"
                                                             , firstName, firstRow, firstPan,
-                                                            list26[i].RowNo + rowCounter, list26[i].PAN)
+                                                            list26[i].RowNo + headerRow, list26[i].PAN)
                             });
                         }
                         if (firstTransporter != list26[i].TransporterString)
@@ -401,7 +401,7 @@ public partial class Import : BasePage
                                 Description = string.Format("Is Transporter Mismatch Found; For Employee Name: '{0}' in reference row {1}, " +
                                                             "Is Transporter given is '{2}'; In row {3} Is Transporter is given as '{4}'"
                                                             , firstName, firstRow, firstTransporter,
-                                                            list26[i].RowNo + rowCounter, list26[i].TransporterString)
+                                                            list26[i].RowNo + headerRow, list26[i].TransporterString)
                             });
                         }
                     }
@@ -520,7 +520,7 @@ public partial class Import : BasePage
             if (deductionForm27List.Count == 0) return errorList;
             if (!IsFENNORIX)
             {
-                int rowCounter = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
+                int headerRow = 3;//row 1 is header, 2 is blank row and data start from 3rd row +1
                 // Name then PAN order puts a deductee's records side by side for the serial
                 // comparison.
                 var list27 = deductionForm27List.OrderBy(item => item.DeducteeName).ThenBy(item => item.PAN).ToList();
@@ -543,7 +543,7 @@ public partial class Import : BasePage
                                 Description = string.Format("Deductee Serial No. Mismatch Found; For Deductee : {0} in reference row {1}, " +
                                                             "Serial No. given is '{2}'; In row {3} Serial No. is given as '{4}'"
                                                             , firstName, firstRow, firstSerialNo,
-                                                            list27[i].RowNo + rowCounter, list27[i].DeducteeSerialNo)
+                                                            list27[i].RowNo + headerRow, list27[i].DeducteeSerialNo)
                             });
                         }
                     }
@@ -579,7 +579,7 @@ public partial class Import : BasePage
                                 Description = string.Format("Name Mismatch Found; For Deductee ID: {0} in reference row {1}, " +
                                                             "Name given is '{2}'; In row {3} name is given as '{4}'"
                                                             , firstSerialNo, firstRow, firstName,
-                                                            list27[i].RowNo + rowCounter, list27[i].DeducteeName)
+                                                            list27[i].RowNo + headerRow, list27[i].DeducteeName)
 
                             });
                         }
@@ -593,7 +593,7 @@ public partial class Import : BasePage
                                 Description = string.Format("PAN Mismatch Found; For Deductee Name: '{0}' in reference row {1}, " +
                                                             "PAN given is '{2}'; In row {3} PAN is given as '{4}'"
                                                             , firstName, firstRow, firstPan,
-                                                            list27[i].RowNo + rowCounter, list27[i].PAN)
+                                                            list27[i].RowNo + headerRow, list27[i].PAN)
                             });
                         }
                     }

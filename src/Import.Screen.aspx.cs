@@ -300,7 +300,7 @@ public partial class Import : BasePage
 
             #endregion Quarter and Challan Locking
 
-            CheckExcellProcesses();
+            CheckExcelProcesses();
 
             brimpPath = Server.MapPath("~") + @"\UserFiles\brimp.txt";
             if (hdnIsQuarterLocked.Value != "1")

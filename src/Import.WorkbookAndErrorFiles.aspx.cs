@@ -20,7 +20,7 @@ public partial class Import : BasePage
 {
     #region ExcelRead Methods
 
-    private void CheckExcellProcesses()
+    private void CheckExcelProcesses()
     {
         // Snapshot of the spreadsheet processes already running before this page starts its own
         // work. KillExcel ends only the processes whose Id is missing from this snapshot, so this
@@ -38,7 +38,7 @@ public partial class Import : BasePage
     }
 
     /// <summary>
-    /// Ends every spreadsheet process that started after CheckExcellProcesses took its snapshot.
+    /// Ends every spreadsheet process that started after CheckExcelProcesses took its snapshot.
     /// The table of Ids must already be filled, or ContainsKey fails on a null table.
     /// </summary>
     private void KillExcel()

@@ -29,7 +29,7 @@ public partial class Import : BasePage
 			int _deductionrow = 2;
 			int _chalLanRow = 2;
 			errorMessage = string.Empty;
-			int _errorrow = 0;
+			int colNo = 0;
 			string strColName = string.Empty;
 			string inputValue = string.Empty;
 			int statusID = 0;
@@ -160,7 +160,7 @@ public partial class Import : BasePage
 			for (; _chalLanRow < challanTable.Rows.Count && Convert.ToString(challanTable.Rows[_chalLanRow][0]).Trim() != ""; _chalLanRow++)
 			{
 				Challan challan = new Challan();
-				_errorrow = 0;
+				colNo = 0;
 
 				challan.IncomeTax = 0;
 				challan.Surcharge = 0;
@@ -169,7 +169,7 @@ public partial class Import : BasePage
 				challan.Penalty = 0;
 				challan.Others = 0;
 				challan.Fee = 0;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				if (ValidateNumber(inputValue))
 				{
 					challan.ChallanSerialNo = Convert.ToInt32(inputValue);
@@ -180,10 +180,10 @@ public partial class Import : BasePage
 					// Challan errors report the row as index + 1 and the column as a 0-based
 					// index. Deduction errors add 1 to the column as well. Example: index 2 is
 					// reported as row 3.
-					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify only numbers and must be greater than 0"));
+					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify only numbers and must be greater than 0"));
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				if (inputValue.Length > 0)
 				{
 					challan.SectionName = inputValue;
@@ -202,7 +202,7 @@ public partial class Import : BasePage
 							{
 								hasError = true;
 								string sectionName = statusID == 1 ? "92B" : "92A";
-								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Since Allow92A92B is false in default Settings."
+								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Since Allow92A92B is false in default Settings."
 																					+ "You cannot import Challan with Section " + sectionName));
 							}
 							else
@@ -218,7 +218,7 @@ public partial class Import : BasePage
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Section is not valid"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Section is not valid"));
 					}
 					// A serial already linked in stored data may not change section. When
 					// chkDeleteRecords is checked the linked list stays empty and this check never
@@ -229,17 +229,17 @@ public partial class Import : BasePage
             if (challan.SectionID != linkedChallans[challanIndex].SectionID)
             {
               hasError = true;
-              chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Challan is already linked with section" + linkedChallans[challanIndex].SectionName + "; Section can not be updated"));
+              chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Challan is already linked with section" + linkedChallans[challanIndex].SectionName + "; Section can not be updated"));
             }
           }
 				}
 				else
 				{
 					hasError = true;
-					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Section"));
+					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Section"));
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				{
 					if (inputValue.Length > 0)
 					{
@@ -250,16 +250,16 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
+				colNo++;
 				// Fee is read only when the year is after 2012, and the column cursor advances
 				// only then. This keeps later cells aligned with the older template.
 				if (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012)
 				{
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					{
 						if (inputValue.Length > 0)
 						{
@@ -270,13 +270,13 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 							}
 						}
 					}
-					_errorrow++;
+					colNo++;
 				} 
-			  inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+			  inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 			  {
 					if (inputValue.Length > 0)
 					{
@@ -287,12 +287,12 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				{
 					if (inputValue.Length > 0)
 					{
@@ -303,12 +303,12 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				{
 					if (inputValue.Length > 0)
 					{
@@ -319,12 +319,12 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				{
 					if (inputValue.Length > 0)
 					{
@@ -335,12 +335,12 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				{
 					if (inputValue.Length > 0)
 					{
@@ -351,12 +351,12 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 				}
-				_errorrow++;
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				colNo++;
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					// A total that is empty, zero or not a number all end in the "greater than 0"
 					// error, because ConvertToDouble is tested before the format check.
 					if (Common.ConvertToDouble(inputValue)> 0)
@@ -372,24 +372,24 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Total Tax Amount should be equal to sum of TaxAmounts"));
+								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Total Tax Amount should be equal to sum of TaxAmounts"));
 							}
 						}
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Amount"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Amount"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Total Challan Amount Should be Greater Than 0"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Total Challan Amount Should be Greater Than 0"));
 					}
-				_errorrow++;
+				colNo++;
 				if (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012)
 				{
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						
@@ -405,16 +405,16 @@ public partial class Import : BasePage
                                 break;
                             default:
                                 hasError = true;
-                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify valid Type of Payment."));
+                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify valid Type of Payment."));
                                 break;
                         }
                     }
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Type of Payment."));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Type of Payment."));
 					}
-					_errorrow++;
+					colNo++;
 				}
 
 				// The payment mode cell is read by fixed index, 14 when the year is after 2012 and
@@ -455,7 +455,7 @@ public partial class Import : BasePage
 				if (challan.ModeOfPayment == ModeOfPayment.ChequeDD)
 				{
 					paymentColumn = Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012 ? 14 : 12;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					if (ValidateNumber(inputValue))
 					{
 						if (inputValue.Length <= 5)
@@ -466,17 +466,17 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify only Number"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify only Number"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
-					if (challanTable.Rows[_chalLanRow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					colNo++;
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
+					if (challanTable.Rows[_chalLanRow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						// Excel can hand dates over as doubles, a serial day count. The value is
 						// rewritten as dd/MM/yyyy text so ValidateDate and ConvertToDateTime see
@@ -495,14 +495,14 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Date should be less than current date"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Date should be less than current date"));
 						}
 					}
 
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Date"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Date"));
 					}
 					paymentColumn++;
 					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][paymentColumn]).Trim();
@@ -556,7 +556,7 @@ public partial class Import : BasePage
 						hasError = true;
 						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, paymentColumn, columnNamesChallan[paymentColumn], "Specify Valid Date"));
 					}
-					_errorrow++;
+					colNo++;
 					paymentColumn++;
 					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][paymentColumn]).Trim();
 					var errmsg1 = "";
@@ -574,7 +574,7 @@ public partial class Import : BasePage
 				}
 				else if (challan.ModeOfPayment == ModeOfPayment.BankChallan)
 				{
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					if (ValidateNumber(inputValue))
 					{
 						if (inputValue.Length <= 5)
@@ -585,17 +585,17 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Number should be of length 5"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Number should be of length 5"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify only Number"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify only Number"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
-					if (challanTable.Rows[_chalLanRow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					colNo++;
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
+					if (challanTable.Rows[_chalLanRow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -610,15 +610,15 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Date should be in less than current date"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Date should be in less than current date"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Date"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Date"));
 					}
-					_errorrow++;
+					colNo++;
 					challan.ChequeNumber = "";
 					challan.ChequeDate = Common.DefaultDate;
 					challan.ChequeDrawnOn = "";
@@ -629,7 +629,7 @@ public partial class Import : BasePage
 				{
 					challan.BankChallanNumber = "";
 					challan.LastBankChallanNumber = "";
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 					if (ValidateNumber(inputValue))
 					{
 						// For financial year 2009 a transfer voucher number may be up to 9 digits.
@@ -647,7 +647,7 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Number should not be more than " + maxlength));
+									chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Number should not be more than " + maxlength));
 								}
 							}
 							else if(inputValue.Length == 5)
@@ -658,7 +658,7 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Number length should be 5"));
+								chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Number length should be 5"));
 							}
 						}
 						
@@ -666,11 +666,11 @@ public partial class Import : BasePage
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify only Number"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify only Number"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
-					if (challanTable.Rows[_chalLanRow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					colNo++;
+					inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
+					if (challanTable.Rows[_chalLanRow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -685,20 +685,20 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank/TransferVoucher Date should be in current financial year"));
+							chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank/TransferVoucher Date should be in current financial year"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify Valid Date"));
+						chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify Valid Date"));
 					}
-					_errorrow++;
+					colNo++;
 					challan.ChequeNumber = "";
 					challan.ChequeDate = Common.DefaultDate;
 					challan.ChequeDrawnOn = "";
 				}
-				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][_errorrow]).Trim();
+				inputValue = Convert.ToString(challanTable.Rows[_chalLanRow][colNo]).Trim();
 				// The transfer voucher test compares the raw cell text with the literal "Transfer
 				// Voucher", not the parsed mode.
 				bool isTransferVoucher = challan.ModeOfPaymentExport == "Transfer Voucher";
@@ -708,7 +708,7 @@ public partial class Import : BasePage
 				// vouchers and as a BSR code otherwise.
 				if (inputValue.Length > 0 && isTransferVoucher && currentFinyear == 2009)
 				{
-					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
+					chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
 				}
                 else if ((currentFinyear == 2009 && isTransferVoucher == false) ||
                     currentFinyear > 2009)
@@ -728,7 +728,7 @@ public partial class Import : BasePage
                             }
                             else
                             {
-                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Specify valid receipt number"));
+                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Specify valid receipt number"));
                             }
                         } 
                         else
@@ -743,17 +743,17 @@ public partial class Import : BasePage
                             else
                             {
                                 hasError = true;
-                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], "Bank does not exists with the entered BankBSR Code"));
+                                chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], "Bank does not exists with the entered BankBSR Code"));
                             }
                         }
 					}
 					else
 					{
 						hasError = true;
-                        chalanErrorList.Add(CreateError(_chalLanRow + headerRow, _errorrow, columnNamesChallan[_errorrow], (isTransferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
+                        chalanErrorList.Add(CreateError(_chalLanRow + headerRow, colNo, columnNamesChallan[colNo], (isTransferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
 					}
 				}
-				_errorrow++;
+				colNo++;
 				// ChallanID -1 marks the challan as new. IsNillChallan, DefaultDate and the empty
 				// reference are defaults that every imported challan receives.
 				challan.ChallanID = -1;
@@ -799,14 +799,14 @@ public partial class Import : BasePage
 							Convert.ToInt32(cmbQuarter.SelectedItem.Value));
 				}
 				_deductionrow = 2;
-				_errorrow = 0;
+				colNo = 0;
 				// A deduction row continues the loop while either the serial or the employee
 				// serial cell is filled. Rows with a blank serial but a filled second cell are
 				// still parsed and then fail number validation.
 				for (; _deductionrow < deductionTable.Rows.Count && (Convert.ToString(deductionTable.Rows[_deductionrow][0]).Trim() != "" || Convert.ToString(deductionTable.Rows[_deductionrow][1]).Trim() != ""); _deductionrow++)
 				{	
 					DeductionForm24 deductionForm24 = new DeductionForm24();
-					_errorrow = 0;
+					colNo = 0;
 
 					// Defaults are set first so that optional cells left empty still give defined
 					// values. ChallanSerialNo -1 means not linked.
@@ -831,7 +831,7 @@ public partial class Import : BasePage
 					deductionForm24.NonDeductionReasonExport = "";
 					deductionForm24.CertNo = "";
 					deductionForm24.ChallanSerialNo = -1;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (ValidateNumber(inputValue))
 					{
 						deductionForm24.DeductionSerialNo = Convert.ToInt32(inputValue);
@@ -839,10 +839,10 @@ public partial class Import : BasePage
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify only numbers and must be greater than 0"));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (ValidateNumber(inputValue))
 					{
 						deductionForm24.EmployeeSerialNO = Convert.ToInt32(inputValue);
@@ -850,21 +850,21 @@ public partial class Import : BasePage
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify only numbers and must be greater than 0"));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
 					}
-					_errorrow++;
+					colNo++;
 					// The Reference No./Customer ID column exists only in the IsKB layout. Its
 					// cursor step is skipped otherwise, so later columns shift left by one.
 					if (IsKB)
 					{
-						inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+						inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
                         if (!string.IsNullOrEmpty(inputValue))
                         {
                             string errMsg;
                             if(!ValidateLength(inputValue, 20, true, out errMsg))
                             {
                                 hasError = true;
-                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], errMsg));
+                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], errMsg));
                             }
                             else if (ValidateDelimiter(inputValue))
                             {
@@ -873,22 +873,22 @@ public partial class Import : BasePage
                             else
                             {
                                 hasError = true;
-                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid Reference No./Customer ID."));
+                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid Reference No./Customer ID."));
                             }
                         }
                         else
                         {
-                            deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Reference No./Customer ID."));
+                            deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Reference No./Customer ID."));
                         }
-						_errorrow++;
+						colNo++;
 					}
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						deductionForm24.TitleExport = inputValue;
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					string tmpMsg;
 					if (ValidateLength(inputValue, 75, true, out tmpMsg))
 					{
@@ -899,16 +899,16 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid Name."));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid Name."));
 						}
 					}
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], tmpMsg));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], tmpMsg));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						// The three PAN placeholder values bypass PAN validation. Each receives a
 						// PAN reference derived from the branch maximum fetched once before
 						// parsing.
@@ -928,12 +928,12 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], strColName));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], strColName));
 							}
 						}
 
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (ValidateLength(inputValue, 20, false, out tmpMsg))
 					{
 						if (ValidateAlphaNumeric(inputValue))
@@ -943,39 +943,39 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid Designation"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid Designation"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], tmpMsg));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], tmpMsg));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						deductionForm24.GenderExport = inputValue;
 					}
-					_errorrow++;
-                    inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+                    inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
                     if (inputValue.Length > 0)
                     {
                         // "Very Senior Citizen" is refused only for years before 2011.
                         if (currentFinyear < 2011 & inputValue == "Very Senior Citizen")
                         {
                             hasError = true;
-                            deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Very Senior Citizen Option is Not Applicable for this Fin Year"));
+                            deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Very Senior Citizen Option is Not Applicable for this Fin Year"));
                         }
                         else
                         {
                             deductionForm24.SeniorCitizenExport = inputValue;
                         }
                     }
-					_errorrow++;
+					colNo++;
 
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
-					if (deductionTable.Rows[_deductionrow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
+					if (deductionTable.Rows[_deductionrow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -989,7 +989,7 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid date"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid date"));
 						}
 					}
 					else
@@ -997,10 +997,10 @@ public partial class Import : BasePage
 						hasError = true;
 						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 9, Form24ColumnList.ColumnNames[9], "Specify date"));
 					}
-					_errorrow++;
+					colNo++;
 
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
-					if (deductionTable.Rows[_deductionrow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
+					if (deductionTable.Rows[_deductionrow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -1021,19 +1021,19 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "To date should be greater than from date"));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "To date should be greater than from date"));
 								}
 							}
 							else
 							{
                                 hasError = true;
-                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "To date should be in current Financial Year i.e 01/04/" + hdnFinYear.Value + " to 31/03/" + Convert.ToString(Common.ConvertToInt(hdnFinYear.Value) + 1)));
+                                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "To date should be in current Financial Year i.e 01/04/" + hdnFinYear.Value + " to 31/03/" + Convert.ToString(Common.ConvertToInt(hdnFinYear.Value) + 1)));
 							}
 						}
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid date"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid date"));
 						}
 					}
 					else
@@ -1041,8 +1041,8 @@ public partial class Import : BasePage
 						hasError = true;
 						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 10, Form24ColumnList.ColumnNames[10], "Specify date"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					
 						string errormsg = "";
 						if (inputValue.Length > 0)
@@ -1056,17 +1056,17 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], errormsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], errormsg));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Character '^' not allowed."));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
 							}
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						errormsg = "";
 						if (inputValue.Length > 0)
 						{
@@ -1079,18 +1079,18 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], errormsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], errormsg));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Character '^' not allowed."));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
 							}
 
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
                         errormsg = "";
 						if (inputValue.Length > 0)
 						{
@@ -1113,8 +1113,8 @@ public partial class Import : BasePage
 						
 					}
 					errormsg = "";
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateDelimiter(inputValue))
@@ -1135,8 +1135,8 @@ public partial class Import : BasePage
 							}
 
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateAlphaNumeric(inputValue))
@@ -1147,18 +1147,18 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], errormsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], errormsg));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Only alphanumeric characters"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Only alphanumeric characters"));
 							}
 						}
 					
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						deductionForm24.StateName = inputValue;
@@ -1172,16 +1172,16 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Select State from list"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Select State from list"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify State from list"));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify State from list"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateNumber(inputValue))
@@ -1197,23 +1197,23 @@ public partial class Import : BasePage
 									else
 									{
 										hasError = true;
-										deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Pincode should have 6 digits"));
+										deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Pincode should have 6 digits"));
 									}
 								}
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], tmpMsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], tmpMsg));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Only Numbers"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
 							}
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidatePhoneNumber(inputValue))
@@ -1225,18 +1225,18 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], tmpMsg));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], tmpMsg));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Only Numbers"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
 							}
 						}
 					
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						if (ValidateEmail(inputValue))
@@ -1246,11 +1246,11 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Email"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Email"));
 						}
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 
@@ -1266,7 +1266,7 @@ public partial class Import : BasePage
 								{
 									hasError = true;
 									string sName = statusID == 1 ? "92B" : "92A";
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Since Allow92A92B is false in default Settings." 
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Since Allow92A92B is false in default Settings." 
 																						+ "You cannot import Deduction or Challan with Section " + sName));
 								}
 								else
@@ -1282,7 +1282,7 @@ public partial class Import : BasePage
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Section is not valid"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Section is not valid"));
 						}
 						var challanIndex = linkedChallans.FindIndex(item => item.ChallanSerialNo == deductionForm24.ChallanSerialNo);
             if (challanIndex != -1)
@@ -1290,7 +1290,7 @@ public partial class Import : BasePage
               if (deductionForm24.SectionID != linkedChallans[challanIndex].SectionID)
               {
                 hasError = true;
-                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Challan is already linked with section" + linkedChallans[challanIndex].SectionName + "; Section can not be updated"));
+                deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Challan is already linked with section" + linkedChallans[challanIndex].SectionName + "; Section can not be updated"));
               }
             }
 						
@@ -1298,10 +1298,10 @@ public partial class Import : BasePage
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Section"));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Section"));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						// The amount of payment must pass the hundred-crore limit check.
@@ -1312,17 +1312,17 @@ public partial class Import : BasePage
 						else
 						{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Amount of Payment should be less than 100 Crores"));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Amount of Payment should be less than 100 Crores"));
 						}
 					}
 					else
 					{
 						hasError = true;
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Amount of payment "));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Amount of payment "));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
-					if (deductionTable.Rows[_deductionrow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
+					if (deductionTable.Rows[_deductionrow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 					{
 						inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 					}
@@ -1342,26 +1342,26 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Date should not be greater than that of current quarter"));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Date should not be greater than that of current quarter"));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Date should be in current financial year"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Date should be in current financial year"));
 							}
 						}
 						else
 						{
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Date"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Date"));
 						}
 					}
 					else
 					{
-						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Amount Paid/Credited Date "));
+						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Amount Paid/Credited Date "));
 					}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateDecimalNumber(inputValue))
@@ -1371,11 +1371,11 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Amount"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
 							}
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							double _cessRate = 0;
@@ -1391,16 +1391,16 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Cess Rate cannot be more than or equal to 100"));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Cess Rate cannot be more than or equal to 100"));
 								}
 							}
 							else
 							{
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Amount"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
 							}
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateDecimalNumber(inputValue))
@@ -1410,14 +1410,14 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Amount"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
 							}
 						}
-					_errorrow++;
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					colNo++;
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
-						if (deductionTable.Rows[_deductionrow][_errorrow].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
+						if (deductionTable.Rows[_deductionrow][colNo].GetType().ToString().ToUpper() == "SYSTEM.DOUBLE")
 						{
 							inputValue = DateTime.FromOADate(Common.ConvertToDouble(inputValue)).ToString("dd/MM/yyyy");
 						}
@@ -1436,19 +1436,19 @@ public partial class Import : BasePage
 								else
 								{
 									hasError = true;
-									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Date of deduction should not be that of previous quarter"));
+									deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Date of deduction should not be that of previous quarter"));
 								}
 							}
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify Valid Date"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Date"));
 							}
 						}
 						else
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
 						}
 					}
 					else if (deductionForm24.IncomeTaxAmount + deductionForm24.CessAmount + deductionForm24.Surcharge > 0)
@@ -1456,9 +1456,9 @@ public partial class Import : BasePage
 						hasError = true;
 						deductionErrorlist.Add(CreateError(_deductionrow + headerRow, 26, Form24ColumnList.ColumnNames[26], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
 					}
-					_errorrow++;
+					colNo++;
 
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 					if (inputValue.Length > 0)
 					{
 						// "Other reason" is refused for 2009. In other years it requires a
@@ -1466,7 +1466,7 @@ public partial class Import : BasePage
 						if (inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm24.OtherReason)) && (SessionHelper.Current.FinYear.Equals("2009")))
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], inputValue + " is not applicable for finacial year 2009-10"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], inputValue + " is not applicable for finacial year 2009-10"));
 						}
 						else if (inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm24.OtherReason)) == false)
 						{
@@ -1475,19 +1475,19 @@ public partial class Import : BasePage
 						else if ((deductionForm24.IncomeTaxAmount + deductionForm24.Surcharge + deductionForm24.CessAmount) == 0)
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
 						}
 						else
 						{
 							deductionForm24.NonDeductionReasonExport = inputValue;
 						}
 					}
-					_errorrow++;
+					colNo++;
 					// The certificate column exists only after 2012. It is mandatory when the
 					// non-deduction reason is no PAN or contract 194C.
 					if (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012)
 					{
-						inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+						inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						if (inputValue.Length > 0)
 						{
 							if (ValidateCertificateNo(inputValue))
@@ -1497,18 +1497,18 @@ public partial class Import : BasePage
 							else
 							{
 								hasError = true;
-								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "Specify valid certificate number.(Ex: 1234AA123A)"));
+								deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "Specify valid certificate number.(Ex: 1234AA123A)"));
 							}
 						}
 						else if (deductionForm24.NonDeductionReason == NonDeductionReasonForForm24.NoPermanentAcno
 							|| deductionForm24.NonDeductionReason == NonDeductionReasonForForm24.ContractSection194C)
 						{
 							hasError = true;
-							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, _errorrow + 1, columnNames[_errorrow], "For selected NonDeduction Reason Certificate No is mandatory."));
+							deductionErrorlist.Add(CreateError(_deductionrow + headerRow, colNo + 1, columnNames[colNo], "For selected NonDeduction Reason Certificate No is mandatory."));
 						}
-						_errorrow++;
+						colNo++;
 					}
-					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][_errorrow]).Trim();
+					inputValue = Convert.ToString(deductionTable.Rows[_deductionrow][colNo]).Trim();
 						// A blank or "0" challan serial leaves ChallanSerialNo at -1, which marks
 						// the deduction as not linked to any challan. The tax-total test here is
 						// always true for non-negative amounts.

@@ -51,9 +51,9 @@ public partial class Import : BasePage
 						Convert.ToInt32(cmbForm.SelectedItem.Value),
 						Convert.ToInt32(cmbQuarter.SelectedItem.Value));
 			}
-			var tmptAx = new TaxSectionFacade().GetTaxSections();
-			tmptAx = tmptAx.Where(item => item.FormType == FormType.TDSDeducteeWise).ToList();
-			var data = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
+			var taxSections = new TaxSectionFacade().GetTaxSections();
+			taxSections = taxSections.Where(item => item.FormType == FormType.TDSDeducteeWise).ToList();
+			var states = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
 			DataTable deductionTable = new DataTable("deduction");
 			deductionTable = ConvertToDataTable(filepath,1);
 			DataTable challanTable = new DataTable("challan");
@@ -125,7 +125,7 @@ public partial class Import : BasePage
 			List<ErrorList> chalanErrorList = new List<ErrorList>();
 			List<ErrorList> deductionErrorlist = new List<ErrorList>();
 			bool isPPExist = false;
-			List<Int32> idCount = null;
+			List<Int32> partPaymentIDs = null;
 			List<Challan> linkedChallans = new List<Challan>();
 			if (!chkDeleteRecords.Checked)
 			{
@@ -190,10 +190,10 @@ public partial class Import : BasePage
 					int sectionIndex = 0;
 					// A section is matched against "SECTIONNAME-TaxName" with only the section
 					// name upper-cased. The cell is upper-cased as a whole before comparing.
-					sectionIndex = tmptAx.FindIndex(item => String.Concat(item.SectionName.ToUpper() , "-", item.TaxName) == inputValue.ToUpper());
+					sectionIndex = taxSections.FindIndex(item => String.Concat(item.SectionName.ToUpper() , "-", item.TaxName) == inputValue.ToUpper());
 					if (sectionIndex > -1)
 					{
-						sectionID = tmptAx[tmptAx.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper())].SectionId;
+						sectionID = taxSections[taxSections.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper())].SectionId;
 						if (Allow92A92B == false)
 						{
 							// When Allow92A92B is off, a row's section ID must equal the deductor
@@ -793,8 +793,8 @@ public partial class Import : BasePage
 			{
 				if (!chkDeleteRecords.Checked)
 				{
-					idCount = new List<Int32>();
-					idCount = new ImportExportFacade().GetPartPaymentID(SessionHelper.Current.SelectedBranchID,
+					partPaymentIDs = new List<Int32>();
+					partPaymentIDs = new ImportExportFacade().GetPartPaymentID(SessionHelper.Current.SelectedBranchID,
 							Convert.ToInt32(cmbForm.SelectedItem.Value),
 							Convert.ToInt32(cmbQuarter.SelectedItem.Value));
 				}
@@ -1165,7 +1165,7 @@ public partial class Import : BasePage
 						int _stateID;
 						// The state name must match the dictionary key exactly, including case and
 						// spacing.
-						if (data.TryGetValue(deductionForm24.StateName, out _stateID))
+						if (states.TryGetValue(deductionForm24.StateName, out _stateID))
 						{
 							deductionForm24.StateID = _stateID;
 						}
@@ -1256,10 +1256,10 @@ public partial class Import : BasePage
 
 						deductionForm24.SectionName = inputValue;
 						int _sectionIndex = 0;
-						_sectionIndex = tmptAx.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper());
+						_sectionIndex = taxSections.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper());
 						if (_sectionIndex > -1)
 						{
-							int deductionSectionID = tmptAx[tmptAx.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper())].SectionId;
+							int deductionSectionID = taxSections[taxSections.FindIndex(item => String.Concat(item.SectionName.ToUpper(), "-", item.TaxName) == inputValue.ToUpper())].SectionId;
 							if (Allow92A92B == false)
 							{
 								if (deductionSectionID != statusID)
@@ -1577,8 +1577,8 @@ public partial class Import : BasePage
 					{	
 						// isPPExist is set for each deduction whose serial has a part payment. Such a
 						// row goes to the part-payment list instead of deductionList.
-						if (idCount.Count > 0)
-							isPPExist = idCount.Exists(item => item == deductionForm24.DeductionSerialNo);
+						if (partPaymentIDs.Count > 0)
+							isPPExist = partPaymentIDs.Exists(item => item == deductionForm24.DeductionSerialNo);
 					}
 
 					if (hasError == false)

@@ -55,9 +55,9 @@ public partial class Import : BasePage
 			taxSections = taxSections.Where(item => item.FormType == FormType.TDSDeducteeWise).ToList();
 			var states = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
 			DataTable deductionTable = new DataTable("deduction");
-			deductionTable = ConvertToDataTable(filepath,1);
+			deductionTable = ConvertToDataTable(filepath,(int)ImportExportType.Deduction);
 			DataTable challanTable = new DataTable("challan");
-			challanTable = ConvertToDataTable(filepath,2);
+			challanTable = ConvertToDataTable(filepath,(int)ImportExportType.Challan);
 			// The import is refused when either sheet cannot be read.
 			if ((deductionTable == null) || (challanTable == null))
 			{

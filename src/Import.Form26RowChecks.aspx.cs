@@ -48,11 +48,11 @@ public partial class Import : BasePage, IRequiresSessionState
         int taxSectionID;
         string inputValue = string.Empty;
         string dateFormatError = string.Empty;
-        string receiptstatus;
+        string challanHeaderValue;
         // This is the seed for generated PAN references. Each row with a placeholder PAN takes its
         // next reference from it through GetMaxPanReference.
         string maxpanref = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
-        List<Deduction> deductionlist = new ImportExportFacade().GetLinkedDeductions(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+        List<Deduction> linkedDeductions = new ImportExportFacade().GetLinkedDeductions(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
         Dictionary<string, int> states = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
         Dictionary<string, int> taxSections = new DeductionFacade().GetTaxSections(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value)).ToDictionary(n => n.SectionName, n => n.SectionId);
 
@@ -132,10 +132,10 @@ public partial class Import : BasePage, IRequiresSessionState
         columnIndex = 1;
         while (columnIndex < challanColumnNames.Count + 1)
         {
-            receiptstatus = Convert.ToString(dtChallans.Rows[0][colNo]);
-            receiptstatus = Regex.Replace(receiptstatus, @"\s+", " ");
+            challanHeaderValue = Convert.ToString(dtChallans.Rows[0][colNo]);
+            challanHeaderValue = Regex.Replace(challanHeaderValue, @"\s+", " ");
             inputValue = Regex.Replace(challanColumnNames[colNo], @"\s+", " ");
-            if (!receiptstatus.Equals(inputValue, StringComparison.OrdinalIgnoreCase))
+            if (!challanHeaderValue.Equals(inputValue, StringComparison.OrdinalIgnoreCase))
             {
                 errorMessage = "Invalid Form26 template uploaded.";
                 return false;
@@ -151,13 +151,13 @@ public partial class Import : BasePage, IRequiresSessionState
 
         DataRow[] result = null;
 
-        int branchcode;
-        List<Challan> lchallan = new List<Challan>();
+        int bankIndex;
+        List<Challan> linkedChallans = new List<Challan>();
         // When existing records are being deleted, no linked challans are loaded. The list stays
         // empty, so the section-change check below never fires.
         if (!chkDeleteRecords.Checked)
         {
-            lchallan = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, (Int16)Convert.ToInt16(cmbForm.SelectedItem.Value), (Int16)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
+            linkedChallans = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, (Int16)Convert.ToInt16(cmbForm.SelectedItem.Value), (Int16)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
         }
         List<Bank> bankCodes = new BankFacade().GetBanksDetail();
 
@@ -217,13 +217,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 }
                 // A challan serial number already linked in storage must keep its stored section.
                 // A different section in the file is reported, not applied.
-                index = lchallan.FindIndex(item => item.ChallanSerialNo == challan.ChallanSerialNo);
+                index = linkedChallans.FindIndex(item => item.ChallanSerialNo == challan.ChallanSerialNo);
                 if (index != -1)
                 {
-                    if (challan.SectionID != lchallan[index].SectionID)
+                    if (challan.SectionID != linkedChallans[index].SectionID)
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Challan is already linked with section" + lchallan[index].SectionName + "; Section can not be updated"));
+                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Challan is already linked with section" + linkedChallans[index].SectionName + "; Section can not be updated"));
                     }
                 }
             }
@@ -705,12 +705,12 @@ public partial class Import : BasePage, IRequiresSessionState
                     }
                     else
                     {
-                        branchcode = bankCodes.FindIndex(item => item.BankCode == inputValue);
+                        bankIndex = bankCodes.FindIndex(item => item.BankCode == inputValue);
 
-                        if (branchcode != -1)
+                        if (bankIndex != -1)
                         {
-                            challan.BankID = bankCodes[branchcode].BankId;
-                            challan.LastBankID = bankCodes[branchcode].BankId;
+                            challan.BankID = bankCodes[bankIndex].BankId;
+                            challan.LastBankID = bankCodes[bankIndex].BankId;
                             challan.TVReceiptNo = "";
                         }
                         else
@@ -1245,13 +1245,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         }
                         // A deduction serial number already linked in storage must keep its stored
                         // section.
-                        Deduction Lo = deductionlist.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).Count() > 0 ? deductionlist.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).First() : null;
-                        if (Lo != null)
+                        Deduction linkedDeduction = linkedDeductions.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).Count() > 0 ? linkedDeductions.Where(item => item.DeductionSerialNo == deductionForm26.DeductionSerialNo).First() : null;
+                        if (linkedDeduction != null)
                         {
-                            if (deductionForm26.SectionID != Lo.SectionID)
+                            if (deductionForm26.SectionID != linkedDeduction.SectionID)
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Deduction is already linked with section " + Lo.SectionName + "; Section can not be updated"));
+                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Deduction is already linked with section " + linkedDeduction.SectionName + "; Section can not be updated"));
                             }
                         }
                     }

@@ -157,7 +157,7 @@ public partial class Import : BasePage, IRequiresSessionState
         // empty, so the section-change check below never fires.
         if (!chkDeleteRecords.Checked)
         {
-            linkedChallans = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, (Int16)Convert.ToInt16(cmbForm.SelectedItem.Value), (Int16)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
+            linkedChallans = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, Convert.ToInt16(cmbForm.SelectedItem.Value), Convert.ToInt16(cmbQuarter.SelectedItem.Value));
         }
         List<Bank> bankCodes = new BankFacade().GetBanksDetail();
 
@@ -1886,7 +1886,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             {
                                 // A reference number already in the master is rejected only when
                                 // both the name and the PAN differ from the master row.
-                                if (deductionForm26.DeducteeName.ToString() != result[0].ItemArray[3].ToString() && deductionForm26.PAN.ToString() != result[0].ItemArray[4].ToString())
+                                if (deductionForm26.DeducteeName.ToString() != result[0].ItemArray[3].ToString() && deductionForm26.PAN != result[0].ItemArray[4].ToString())
                                 {
                                     hasErrors = true;
                                     errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", String.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}' in master", deductionForm26.CustID, rowNo + 1, result[0].ItemArray[3].ToString(), result[0].ItemArray[4].ToString())));
@@ -1900,7 +1900,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             result = dtdeductee.Select("BRANCHCODE = '" + branchCode + "' AND REFERENCENO = '" + custIdFilter + "'").ToArray();
                             if (result.Count() > 0)
                             {
-                                if (deductionForm26.PAN.ToString() != result[0].ItemArray[4].ToString())
+                                if (deductionForm26.PAN != result[0].ItemArray[4].ToString())
                                 {
                                     hasErrors = true;
                                     errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", "For given Reference No., the PAN given in file is " + deductionForm26.PAN.ToUpper() + ". PAN present in master is " + result[0].ItemArray[4].ToString()));

@@ -778,7 +778,7 @@ public partial class Import : BasePage
 			// Any challan error anywhere in the sheet discards every challan, not just the bad
 			// row. Deductions are then not parsed at all, because the block below runs only when
 			// hasError is still false.
-			if (hasError == true)
+			if (hasError)
 			{
 				form24Import.ChallansForm24 = new List<Challan>();
 				newChallanList = null;
@@ -1601,7 +1601,7 @@ public partial class Import : BasePage
 					}
 
 				}
-				if (hasError == true)
+				if (hasError)
 				{
 					form24Import.DeductionsForm24 = new List<DeductionForm24>();
 					deductionList = null;
@@ -1649,7 +1649,7 @@ public partial class Import : BasePage
 		{
 			// Only when every row was held back for part payments does the empty deduction list
 			// become a failure. An empty sheet with no part payments falls through and succeeds.
-			if (isPPExist == true)
+			if (isPPExist)
 			{
 				errorMessage = "Records are not available to import";
 				return false;

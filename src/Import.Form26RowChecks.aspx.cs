@@ -679,7 +679,7 @@ public partial class Import : BasePage, IRequiresSessionState
             // In 2009 a transfer voucher must leave the branch code empty. Neither this error nor
             // the receipt-number error below sets hasErrors, but any entry in challanErrors still
             // fails the import at the final error check.
-            if (inputValue.Length > 0 && isTransferVoucher != false && selectedfinyear == 2009)
+            if (inputValue.Length > 0 && isTransferVoucher && selectedfinyear == 2009)
             {
                 challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }

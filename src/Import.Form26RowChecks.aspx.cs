@@ -1288,7 +1288,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         }
                         else
                         {
-                            if (((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= 2) || Convert.ToInt32(SessionHelper.Current.FinYear) > 2019) && (Common.ConvertToInt(cmbForm.SelectedItem.Value) == 2 || Common.ConvertToInt(cmbForm.SelectedItem.Value) == 3) && deductionForm26.SectionName.Equals("194N"))
+                            if (((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= 2) || Convert.ToInt32(SessionHelper.Current.FinYear) > 2019) && (Common.ConvertToInt(cmbForm.SelectedItem.Value) == (int)FormName.Form26Q || Common.ConvertToInt(cmbForm.SelectedItem.Value) == (int)FormName.Form27Q) && deductionForm26.SectionName.Equals("194N"))
                             {
                                 hasErrors = true;
                                 errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify 'Amt. of Cash Withdrawal'."));

@@ -2054,11 +2054,11 @@ public partial class Import : BasePage, IRequiresSessionState
         //Generate warning and error files
         if (warningerrorlist.Count() > 0)
         {
-            var result11 = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(warningerrorlist.GetType().GetGenericArguments()[0], warningerrorlist);
+            var warningSet = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(warningerrorlist.GetType().GetGenericArguments()[0], warningerrorlist);
             DataSet dsfinalerrors = new DataSet();
-            DataTable finalerrors1 = result11.Tables[0].Copy();
-            finalerrors1.TableName = "DeductionWarningList";
-            dsfinalerrors.Tables.Add(finalerrors1);
+            DataTable warningTable = warningSet.Tables[0].Copy();
+            warningTable.TableName = "DeductionWarningList";
+            dsfinalerrors.Tables.Add(warningTable);
             GenerateWarningsFile(dsfinalerrors, filepath);
             // Warnings alone do not stop the import. The message is cleared at the end if no
             // errors follow.
@@ -2066,15 +2066,15 @@ public partial class Import : BasePage, IRequiresSessionState
         }
         if (errorlist.Count > 0 || challanErrors.Count > 0)
         {
-            var result1 = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(errorlist.GetType().GetGenericArguments()[0], errorlist);
-            var result2 = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
+            var deductionErrorSet = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(errorlist.GetType().GetGenericArguments()[0], errorlist);
+            var challanErrorSet = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
             DataSet dsfinalerrors = new DataSet();
-            DataTable finalerrors1 = result1.Tables[0].Copy();
-            DataTable finalerrors2 = result2.Tables[0].Copy();
-            finalerrors1.TableName = "DeductionErrorList";
-            finalerrors2.TableName = "ChallanErrorList";
-            dsfinalerrors.Tables.Add(finalerrors1);
-            dsfinalerrors.Tables.Add(finalerrors2);
+            DataTable deductionErrorTable = deductionErrorSet.Tables[0].Copy();
+            DataTable challanErrorTable = challanErrorSet.Tables[0].Copy();
+            deductionErrorTable.TableName = "DeductionErrorList";
+            challanErrorTable.TableName = "ChallanErrorList";
+            dsfinalerrors.Tables.Add(deductionErrorTable);
+            dsfinalerrors.Tables.Add(challanErrorTable);
             GenerateErrorFile(dsfinalerrors, filepath);
             errorMessage = "Invalid data found in uploaded file";
             return false;
@@ -2085,9 +2085,9 @@ public partial class Import : BasePage, IRequiresSessionState
             errorlist = ValidateDuplicateRecords(form26Import.DeductionsForm26);
             if (errorlist.Count > 0)
             {
-                var result1 = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(errorlist.GetType().GetGenericArguments()[0], errorlist);
-                result1.Tables[0].TableName = "DeductionErrorList";
-                GenerateErrorFile(result1, filepath);
+                var deductionErrorSet = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(errorlist.GetType().GetGenericArguments()[0], errorlist);
+                deductionErrorSet.Tables[0].TableName = "DeductionErrorList";
+                GenerateErrorFile(deductionErrorSet, filepath);
                 errorMessage = "Invalid data found in uploaded file";
                 return false;
             }
@@ -2124,9 +2124,9 @@ public partial class Import : BasePage, IRequiresSessionState
         }
         if (challanErrors.Count > 0)
         {
-            DataSet result11 = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
-            result11.Tables[0].TableName = "ChallanErrorList";
-            GenerateErrorFile(result11, filepath);
+            DataSet challanErrorSet = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
+            challanErrorSet.Tables[0].TableName = "ChallanErrorList";
+            GenerateErrorFile(challanErrorSet, filepath);
             errorMessage = "Invalid data found in uploaded file";
             return false;
         }

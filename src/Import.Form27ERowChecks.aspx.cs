@@ -55,9 +55,9 @@ public partial class Import : BasePage, IRequiresSessionState
         #endregion
 
         DataTable dtDeduction = new DataTable("deduction");
-        dtDeduction = ConvertToDataTable(filepath, 1);
+        dtDeduction = ConvertToDataTable(filepath, (int)ImportExportType.Deduction);
         DataTable dtChallan = new DataTable("challan");
-        dtChallan = ConvertToDataTable(filepath, 2);
+        dtChallan = ConvertToDataTable(filepath, (int)ImportExportType.Challan);
         // Returns early when either sheet could not be read.
         if (dtDeduction == null || dtChallan == null)
         {

@@ -61,9 +61,9 @@ public partial class Import : BasePage, IRequiresSessionState
 
         #region checking of Template
         DataTable excelData = new DataTable("deduction");
-        excelData = ConvertToDataTable(filepath, 1);
+        excelData = ConvertToDataTable(filepath, (int)ImportExportType.Deduction);
         DataTable challanData = new DataTable("challan");
-        challanData = ConvertToDataTable(filepath, 2);
+        challanData = ConvertToDataTable(filepath, (int)ImportExportType.Challan);
         // Rejected when either sheet could not be read.
         if (excelData == null || challanData == null)
         {
@@ -1523,13 +1523,13 @@ public partial class Import : BasePage, IRequiresSessionState
             // Cash withdrawal applies to 194N only from financial year 2019 quarter 2 onward. In
             // that window a blank cell is an error only for forms 2 and 3.
             if (deductionForm27.SectionName.Equals("194N") &&
-                ((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= 2)
+                ((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= (int)Quarter.Q2)
                 || (Convert.ToInt32(SessionHelper.Current.FinYear) > 2019)))
             {
                     inputValue = excelData.Rows[rowcount][serialOrder].ToString().Trim();
                     if (inputValue.Length > 0)
                     {
-                        if ((deductionForm27.SectionName.Equals("194N")) && ((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= 2) || (Convert.ToInt32(SessionHelper.Current.FinYear) > 2019)))
+                        if ((deductionForm27.SectionName.Equals("194N")) && ((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= (int)Quarter.Q2) || (Convert.ToInt32(SessionHelper.Current.FinYear) > 2019)))
                         {
                             if (ValidateDecimalNumber(inputValue))
                             {
@@ -1547,9 +1547,9 @@ public partial class Import : BasePage, IRequiresSessionState
                             lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Allowed for Section 194N only"));
                         }
                     }
-                    else if (((Convert.ToInt32(SessionHelper.Current.FinYear) != 2019 || Common.ConvertToInt(cmbQuarter.SelectedItem.Value) < 2)
+                    else if (((Convert.ToInt32(SessionHelper.Current.FinYear) != 2019 || Common.ConvertToInt(cmbQuarter.SelectedItem.Value) < (int)Quarter.Q2)
                     && (Convert.ToInt32(SessionHelper.Current.FinYear) <= 2019))
-                    || (Common.ConvertToInt(cmbForm.SelectedItem.Value) != 2 && Common.ConvertToInt(cmbForm.SelectedItem.Value) != 3)
+                    || (Common.ConvertToInt(cmbForm.SelectedItem.Value) != (int)FormName.Form26Q && Common.ConvertToInt(cmbForm.SelectedItem.Value) != (int)FormName.Form27Q)
                     || !(deductionForm27.SectionName.Equals("194N")))
                     {
                     }

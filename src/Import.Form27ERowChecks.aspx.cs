@@ -112,7 +112,7 @@ public partial class Import : BasePage, IRequiresSessionState
         }
 
 
-        var linkedChallans = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, (int)Convert.ToInt16(cmbForm.SelectedItem.Value), (int)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
+        var linkedChallans = new ImportExportFacade().GetLinkedChallans(SessionHelper.Current.SelectedBranchID, Convert.ToInt16(cmbForm.SelectedItem.Value), Convert.ToInt16(cmbQuarter.SelectedItem.Value));
         var banks = new BankFacade().GetBanksDetail();
         var challanCollection = new List<Challan>();
         var challanErrorList = new List<ErrorList>();
@@ -121,7 +121,7 @@ public partial class Import : BasePage, IRequiresSessionState
         // stays 0, and the transfer-voucher check below then applies.
         if (dtChallan.Rows.Count > 0)
         {
-            var deductor = new DeductorFacade().GetDeductorDetail(SessionHelper.Current.SelectedBranchID, (int)Convert.ToInt16(cmbForm.SelectedItem.Value), (Quarter)(int)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
+            var deductor = new DeductorFacade().GetDeductorDetail(SessionHelper.Current.SelectedBranchID, Convert.ToInt16(cmbForm.SelectedItem.Value), (Quarter)Convert.ToInt16(cmbQuarter.SelectedItem.Value));
             statusID = deductor.StatusID;
             var deductorType = new DeductorFacade().GetDeductorType();
             string deductorCategory = deductorType.Find(item => item.DeductorTypeID == deductor.DeductorTypeID).CategoryCode;

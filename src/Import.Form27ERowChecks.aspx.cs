@@ -392,11 +392,11 @@ public partial class Import : BasePage, IRequiresSessionState
             // For financial year 2009, a transfer-voucher row must leave this cell blank. This
             // error does not set isErrors, so on its own it fails the import only through the
             // error-file check later.
-            if (inputValue.Length > 0 && transferVoucher != false && intFinYear == 2009)
+            if (inputValue.Length > 0 && transferVoucher && intFinYear == 2009)
             {
                 challanErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ChallanColumnNames[13], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }
-            else if ((intFinYear == 2009 && transferVoucher == false) || intFinYear > 2009)
+            else if ((intFinYear == 2009 && !transferVoucher) || intFinYear > 2009)
             {
                 if (inputValue.Length == 7)
                 {

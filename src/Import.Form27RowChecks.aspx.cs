@@ -40,24 +40,24 @@ public partial class Import : BasePage, IRequiresSessionState
         // Data rows start at index 2, so row 0 (the header checked below) and row 1 are never read
         // as data.
         int rowcount = 2;
-        int pan_refe = 0;
+        int stateId = 0;
         int deductorStatus = 0;
         // Added to the zero-based row index so that reported rows match the sheet. Index 2 is
         // reported as row 3.
         int ii = 1;
         bool errflg = false;
-        int k;
+        int sectionId;
         // Fetched once before the loop. Each deductee with a placeholder PAN derives its reference
         // from this value.
-        string pan_refe_no = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
+        string maxPanReference = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
         // Deductions already stored for this branch, form and quarter. A re-imported serial number
         // must keep the section it was stored with.
-        List<Deduction> lisdeduction = new ImportExportFacade().GetLinkedDeductions(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+        List<Deduction> linkedDeductions = new ImportExportFacade().GetLinkedDeductions(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
         // State lookup is by exact name, so a state cell must match the stored StateName text.
         Dictionary<string, int> stateCollection = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
         // Sections valid for this branch, form and quarter. A section is known only if its name is
         // a key here.
-        Dictionary<string, int> sectionsComparer = new DeductionFacade().GetTaxSections(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value)).ToDictionary(n => n.SectionName, n => n.SectionId);
+        Dictionary<string, int> taxSections = new DeductionFacade().GetTaxSections(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value)).ToDictionary(n => n.SectionName, n => n.SectionId);
 
         #region checking of Template
         DataTable excelData = new DataTable("deduction");
@@ -93,20 +93,20 @@ public partial class Import : BasePage, IRequiresSessionState
         int columnIndx = 0;
         int i = 1;
         string val = string.Empty;
-        bool flag = false;
+        bool cashWithdrawalHeaderFound = false;
         for (; i < column.Count + 1; i++)
         {
             val = Convert.ToString(excelData.Rows[0][columnIndx]).Trim();
             //Replace multiple spaces with single space
             val = System.Text.RegularExpressions.Regex.Replace(val, @"\s+", " ");
             columnnames = System.Text.RegularExpressions.Regex.Replace(column[columnIndx], @"\s+", " ");
-            // Once this header is reached, flag stays true and no later header is compared. Any
-            // columns after it are accepted as they are.
+            // Once this header is reached, cashWithdrawalHeaderFound stays true and no later
+            // header is compared. Any columns after it are accepted as they are.
             if (val.Equals("Amount of Cash Withdrawal in excess of Rs. 1 Crore", StringComparison.OrdinalIgnoreCase))
             {
-                flag = true;
+                cashWithdrawalHeaderFound = true;
             }
-            if (!val.Equals(columnnames, StringComparison.OrdinalIgnoreCase) && !flag)
+            if (!val.Equals(columnnames, StringComparison.OrdinalIgnoreCase) && !cashWithdrawalHeaderFound)
             {
                 errorMessage = "Invalid Form27 template uploaded.";
                 return false;
@@ -164,7 +164,7 @@ public partial class Import : BasePage, IRequiresSessionState
             var deductorTypes = new DeductorFacade().GetDeductorType();
             string deductorType = deductorTypes.Find(item => item.DeductorTypeID == deductor.DeductorTypeID).CategoryCode;
         }
-        int NewFinancialYear = Convert.ToInt32(SessionHelper.Current.FinYear);
+        int financialYear = Convert.ToInt32(SessionHelper.Current.FinYear);
         // Stops at the first row whose serial-number cell is blank. Rows after a blank row are
         // never read.
         for (; rowcount < challanData.Rows.Count && Convert.ToString(challanData.Rows[rowcount][0]).Trim() != ""; rowcount++)
@@ -207,9 +207,9 @@ public partial class Import : BasePage, IRequiresSessionState
             if (inputValue.Length > 0)
             {
                 challan.SectionName = inputValue;
-                if (sectionsComparer.TryGetValue(challan.SectionName, out k))
+                if (taxSections.TryGetValue(challan.SectionName, out sectionId))
                 {
-                    challan.SectionID = k;
+                    challan.SectionID = sectionId;
                 }
                 else
                 {
@@ -769,7 +769,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     // Financial year 2009 allows transfer voucher numbers of up to 9 digits. Later
                     // years require exactly 5 digits.
-                    if (NewFinancialYear == 2009)
+                    if (financialYear == 2009)
                     {
                         if ((inputValue.Length <= 9))
                         {
@@ -870,20 +870,20 @@ public partial class Import : BasePage, IRequiresSessionState
             #region CHALLAN BANK BRANCH CODE
 
             inputValue = Convert.ToString(challanData.Rows[rowcount][serialOrder]).Trim();
-            bool exportMode = challan.ModeOfPaymentExport == "Transfer Voucher";
+            bool transferVoucher = challan.ModeOfPaymentExport == "Transfer Voucher";
             // For 2009 transfer vouchers, a branch code is reported but errflg is not set. This
             // error still stops the import, because the non-empty error list is checked later.
-            if (inputValue.Length > 0 && exportMode && NewFinancialYear == 2009)
+            if (inputValue.Length > 0 && transferVoucher && financialYear == 2009)
             {
                 lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }
-            else if ((NewFinancialYear == 2009 && !exportMode) || NewFinancialYear > 2009)
+            else if ((financialYear == 2009 && !transferVoucher) || financialYear > 2009)
             {
                 // Seven characters are required both for a bank BSR code and for a transfer
                 // voucher receipt number.
                 if (inputValue.Length == 7)
                 {
-                    if (exportMode)
+                    if (transferVoucher)
                     {
                         if (ValidateNumber(inputValue))
                         {
@@ -917,7 +917,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    string heading = exportMode ? "Transfer Voucher Receipt No. " : "Bank Branch Code ";
+                    string heading = transferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ";
                     lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], heading + "Should be 7 characters "));
                 }
             }
@@ -1145,7 +1145,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 isPan = false;
                 deductionForm27.PAN = inputValue;
-                deductionForm27.PANREFERENCE = GetMaxPanReference(pan_refe_no);
+                deductionForm27.PANREFERENCE = GetMaxPanReference(maxPanReference);
             }
             else
             {
@@ -1345,10 +1345,10 @@ public partial class Import : BasePage, IRequiresSessionState
             if (inputValue.Length > 0)
             {
                 deductionForm27.StateName = inputValue;
-                // pan_refe is reused here only as the out target for the state id.
-                if (stateCollection.TryGetValue(deductionForm27.StateName, out pan_refe))
+                // stateId is reused here only as the out target for the state id.
+                if (stateCollection.TryGetValue(deductionForm27.StateName, out stateId))
                 {
-                    deductionForm27.StateID = pan_refe;
+                    deductionForm27.StateID = stateId;
                 }
                 else
                 {
@@ -1461,13 +1461,13 @@ public partial class Import : BasePage, IRequiresSessionState
             if (inputValue.Length > 0)
             {
                 deductionForm27.SectionName = inputValue;
-                if (sectionsComparer.TryGetValue(deductionForm27.SectionName, out k))
+                if (taxSections.TryGetValue(deductionForm27.SectionName, out sectionId))
                 {
                     // When the licence limits exported deductions and the user is not excluded,
                     // only the section with id 17 is accepted. The message calls it 195.
                     if ((ApplicationHelper.Current.License.Features[SessionHelper.Current.FinancialYear].AccessControls[Access.LIMIT_EXPORTED_DEDUCTIONS_FOR_194C]) && !new DeductionFacade().IsExcludeChallan(SessionHelper.Current.AuthenticationService.AuthenticatedUser.UserID))
                     {
-                        if (k != 17)
+                        if (sectionId != 17)
                         {
                             errflg = true;
                             lstErrorMsg1.Add(CreateError(rowcount + ii, 16 , Form26ColumnList.ColumnNames[16], "Section should be only 195."));
@@ -1475,13 +1475,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         }
                         else
                         {
-                            deductionForm27.SectionID = k;
+                            deductionForm27.SectionID = sectionId;
 
                         }
                     }
                     else
                     {
-                        deductionForm27.SectionID = k;
+                        deductionForm27.SectionID = sectionId;
                     }
                     // The credited date (column 18, or 19 with the IsKB ReferenceNo column) is read
                     // directly to check 194N's start of 01/09/2019, whatever the cursor position.
@@ -1498,12 +1498,12 @@ public partial class Import : BasePage, IRequiresSessionState
                     lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section is not valid"));
                 }
                 // A deduction serial number already stored must keep its stored section.
-                int indexOfAddedDeduction = lisdeduction.FindIndex(item => item.DeductionSerialNo == deductionForm27.DeductionSerialNo);
-                if (indexOfAddedDeduction != -1 && deductionForm27.SectionID != lisdeduction[indexOfAddedDeduction].SectionID )
+                int indexOfAddedDeduction = linkedDeductions.FindIndex(item => item.DeductionSerialNo == deductionForm27.DeductionSerialNo);
+                if (indexOfAddedDeduction != -1 && deductionForm27.SectionID != linkedDeductions[indexOfAddedDeduction].SectionID )
                 {
                    
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Deduction is already linked with section " + lisdeduction[indexOfAddedDeduction].SectionName + "; Section can not be updated"));
+                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Deduction is already linked with section " + linkedDeductions[indexOfAddedDeduction].SectionName + "; Section can not be updated"));
 
                     
 
@@ -2071,7 +2071,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 serialOrder++;
             }
             #endregion
-            int intRemittanceId = 0;
+            int matchCount = 0;
             if (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012)
             {
                 inputValue = Convert.ToString(excelData.Rows[rowcount][serialOrder]).Trim();
@@ -2080,8 +2080,8 @@ public partial class Import : BasePage, IRequiresSessionState
 
                     // Lookups ignore case and surrounding spaces in the table. Unmatched text
                     // leaves RemittanceID at -1 without an error.
-                    intRemittanceId = dtNatureOfRemittance.AsEnumerable().Where(item => item.Field<string>("PARTICULARS").Trim().ToUpper() == inputValue.ToUpper()).Count();
-                    if (intRemittanceId > 0)
+                    matchCount = dtNatureOfRemittance.AsEnumerable().Where(item => item.Field<string>("PARTICULARS").Trim().ToUpper() == inputValue.ToUpper()).Count();
+                    if (matchCount > 0)
                     {
                         deductionForm27.RemittanceID = dtNatureOfRemittance.AsEnumerable().Where(item => item.Field<string>("PARTICULARS").Trim().ToUpper() == inputValue.ToUpper()).First().Field<int>("ID");
                     }
@@ -2099,8 +2099,8 @@ public partial class Import : BasePage, IRequiresSessionState
                 inputValue = Convert.ToString(excelData.Rows[rowcount][serialOrder]).Trim();
                 if (inputValue.Length > 0)
                 {
-                    intRemittanceId = dtCountries.AsEnumerable().Where(item => item.Field<string>("COUNTRYNAME").Trim().ToUpper() == inputValue.ToUpper()).Count();
-                    if (intRemittanceId > 0)
+                    matchCount = dtCountries.AsEnumerable().Where(item => item.Field<string>("COUNTRYNAME").Trim().ToUpper() == inputValue.ToUpper()).Count();
+                    if (matchCount > 0)
                     {
                         deductionForm27.CountryID = dtCountries.AsEnumerable().Where(item => item.Field<string>("COUNTRYNAME").Trim().ToUpper() == inputValue.ToUpper()).First().Field<int>("COUNTRYCODE");
                     }
@@ -2319,15 +2319,15 @@ public partial class Import : BasePage, IRequiresSessionState
         // message set here is replaced on success.
         if (lstWarningMsg.Count > 0)
         {
-            DataSet DeductionWarningList23 = ListConvertor.ConvertToDataSet(lstWarningMsg.GetType().GetGenericArguments()[0], lstWarningMsg);
-            DataSet dsDedWarn2 = new DataSet();
+            DataSet DeductionWarningList = ListConvertor.ConvertToDataSet(lstWarningMsg.GetType().GetGenericArguments()[0], lstWarningMsg);
+            DataSet dsWarnings = new DataSet();
 
 
-            DataTable dtd1 = DeductionWarningList23.Tables[0].Copy(); dtd1.TableName = "DeductionWarningList";
+            DataTable dtWarnings = DeductionWarningList.Tables[0].Copy(); dtWarnings.TableName = "DeductionWarningList";
 
-            dsDedWarn2.Tables.Add(dtd1);
+            dsWarnings.Tables.Add(dtWarnings);
 
-            GenerateWarningsFile(dsDedWarn2, filepath);
+            GenerateWarningsFile(dsWarnings, filepath);
 
             errorMessage = "Warnings : Some Error found in uploaded file";
         }
@@ -2366,9 +2366,9 @@ public partial class Import : BasePage, IRequiresSessionState
 
             if (lstErrorMsg1.Count > 0)
             {
-                DataSet dsForm26DuplicateError = ListConvertor.ConvertToDataSet(lstErrorMsg1.GetType().GetGenericArguments()[0], lstErrorMsg1);
-                dsForm26DuplicateError.Tables[0].TableName = "DeductionErrorList";
-                GenerateErrorFile(dsForm26DuplicateError, filepath);
+                DataSet dsDuplicateErrors = ListConvertor.ConvertToDataSet(lstErrorMsg1.GetType().GetGenericArguments()[0], lstErrorMsg1);
+                dsDuplicateErrors.Tables[0].TableName = "DeductionErrorList";
+                GenerateErrorFile(dsDuplicateErrors, filepath);
                 errorMessage = "Invalid data found in uploaded file";
                 return false;
             }
@@ -2406,9 +2406,9 @@ public partial class Import : BasePage, IRequiresSessionState
         #endregion
         if (lstErrorMsg.Count > 0)
         {
-            DataSet dtr1 = ListConvertor.ConvertToDataSet(lstErrorMsg.GetType().GetGenericArguments()[0], lstErrorMsg);
-            dtr1.Tables[0].TableName = "ChallanErrorList";
-            GenerateErrorFile(dtr1, filepath);
+            DataSet dsChallanErrors = ListConvertor.ConvertToDataSet(lstErrorMsg.GetType().GetGenericArguments()[0], lstErrorMsg);
+            dsChallanErrors.Tables[0].TableName = "ChallanErrorList";
+            GenerateErrorFile(dsChallanErrors, filepath);
             errorMessage = "Invalid data found in uploaded file";
             return false;
         }

@@ -65,9 +65,9 @@ public partial class Import : BasePage, IRequiresSessionState
             return false;
         }
        
-        List<string> deductorHeading = new List<string>();
+        List<string> deductionHeading = new List<string>();
         List<string> challanHeading = new List<string>();
-        deductorHeading = Form27EColumnList.ColumnNames.ToList();
+        deductionHeading = Form27EColumnList.ColumnNames.ToList();
         int k = 1;
         int j = 0;
         string strColumnName = string.Empty;
@@ -82,7 +82,7 @@ public partial class Import : BasePage, IRequiresSessionState
             // space on both sides. The comparison also ignores case, so wrapped or re-cased
             // headings still match.
             excelHeadingVal = Regex.Replace(excelHeadingVal, @"\s+", " ");
-            strColumnName = Regex.Replace(deductorHeading[j], @"\s+", " ");
+            strColumnName = Regex.Replace(deductionHeading[j], @"\s+", " ");
             if (!excelHeadingVal.Equals(strColumnName, StringComparison.OrdinalIgnoreCase))
             {
                 errorMessage = "Invalid Form27E template uploaded.";
@@ -1396,12 +1396,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         // row had an error.
                         if (form27Import.ChallansForm27.Count > 0)
                         {
-                            var chalnSrno = form27Import.ChallansForm27.FindIndex(item => item.ChallanSerialNo == Convert.ToInt32(inputValue));
+                            var challanIndex = form27Import.ChallansForm27.FindIndex(item => item.ChallanSerialNo == Convert.ToInt32(inputValue));
 
-                            if (chalnSrno != -1)
+                            if (challanIndex != -1)
                             {
                                 // A deduction may only link to a challan of the same section.
-                                if (deductionForm27.SectionID == form27Import.ChallansForm27[chalnSrno].SectionID)
+                                if (deductionForm27.SectionID == form27Import.ChallansForm27[challanIndex].SectionID)
                                 {
                                     deductionForm27.ChallanSerialNo = Convert.ToInt32(inputValue);
                                 }
@@ -1547,12 +1547,12 @@ public partial class Import : BasePage, IRequiresSessionState
         // Both tables are always written to the error file, even when one of the lists is empty.
         if (deductionErrorList.Count > 0 || challanErrorList.Count > 0)
         {
-            var errorDt1 = ListConvertor.ConvertToDataSet(deductionErrorList.GetType().GetGenericArguments()[0], deductionErrorList);
-            var errorDt2 = ListConvertor.ConvertToDataSet(challanErrorList.GetType().GetGenericArguments()[0], challanErrorList);
+            var dsDeductionErrors = ListConvertor.ConvertToDataSet(deductionErrorList.GetType().GetGenericArguments()[0], deductionErrorList);
+            var dsChallanErrors = ListConvertor.ConvertToDataSet(challanErrorList.GetType().GetGenericArguments()[0], challanErrorList);
             var dsTemp = new DataSet();
 
-            var dt1 = errorDt1.Tables[0].Copy();
-            var dt2 = errorDt2.Tables[0].Copy();
+            var dt1 = dsDeductionErrors.Tables[0].Copy();
+            var dt2 = dsChallanErrors.Tables[0].Copy();
 
             dt1.TableName = "DeductionErrorList";
             dt2.TableName = "ChallanErrorList";
@@ -1597,7 +1597,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 double incomeTax = lstDeductionForm27.Select(ded => ded.IncomeTaxAmount).Sum();
                 double surcharge = lstDeductionForm27.Select(ded => ded.SurchargeAmount).Sum();
-                double eductionCess = lstDeductionForm27.Select(ded => ded.CessAmount).Sum();
+                double educationCess = lstDeductionForm27.Select(ded => ded.CessAmount).Sum();
 
                 if (challan.IncomeTax < incomeTax)
                 {
@@ -1607,7 +1607,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     challanErrorList.Add(CreateError(i, 4, Form27EColumnList.ChallanColumnNames[4], "Specified Surcharge  Amount is less than Sum of Deductions Surcharge linked "));
                 }
-                if (challan.EducationCess < eductionCess)
+                if (challan.EducationCess < educationCess)
                 {
                     challanErrorList.Add(CreateError(i, 5, Form27EColumnList.ChallanColumnNames[5], "Specified Cess Amount  is less than Sum of Deductions Cess amount linked "));
                 }

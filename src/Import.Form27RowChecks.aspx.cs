@@ -44,7 +44,7 @@ public partial class Import : BasePage, IRequiresSessionState
         int deductorStatus = 0;
         // Added to the zero-based row index so that reported rows match the sheet. Index 2 is
         // reported as row 3.
-        int ii = 1;
+        int headerRow = 1;
         bool errflg = false;
         int sectionId;
         // Fetched once before the loop. Each deductee with a placeholder PAN derives its reference
@@ -153,7 +153,7 @@ public partial class Import : BasePage, IRequiresSessionState
 
         List<Bank> listbank = new BankFacade().GetBanksDetail();
         List<Challan> lstChallan = new List<Challan>();
-        List<ErrorList> lstErrorMsg = new List<ErrorList>();
+        List<ErrorList> challanErrors = new List<ErrorList>();
 
         // Only deductorStatus is used from here on. A status of 1 allows Transfer Voucher payments
         // further down.
@@ -194,7 +194,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
 
                 errflg = true;
-                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify only numbers and must be greater than 0"));
+                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify only numbers and must be greater than 0"));
 
             }
             #endregion
@@ -214,7 +214,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section is not valid"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section is not valid"));
                 }
                 // Matched against stored challans by serial number. A match must keep its stored
                 // section.
@@ -225,7 +225,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     {
 
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Challan is already linked with section" + addedChallan[indexOfAddedChallan].SectionName + "; Section can not be updated"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Challan is already linked with section" + addedChallan[indexOfAddedChallan].SectionName + "; Section can not be updated"));
                     }
 
                 }
@@ -233,7 +233,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 errflg = true;
-                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Section"));
+                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Section"));
 
             }
             serialOrder++;
@@ -252,7 +252,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -279,7 +279,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     {
 
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                     }
                 }
@@ -299,7 +299,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -319,7 +319,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -339,7 +339,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -358,7 +358,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -378,7 +378,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
                 }
             }
             #endregion
@@ -401,21 +401,21 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Total Tax Amount should be equal to sum of TaxAmounts"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Total Tax Amount should be equal to sum of TaxAmounts"));
                     }
                 }
                 else
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Amount"));
 
                 }
             }
             else
             {
                 errflg = true;
-                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Total Challan Amount Should be Greater Than 0"));
+                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Total Challan Amount Should be Greater Than 0"));
             }
 
             #endregion
@@ -442,14 +442,14 @@ public partial class Import : BasePage, IRequiresSessionState
                             break;
                         default:
                             errflg = true;
-                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify valid Type of Payment."));
+                            challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify valid Type of Payment."));
                             break;
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Type of Payment."));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Type of Payment."));
                 }
                 serialOrder++;
             }
@@ -477,13 +477,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "For current Form and Quarter Transfer Voucher payment is not allowed"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "For current Form and Quarter Transfer Voucher payment is not allowed"));
                 }
             }
             else
             {
                 errflg = true;
-                lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify Payment Mode"));
+                challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify Payment Mode"));
             }
             #endregion
 
@@ -508,13 +508,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
                 }
                 serialOrder++;
                 #endregion
@@ -540,7 +540,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2013, 6, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -553,7 +553,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2012, 7, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -570,13 +570,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be less than current date"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be less than current date"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
                 }
                 serialOrder++;
 
@@ -595,20 +595,20 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], errorMessage));
+                            challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], errorMessage));
                         }
                     }
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify only Number"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify only Number"));
                     }
                 }
                 else
                 {
 
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Cheque/DD Number is mandatory"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Cheque/DD Number is mandatory"));
                 }
 
                 modeofpay_columnNo++;
@@ -635,13 +635,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Cheque/DD Date should be before Challan Paid Date"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Cheque/DD Date should be before Challan Paid Date"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], "Specify Valid Date"));
 
                 }
                 modeofpay_columnNo++;
@@ -659,7 +659,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], errorMessage));
+                    challanErrors.Add(CreateError(rowcount + headerRow, modeofpay_columnNo, ChallanColumn[modeofpay_columnNo], errorMessage));
                 }
                 // The transfer voucher fields are blanked for cheques, so only one payment kind's
                 // fields are ever filled.
@@ -685,13 +685,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should be of length 5"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should be of length 5"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
                 }
                 serialOrder++;
                 #endregion
@@ -711,7 +711,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2013, 6, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -724,7 +724,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2012, 7, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -741,13 +741,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be in less than current date"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be in less than current date"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
                 }
                 serialOrder++;
                 challan.ChequeNumber = "";
@@ -779,7 +779,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should not be more than 9"));
+                            challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number should not be more than 9"));
                         }
                     }
                     else
@@ -792,14 +792,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number length should be 5"));
+                            challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Number length should be 5"));
                         }
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify only Number"));
                 }
                 serialOrder++;
                 #endregion
@@ -818,7 +818,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2013, 6, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -831,7 +831,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(new DateTime(2012, 7, 1), Common.ConvertToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
+                                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
                             }
                             else
                             {
@@ -849,13 +849,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be in current financial year"));
+                        challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank/TransferVoucher Date should be in current financial year"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify Valid Date"));
                 }
                 serialOrder++;
                 challan.ChequeNumber = "";
@@ -875,7 +875,7 @@ public partial class Import : BasePage, IRequiresSessionState
             // error still stops the import, because the non-empty error list is checked later.
             if (inputValue.Length > 0 && transferVoucher && financialYear == 2009)
             {
-                lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
+                challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }
             else if ((financialYear == 2009 && !transferVoucher) || financialYear > 2009)
             {
@@ -895,7 +895,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         }
                         else
                         {
-                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Specify valid receipt number"));
+                            challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Specify valid receipt number"));
                         }
                     }
                     else
@@ -910,7 +910,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], "Bank does not exists with the entered BankBSR Code"));
+                            challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], "Bank does not exists with the entered BankBSR Code"));
                         }
                     }
                 }
@@ -918,7 +918,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     errflg = true;
                     string heading = transferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ";
-                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, ChallanColumn[serialOrder], heading + "Should be 7 characters "));
+                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, ChallanColumn[serialOrder], heading + "Should be 7 characters "));
                 }
             }
 
@@ -967,7 +967,7 @@ public partial class Import : BasePage, IRequiresSessionState
         #region  3. Deduction Column Validations
         bool isPan = true;
         List<DeductionForm27> lstDeduction = new List<DeductionForm27>();
-        List<ErrorList> lstErrorMsg1 = new List<ErrorList>();
+        List<ErrorList> deductionErrors = new List<ErrorList>();
         List<ErrorList> lstWarningMsg = new List<ErrorList>();
         // Stays null when delete is checked. Every later use is guarded by the same checkbox test.
         List<int> existPartPaymentId = null;
@@ -1045,7 +1045,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 errflg = true;
                 // Deduction errors report serialOrder + 1 as the column, while the challan errors
                 // above report serialOrder directly.
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify only numbers and must be greater than 0"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify only numbers and must be greater than 0"));
             }
             #endregion
 
@@ -1061,7 +1061,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 errflg = true;
 
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify only numbers and must be greater than 0"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify only numbers and must be greater than 0"));
 
             }
 
@@ -1080,7 +1080,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (!ValidateLength(inputValue, 20, true, out errorMessage))
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorMessage));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorMessage));
                     }
                     else if (ValidateDelimiter(inputValue))
                     {
@@ -1091,7 +1091,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     {
 
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify valid Reference No./Customer ID."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify valid Reference No./Customer ID."));
 
                     }
                 }
@@ -1099,7 +1099,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     // A blank reference is recorded as an error without setting errflg. It still
                     // fails the import through the error list check.
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Reference No./Customer ID."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Reference No./Customer ID."));
                 }
                 serialOrder++;
             }
@@ -1119,7 +1119,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (!ValidateLength(inputValue, 75, true, out errorMessage))
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorMessage));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorMessage));
             }
             else if (ValidateDelimiter(inputValue))
             {
@@ -1130,7 +1130,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify valid Name."));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify valid Name."));
 
             }
             #endregion
@@ -1159,7 +1159,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], panErrorString));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], panErrorString));
 
                 }
             }
@@ -1172,7 +1172,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (!ValidateLength(inputValue, 20, false, out errorMessage))
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Code"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Code"));
             }
             else if (ValidateAlphaNumeric(inputValue))
             {
@@ -1183,7 +1183,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify valid Code"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify valid Code"));
 
             }
             #endregion
@@ -1208,14 +1208,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorValue));
                     }
 
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }
@@ -1238,14 +1238,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorValue));
 
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }
@@ -1269,7 +1269,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorValue));
 
                     }
                 }
@@ -1277,7 +1277,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     errflg = true;
 
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }
@@ -1299,13 +1299,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorValue));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Character '^' not allowed."));
 
                 }
             }
@@ -1327,13 +1327,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorValue));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorValue));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Only alphanumeric characters"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Only alphanumeric characters"));
 
                 }
             }
@@ -1354,14 +1354,14 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Select State from list"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Select State from list"));
                 }
             }
             else
             {
 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify State from list"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify State from list"));
             }
 
             serialOrder++;
@@ -1383,14 +1383,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Pincode should have 6 digits"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Pincode should have 6 digits"));
                         }
                     }
                     else
                     {
 
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorMessage));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorMessage));
                     }
 
                 }
@@ -1398,7 +1398,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Only Numbers"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Only Numbers"));
                 }
             }
             serialOrder++;
@@ -1417,7 +1417,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], errorMessage));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], errorMessage));
                     }
 
                 }
@@ -1427,7 +1427,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Only Numbers"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Only Numbers"));
 
                 }
             }
@@ -1448,7 +1448,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Valid Email"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Valid Email"));
 
                 }
 
@@ -1470,7 +1470,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (sectionId != 17)
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, 16 , Form26ColumnList.ColumnNames[16], "Section should be only 195."));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, 16 , Form26ColumnList.ColumnNames[16], "Section should be only 195."));
 
                         }
                         else
@@ -1488,14 +1488,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (Common.ConvertToDateTime(excelData.Rows[rowcount][IsKB ? 19 : 18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, 16, Form26ColumnList.ColumnNames[16], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, 16, Form26ColumnList.ColumnNames[16], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));
                     }
 
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section is not valid"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Section is not valid"));
                 }
                 // A deduction serial number already stored must keep its stored section.
                 int indexOfAddedDeduction = linkedDeductions.FindIndex(item => item.DeductionSerialNo == deductionForm27.DeductionSerialNo);
@@ -1503,7 +1503,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                    
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Deduction is already linked with section " + linkedDeductions[indexOfAddedDeduction].SectionName + "; Section can not be updated"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Deduction is already linked with section " + linkedDeductions[indexOfAddedDeduction].SectionName + "; Section can not be updated"));
 
                     
 
@@ -1513,7 +1513,7 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Section"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Section"));
 
             }
             serialOrder++;
@@ -1538,13 +1538,13 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 errflg = true;
-                                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify Valid Amount"));
+                                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify Valid Amount"));
                             }
                         }
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Allowed for Section 194N only"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Allowed for Section 194N only"));
                         }
                     }
                     else if (((Convert.ToInt32(SessionHelper.Current.FinYear) != 2019 || Common.ConvertToInt(cmbQuarter.SelectedItem.Value) < (int)Quarter.Q2)
@@ -1556,7 +1556,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Specify 'Amt. of Cash Withdrawal'."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Specify 'Amt. of Cash Withdrawal'."));
                     }
             }
             else
@@ -1569,12 +1569,12 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (deductionForm27.SectionName.Equals("194N"))
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, 15, column[15], "Section 194N is applicable from 01/09/2019 onwards."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, 15, column[15], "Section 194N is applicable from 01/09/2019 onwards."));
                     }
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, 15, column[15], "Amount of Cash Withdrawal is allowed for Section 194N only"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, 15, column[15], "Amount of Cash Withdrawal is allowed for Section 194N only"));
                     }
                 }
             }
@@ -1594,14 +1594,14 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Amount"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Amount"));
                 }
             }
             else
             {
 
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Amount of payment "));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Amount of payment "));
 
             }
             serialOrder++;
@@ -1614,7 +1614,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 Common.ConvertToDouble(deductionForm27.AmountOfPayment) < Common.ConvertToDouble(deductionForm27.AMTCASHDRAWN))
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, 15, column[15], "Value must be less or equal to Amount of Payment."));
+                deductionErrors.Add(CreateError(rowcount + headerRow, 15, column[15], "Value must be less or equal to Amount of Payment."));
             }
             #endregion
 
@@ -1641,7 +1641,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                     errflg = true;
                                     // These two section date errors go to the challan error list,
                                     // so they appear under ChallanErrorList in the error file.
-                                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
+                                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Section '194LD' is Applicable from '01/06/2013' to '31/05/2015'.\nSpecify Valid date."));
                                 }
                                 else
                                 {
@@ -1653,7 +1653,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (DateTime.Compare(new DateTime(2012, 7, 1), Common.ConvertToDateTime(inputValue)) > 0)
                                 {
                                     errflg = true;
-                                    lstErrorMsg.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
+                                    challanErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Section '194LC' is Applicable from '01/07/2012' to '31/05/2015'.\nSpecify Valid date."));
                                 }
                                 else
                                 {
@@ -1668,27 +1668,27 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Date should not be greater than that of current quarter"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Date should not be greater than that of current quarter"));
                         }
                     }
                     else
                     {
 
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Date should be with in financial year"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Date should be with in financial year"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Date"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Date"));
 
                 }
             }
             else
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Amount Paid/Credited Date "));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Amount Paid/Credited Date "));
             }
             serialOrder++;
 
@@ -1709,14 +1709,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Rate"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Rate"));
 
                 }
             }
@@ -1736,7 +1736,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Amount"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -1758,13 +1758,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Rate"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Rate"));
 
                 }
             }
@@ -1782,7 +1782,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Amount"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -1802,13 +1802,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Rate"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Rate"));
                 }
             }
             serialOrder++;
@@ -1827,7 +1827,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Amount"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Amount"));
 
                 }
             }
@@ -1856,7 +1856,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (DateTime.Compare(deductionForm27.AmountPaidCreditedDate, Convert.ToDateTime(inputValue)) > 0)
                             {
                                 errflg = true;
-                                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Tax Deducted Date should be greater than or equal to Paid/Credited Date"));
+                                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Tax Deducted Date should be greater than or equal to Paid/Credited Date"));
                             }
                             else
                             {
@@ -1866,20 +1866,20 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Date of deduction should not be that of previous quarter"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Date of deduction should not be that of previous quarter"));
                         }
                     }
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify Valid Date"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify Valid Date"));
 
                     }
                 }
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
                 }
             }
             else
@@ -1888,7 +1888,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.IncomeTaxAmount + deductionForm27.SurchargeAmount + deductionForm27.CessAmount > 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
                 }
             }
             serialOrder++;
@@ -1913,20 +1913,20 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (deductionForm27.SectionName != "194N")
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Remarks '" + inputValue + "' is applicable for 194N only."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Remarks '" + inputValue + "' is applicable for 194N only."));
                     }
                     // The without-payment reason with a non-zero deduction yields a warning, not
                     // an error.
                     if ((deductionForm27.IncomeTaxAmount + deductionForm27.CessAmount + deductionForm27.SurchargeAmount) > 0)
                     {
-                        lstWarningMsg.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Remarks '" + inputValue + "', deduction amount should be zero."));
+                        lstWarningMsg.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Remarks '" + inputValue + "', deduction amount should be zero."));
 
                     }
                 }
                 if (inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm27.DONNOT_VALIDATE_PAN)) && SessionHelper.Current.FinYear.Equals("2009"))
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], inputValue + " is not applicable for finacial year 2009-10"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], inputValue + " is not applicable for finacial year 2009-10"));
                 }
                 else
                 {
@@ -1937,12 +1937,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (deductionForm27.TaxDeductedDate < new DateTime(2012, 7, 1) && deductionForm27.TaxDeductedDate != Common.DefaultDate)
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "NonDeduction Reason 'Software Vendor Transaction' is Applicable from '01/07/2012'."));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "NonDeduction Reason 'Software Vendor Transaction' is Applicable from '01/07/2012'."));
                         }
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "For the given section 'Non Deduction Reason' cannot be '" + inputValue + "'"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "For the given section 'Non Deduction Reason' cannot be '" + inputValue + "'"));
                         }
                     }
                     else
@@ -1964,7 +1964,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (deductionForm27.IncomeTaxAmount + deductionForm27.SurchargeAmount + deductionForm27.CessAmount == 0)
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
                         }
                         else
                         {
@@ -1994,7 +1994,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "Special characters are not allowed for certificate no."));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "Special characters are not allowed for certificate no."));
                     }
 
                 }
@@ -2002,7 +2002,7 @@ public partial class Import : BasePage, IRequiresSessionState
                          deductionForm27.NonDeductionReason == NonDeductionReasonForForm27.NIL_RATE_CERTIFICATE)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder + 1, column[serialOrder], "For selected NonDeduction Reason Certificate No is mandatory."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder + 1, column[serialOrder], "For selected NonDeduction Reason Certificate No is mandatory."));
 
                 }
 
@@ -2020,7 +2020,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Select Grossing up indicator"));
+                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Select Grossing up indicator"));
             }
             serialOrder++;
             #endregion
@@ -2065,7 +2065,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], errorMessage));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], errorMessage));
                     }
                 }
                 serialOrder++;
@@ -2089,7 +2089,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Select Nature of Remittance"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Select Nature of Remittance"));
 
                 }
                 serialOrder++;
@@ -2108,7 +2108,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Select Country of Residence"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Select Country of Residence"));
 
                 }
                 serialOrder++;
@@ -2143,26 +2143,26 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     errflg = true;
-                                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Section should be same for both deduction and challan"));
+                                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Section should be same for both deduction and challan"));
                                 }
 
                             }
                             else
                             {
                                 errflg = true;
-                                lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Challan Serial No doesnt Exists"));
+                                deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Challan Serial No doesnt Exists"));
                             }
                         }
                         else
                         {
                             errflg = true;
-                            lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Challan Serial No doesnt Exists"));
+                            deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Challan Serial No doesnt Exists"));
                         }
                     }
                     else
                     {
                         errflg = true;
-                        lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, column[serialOrder], "Specify only Number"));
+                        deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, column[serialOrder], "Specify only Number"));
 
                     }
                 }
@@ -2185,12 +2185,12 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (inputValue.Length == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, "Customer ID", "Specify valid Customer ID"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, "Customer ID", "Specify valid Customer ID"));
                 }
                 else if (inputValue.Length > 20)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, serialOrder, "Customer ID", "Customer ID cannot be more than 20 characters."));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, serialOrder, "Customer ID", "Customer ID cannot be more than 20 characters."));
                 }
                 else
                 {
@@ -2217,12 +2217,12 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.IncomeTaxRate == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 20, Form27ColumnList.ColumnNames[20], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 20, Form27ColumnList.ColumnNames[20], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
                 }
                 if (deductionForm27.IncomeTaxAmount == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 21, Form27ColumnList.ColumnNames[21], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 21, Form27ColumnList.ColumnNames[21], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
                 }
 
             }
@@ -2231,12 +2231,12 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.SurchargeRate == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 22, Form27ColumnList.ColumnNames[22], "Surcharge Amount is specified;Surcharge Rate should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 22, Form27ColumnList.ColumnNames[22], "Surcharge Amount is specified;Surcharge Rate should be specified"));
                 }
                 if (deductionForm27.SurchargeAmount == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 23, Form27ColumnList.ColumnNames[23], "Surcharge Rate is specified;Surcharge Amount should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 23, Form27ColumnList.ColumnNames[23], "Surcharge Rate is specified;Surcharge Amount should be specified"));
                 }
 
             }
@@ -2245,24 +2245,24 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.CessRate == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 24, Form27ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 24, Form27ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
                 }
                 if (deductionForm27.CessAmount == 0)
                 {
                     errflg = true;
-                    lstErrorMsg1.Add(CreateError(rowcount + ii, 25, Form27ColumnList.ColumnNames[25], "Cess Rate is specified;Cess Amount should be specified"));
+                    deductionErrors.Add(CreateError(rowcount + headerRow, 25, Form27ColumnList.ColumnNames[25], "Cess Rate is specified;Cess Amount should be specified"));
                 }
             }
             if (!isPan && deductionForm27.SectionID == 17 && deductionForm27.NonDeductionReason == NonDeductionReasonForForm27.SOFTWARE_VENDER_TRANSACTION)
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, 28, Form27ColumnList.ColumnNames[28], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
+                deductionErrors.Add(CreateError(rowcount + headerRow, 28, Form27ColumnList.ColumnNames[28], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
             }
             // A row with no tax, no non-deduction reason and no challan link is rejected.
             if (deductionForm27.IncomeTaxAmount + deductionForm27.SurchargeAmount + deductionForm27.CessAmount == 0 && deductionForm27.NonDeductionReasonString == "" && deductionForm27.ChallanSerialNo == -1)
             {
                 errflg = true;
-                lstErrorMsg1.Add(CreateError(rowcount + ii, 28, Form27ColumnList.ColumnNames[28], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
+                deductionErrors.Add(CreateError(rowcount + headerRow, 28, Form27ColumnList.ColumnNames[28], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
             }
             #endregion
             deductionForm27.BranchID = SessionHelper.Current.SelectedBranchID;
@@ -2296,7 +2296,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 }
                 else
                 {
-                    listOfPartPaymentErrors.Add(CreateError(rowcount + ii, 0, Form27ColumnList.ColumnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
+                    listOfPartPaymentErrors.Add(CreateError(rowcount + headerRow, 0, Form27ColumnList.ColumnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
                 }
             }
         }
@@ -2335,13 +2335,13 @@ public partial class Import : BasePage, IRequiresSessionState
 
         #region return error list
         // Both error lists are written into one file as two named tables, and the import stops.
-        if (lstErrorMsg1.Count > 0 || lstErrorMsg.Count > 0)
+        if (deductionErrors.Count > 0 || challanErrors.Count > 0)
         {
 
 
 
-            DataSet DeductionErrorList = ListConvertor.ConvertToDataSet(lstErrorMsg1.GetType().GetGenericArguments()[0], lstErrorMsg1);
-            DataSet ChallanErrorList = ListConvertor.ConvertToDataSet(lstErrorMsg.GetType().GetGenericArguments()[0], lstErrorMsg);
+            DataSet DeductionErrorList = ListConvertor.ConvertToDataSet(deductionErrors.GetType().GetGenericArguments()[0], deductionErrors);
+            DataSet ChallanErrorList = ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
             DataSet dsData = new DataSet();
 
 
@@ -2362,11 +2362,11 @@ public partial class Import : BasePage, IRequiresSessionState
         {
             // Duplicate checking runs only after every row passed the cell checks, so it sees the
             // final deduction list.
-            lstErrorMsg1 = ValidateDuplicateRecords(form27Import.DeductionsForm27);
+            deductionErrors = ValidateDuplicateRecords(form27Import.DeductionsForm27);
 
-            if (lstErrorMsg1.Count > 0)
+            if (deductionErrors.Count > 0)
             {
-                DataSet dsDuplicateErrors = ListConvertor.ConvertToDataSet(lstErrorMsg1.GetType().GetGenericArguments()[0], lstErrorMsg1);
+                DataSet dsDuplicateErrors = ListConvertor.ConvertToDataSet(deductionErrors.GetType().GetGenericArguments()[0], deductionErrors);
                 dsDuplicateErrors.Tables[0].TableName = "DeductionErrorList";
                 GenerateErrorFile(dsDuplicateErrors, filepath);
                 errorMessage = "Invalid data found in uploaded file";
@@ -2391,22 +2391,22 @@ public partial class Import : BasePage, IRequiresSessionState
                 // 500, totalling 1100, is an error.
                 if (challan.IncomeTax < deductionIncludedInChallan.Select(ded => ded.IncomeTaxAmount).Sum())
                 {
-                    lstErrorMsg.Add(CreateError(serialNumber, 2, Form27ColumnList.ChallanColumnNames[2], "Specified Income Tax Amount is less than Sum of Deductions Income Tax amount linked "));
+                    challanErrors.Add(CreateError(serialNumber, 2, Form27ColumnList.ChallanColumnNames[2], "Specified Income Tax Amount is less than Sum of Deductions Income Tax amount linked "));
                 }
                 if (challan.Surcharge < deductionIncludedInChallan.Select(ded => ded.SurchargeAmount).Sum())
                 {
-                    lstErrorMsg.Add(CreateError(serialNumber, 4, Form27ColumnList.ChallanColumnNames[4], "Specified Surcharge  Amount is less than Sum of Deductions Surcharge linked "));
+                    challanErrors.Add(CreateError(serialNumber, 4, Form27ColumnList.ChallanColumnNames[4], "Specified Surcharge  Amount is less than Sum of Deductions Surcharge linked "));
                 }
                 if (challan.EducationCess < deductionIncludedInChallan.Select(ded => ded.CessAmount).Sum())
                 {
-                    lstErrorMsg.Add(CreateError(serialNumber, 5, Form27ColumnList.ChallanColumnNames[5], "Specified Cess Amount  is less than Sum of Deductions Cess amount linked "));
+                    challanErrors.Add(CreateError(serialNumber, 5, Form27ColumnList.ChallanColumnNames[5], "Specified Cess Amount  is less than Sum of Deductions Cess amount linked "));
                 }
             }
         }
         #endregion
-        if (lstErrorMsg.Count > 0)
+        if (challanErrors.Count > 0)
         {
-            DataSet dsChallanErrors = ListConvertor.ConvertToDataSet(lstErrorMsg.GetType().GetGenericArguments()[0], lstErrorMsg);
+            DataSet dsChallanErrors = ListConvertor.ConvertToDataSet(challanErrors.GetType().GetGenericArguments()[0], challanErrors);
             dsChallanErrors.Tables[0].TableName = "ChallanErrorList";
             GenerateErrorFile(dsChallanErrors, filepath);
             errorMessage = "Invalid data found in uploaded file";

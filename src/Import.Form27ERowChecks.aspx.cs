@@ -28,7 +28,7 @@ public partial class Import : BasePage, IRequiresSessionState
     {
         form27Import = new ImportExportForm27();
         listOfPartPaymentErrors = new List<ErrorList>();
-        string strComment = string.Empty;
+        string strError = string.Empty;
         string inputValue = string.Empty;
         // Fetched once before the loop. Each PAN placeholder row below derives its reference from
         // this value.
@@ -494,14 +494,14 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
                     if (ValidateNumber(inputValue))
                     {
-                        if (ValidateLength(inputValue, 16, true, out strComment))
+                        if (ValidateLength(inputValue, 16, true, out strError))
                         {
                             challan.ChequeNumber = inputValue;
                         }
                         else
                         {
                             isErrors = true;
-                            challanErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ChallanColumnNames[15], strComment));
+                            challanErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ChallanColumnNames[15], strError));
                         }
                     }
                     else
@@ -542,14 +542,14 @@ public partial class Import : BasePage, IRequiresSessionState
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][17]).Trim();
-                if (ValidateLength(inputValue, 75, true, out strComment))
+                if (ValidateLength(inputValue, 75, true, out strError))
                 {
                     challan.ChequeDrawnOn = inputValue;
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 17, Form27EColumnList.ChallanColumnNames[17], strComment));
+                    challanErrorList.Add(CreateError(rowNo + row, 17, Form27EColumnList.ChallanColumnNames[17], strError));
                 }
                 challan.TransferVoucherNumber = "";
                 challan.LastTransferVoucherNumber = "";
@@ -775,10 +775,10 @@ public partial class Import : BasePage, IRequiresSessionState
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][3]).Trim();
-            if (!ValidateLength(inputValue, 75, true, out strComment))
+            if (!ValidateLength(inputValue, 75, true, out strError))
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ColumnNames[3], strComment));
+                deductionErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ColumnNames[3], strError));
             }
 
             if (ValidateDelimiter(inputValue))
@@ -801,8 +801,8 @@ public partial class Import : BasePage, IRequiresSessionState
             }
             else
             {
-                strComment = ValidatePAN(inputValue);
-                if (strComment.Length == 0)
+                strError = ValidatePAN(inputValue);
+                if (strError.Length == 0)
                 {
                     deductionForm27.PAN = inputValue;
                     deductionForm27.PANREFERENCE = "";
@@ -811,16 +811,16 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 4, Form27EColumnList.ColumnNames[4], strComment));
+                    deductionErrorList.Add(CreateError(rowNo + row, 4, Form27EColumnList.ColumnNames[4], strError));
                 }
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][5]).Trim();
             // false allows the code to be blank, while the alphanumeric check below still applies.
-            if (!ValidateLength(inputValue, 20, false, out strComment))
+            if (!ValidateLength(inputValue, 20, false, out strError))
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 5, Form27EColumnList.ColumnNames[5], strComment));
+                deductionErrorList.Add(CreateError(rowNo + row, 5, Form27EColumnList.ColumnNames[5], strError));
             }
 
             if (ValidateAlphaNumeric(inputValue))
@@ -949,14 +949,14 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 if (ValidateNumber(inputValue))
                 {
-                    if (ValidateLength(inputValue, 7, false, out strComment))
+                    if (ValidateLength(inputValue, 7, false, out strError))
                     {
                         deductionForm27.Pincode = inputValue;
                     }
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ColumnNames[12], strComment));
+                        deductionErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ColumnNames[12], strError));
                     }
                 }
                 else
@@ -975,14 +975,14 @@ public partial class Import : BasePage, IRequiresSessionState
             {
                 if (ValidatePhoneNumber(inputValue))
                 {
-                    if (ValidateLength(inputValue, 11, false, out strComment))
+                    if (ValidateLength(inputValue, 11, false, out strError))
                     {
                         deductionForm27.Phone = inputValue;
                     }
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ColumnNames[13], strComment));
+                        deductionErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ColumnNames[13], strError));
                     }
                 }
                 else

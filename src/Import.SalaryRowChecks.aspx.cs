@@ -311,7 +311,7 @@ public partial class Import : BasePage
                   if (currentFinYear < 2011 && value == "Very Senior Citizen") 
                   {
                     isError = true;
-                    Errorlist.Add(CreateError(iRowIndex + Toexceldwn, (int)7, SalaryDetailColumnList.ColumnNames[6], "Very Senior Citizen Option is Not Applicable for this Fin Year"));
+                    Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 7, SalaryDetailColumnList.ColumnNames[6], "Very Senior Citizen Option is Not Applicable for this Fin Year"));
                   }
                   else
                   {
@@ -389,7 +389,7 @@ public partial class Import : BasePage
                         else
                         {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 8, SalaryDetailColumnList.ColumnNames[8], "To date should be in current Financial Year i.e 01/04/" + hdnFinYear.Value + " to 31/03/" + Convert.ToString(Common.ConvertToInt(hdnFinYear.Value) + 1)));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 8, SalaryDetailColumnList.ColumnNames[8], "To date should be in current Financial Year i.e 01/04/" + hdnFinYear.Value + " to 31/03/" + (Common.ConvertToInt(hdnFinYear.Value) + 1)));
                         }
                     }
                     else
@@ -745,7 +745,7 @@ public partial class Import : BasePage
 
                   // A triple is considered only when its amount is non-zero. A section or remarks
                   // cell with a zero or blank amount is ignored.
-                  if (Un10Amt != 0 && (Un10Amt != 0 || value.Trim() != "" || Remarks.ToString().Trim() != ""))
+                  if (Un10Amt != 0 && (Un10Amt != 0 || value.Trim() != "" || Remarks.Trim() != ""))
                   {
                     if ((value.Trim() == "" || value.Trim() == string.Empty))//if Section is Blank
                     {
@@ -770,7 +770,7 @@ public partial class Import : BasePage
                         else
                         {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 1, "Section 10 Section " + Convert.ToString(Counter10), "Select valid section"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 1, "Section 10 Section " + Counter10, "Select valid section"));
                         }
 
                         if (ValidateDecimalNumber(Un10Amt.ToString()))
@@ -780,11 +780,11 @@ public partial class Import : BasePage
                           if (Un10Amt <= 0 || Un10Amt.ToString().Length > 10)
                           {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + Common.ConvertToInt((Counter10 + 1)), "Specify Valid Amount"));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
                           }
                           else
                           {
-                            SR.Amount = Convert.ToDouble(Un10Amt);
+                            SR.Amount = Un10Amt;
                           }
                         }
                         else
@@ -829,7 +829,7 @@ public partial class Import : BasePage
                           isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + (Counter10 + 1), "Amount cannot be blank"));
                       }
-                      else if (Remarks.ToString().Trim() == "" || Remarks.ToString().Trim() == string.Empty) {
+                      else if (Remarks.Trim() == "" || Remarks.Trim() == string.Empty) {
                           isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 3, "Section 10 Remarks " + (Counter10 + 1), "Remarks cannot be blank"));                
                       }
@@ -4175,7 +4175,7 @@ public partial class Import : BasePage
               // income above 200000 and up to 500000.
               if (Common.ConvertToInt(SessionHelper.Current.FinYear) <= 2012)
               {
-                  if (BranSalary.TotalITPayable != (double)((BranSalary.TaxOnTotalIncome) + (BranSalary.Surcharge) + (BranSalary.EducationCess)))
+                  if (BranSalary.TotalITPayable != ((BranSalary.TaxOnTotalIncome) + (BranSalary.Surcharge) + (BranSalary.EducationCess)))
                   {
 	                    isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 171, SalaryDetailColumnList.ColumnNames[171], "Amount is mismatching"));

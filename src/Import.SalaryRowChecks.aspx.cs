@@ -59,9 +59,8 @@ public partial class Import : BasePage
         try
         {
           WriteLogFile("1", path);
-          DataTable dtimport = new DataTable("salaryDetails");
           // Sheet index 1 is read, so the template's data has to be on that sheet.
-          dtimport = ConvertToDataTable(filepath, 1);
+          DataTable dtimport = ConvertToDataTable(filepath, 1);
           WriteLogFile("2", path);
           // All employees of the selected branch are loaded once. The serial-number,
           // reference-number and name/PAN matches below run against this list in memory.
@@ -734,8 +733,7 @@ public partial class Import : BasePage
                 double Un10Amt = 0.0;
                 string Remarks = string.Empty;
 
-                List<Section10Details> SR10 = new List<Section10Details>();
-                BranSalary.Section10Details = SR10;
+                BranSalary.Section10Details = new List<Section10Details>();
                 Counter10 = 0;
                 while (Counter10 < 20)
                 {
@@ -873,8 +871,7 @@ public partial class Import : BasePage
                 }
 
                 WriteLogFile("36", path);
-                List<Section16Details> SR16 = new List<Section16Details>();
-                BranSalary.Section16Details = SR16;
+                BranSalary.Section16Details = new List<Section16Details>();
                 value = Convert.ToString(dtimport.Rows[iRowIndex][82]).Trim();
                 if (((Convert.ToDecimal((value.Length > 0 ? value : "0")) > 0)))
                 {
@@ -3790,8 +3787,7 @@ public partial class Import : BasePage
               {
                   ToDate = DateTime.Parse(value, FormatDate, DateTimeStyles.NoCurrentDateDefault);
                   FromDate = DateTime.Parse(FromDateValue, FormatDate, DateTimeStyles.NoCurrentDateDefault);
-                  int res = DateTime.Compare(FromDate, ToDate);
-                  if (res >= 0)
+                  if (DateTime.Compare(FromDate, ToDate) >= 0)
                   {
                       isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 211, SalaryDetailColumnList.ColumnNames[211], "Contribution From cannot be greater than or equal to Contribution To"));
@@ -4438,10 +4434,9 @@ public partial class Import : BasePage
               WriteLogFile("103", path);
               int DeducteeID = 0, empIndex = 0;
 
-              List<Employee> DedId = DeducteeEmp;
               // The existing deductee is the one the serial or reference number matched above; a
               // new employee (DeducteeID -1) matches none.
-              empIndex = DedId.FindIndex(Ded => Ded.DeducteeID == employee.DeducteeID);
+              empIndex = DeducteeEmp.FindIndex(Ded => Ded.DeducteeID == employee.DeducteeID);
               // An empty Deduction is used when no match is found, so its TaxDeducted value is
               // added below.
               TDSDetails = new Deduction();

@@ -4443,7 +4443,7 @@ public partial class Import : BasePage
               if (empIndex != -1)
               {
                   DeducteeID = DeducteeEmp[empIndex].DeducteeID;
-                  TDSDetails = new SalaryDetailsFacade().GetTDSDetails(DeducteeID, 1, SessionHelper.Current.IsAuditTrial);
+                  TDSDetails = new SalaryDetailsFacade().GetTDSDetails(DeducteeID, (int)FormName.Form24Q, SessionHelper.Current.IsAuditTrial);
               }
               WriteLogFile("104", path);
               BranSalary.TotalTDS = BranSalary.TotalTDS + TDSDetails.TaxDeducted;

@@ -44,7 +44,7 @@ public partial class Import : BasePage
         // The en-GB culture makes the superannuation dates below parse as day/month/year, matching
         // the dd/MM/yyyy strings built from numeric Excel cells.
         IFormatProvider FormatDate = new CultureInfo("en-GB", true);
-        String ErrorMsg = String.Empty;
+        String EmployeePANError = String.Empty;
         String Errormsg = String.Empty;
         String value = String.Empty;
         // Data starts at table row 3 because rows 0 to 2 hold the template headers. Row 1 is also
@@ -257,8 +257,8 @@ public partial class Import : BasePage
                 }
                 else
                 {
-                  ErrorMsg = ValidatePAN(value);
-                  if (ErrorMsg.Length == 0)
+                  EmployeePANError = ValidatePAN(value);
+                  if (EmployeePANError.Length == 0)
                   {
                     employee.PAN = value;
                     employee.PANReference = "";
@@ -266,7 +266,7 @@ public partial class Import : BasePage
                   else
                   {
                     isError = true;
-                    Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 3, SalaryDetailColumnList.ColumnNames[3], ErrorMsg));
+                    Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 3, SalaryDetailColumnList.ColumnNames[3], EmployeePANError));
                   }
                 }
 
@@ -3405,7 +3405,7 @@ public partial class Import : BasePage
               }
 
               WriteLogFile("82", path);
-              string SAF1 = string.Empty;
+              string PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(193 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
@@ -3413,15 +3413,15 @@ public partial class Import : BasePage
                   // or lender PAN without format validation.
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                      SAF1 = ValidatePAN(value);
-                      if (SAF1.Length == 0)
+                      PANError = ValidatePAN(value);
+                      if (PANError.Length == 0)
                       {
                           BranSalary.PANLL1 = value;
                       }
                       else
                       {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 193, SalaryDetailColumnList.ColumnNames[193], SAF1));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 193, SalaryDetailColumnList.ColumnNames[193], PANError));
                       }
                   }
                   else
@@ -3448,21 +3448,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 193, SalaryDetailColumnList.ColumnNames[193], "Landlord Name is given than PAN is required"));
               }
               
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(195 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                      SAF1 = ValidatePAN(value);
-                      if (SAF1.Length == 0)
+                      PANError = ValidatePAN(value);
+                      if (PANError.Length == 0)
                       {
                           BranSalary.PANLL2 = value;
                       }
                       else
                       {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 195, SalaryDetailColumnList.ColumnNames[195], SAF1));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 195, SalaryDetailColumnList.ColumnNames[195], PANError));
                       }
                   }
                   else
@@ -3487,21 +3487,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 195, SalaryDetailColumnList.ColumnNames[195], "Landlord Name is given than PAN is required"));
               }
 
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(197 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                    SAF1 = ValidatePAN(value);
-                    if (SAF1.Length == 0)
+                    PANError = ValidatePAN(value);
+                    if (PANError.Length == 0)
                     {
                       BranSalary.PANLL3 = value;
                     }
                     else
                     {
                       isError = true;
-                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 197, SalaryDetailColumnList.ColumnNames[197], SAF1));
+                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 197, SalaryDetailColumnList.ColumnNames[197], PANError));
                     }
                   }
                   else
@@ -3526,21 +3526,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 197, SalaryDetailColumnList.ColumnNames[197], "Landlord Name is given than PAN is required"));
               }
               
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(199 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                      SAF1 = ValidatePAN(value);
-                      if (SAF1.Length == 0)
+                      PANError = ValidatePAN(value);
+                      if (PANError.Length == 0)
                       {
                           BranSalary.PANLL4 = value;
                       }
                       else
                       {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 199, SalaryDetailColumnList.ColumnNames[199], SAF1));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 199, SalaryDetailColumnList.ColumnNames[199], PANError));
                       }
                   }
                   else
@@ -3566,21 +3566,21 @@ public partial class Import : BasePage
               }
 
               WriteLogFile("83", path);
-             SAF1 = string.Empty;
+             PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(201 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                      SAF1 = ValidatePAN(value);
-                      if (SAF1.Length == 0)
+                      PANError = ValidatePAN(value);
+                      if (PANError.Length == 0)
                       {
                           BranSalary.PANLend1 = value;
                       }
                       else
                       {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 201, SalaryDetailColumnList.ColumnNames[201], SAF1));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 201, SalaryDetailColumnList.ColumnNames[201], PANError));
                       }
                   }
                   else
@@ -3605,21 +3605,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 201, SalaryDetailColumnList.ColumnNames[201], "Landlord Name is given than PAN is required"));
               }
               
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(203 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                    SAF1 = ValidatePAN(value);
-                    if (SAF1.Length == 0)
+                    PANError = ValidatePAN(value);
+                    if (PANError.Length == 0)
                     {
                       BranSalary.PANLend2 = value;
                     }
                     else
                     {
                       isError = true;
-                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 203, SalaryDetailColumnList.ColumnNames[203], SAF1));
+                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 203, SalaryDetailColumnList.ColumnNames[203], PANError));
                     }
                   }
                   else
@@ -3644,21 +3644,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 203, SalaryDetailColumnList.ColumnNames[203], "Landlord Name is given than PAN is required"));
               }
 
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(205 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                    SAF1 = ValidatePAN(value);
-                    if (SAF1.Length == 0)
+                    PANError = ValidatePAN(value);
+                    if (PANError.Length == 0)
                     {
                       BranSalary.PANLend3 = value;
                     }
                     else
                     {
                       isError = true;
-                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 205, SalaryDetailColumnList.ColumnNames[205], SAF1));
+                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 205, SalaryDetailColumnList.ColumnNames[205], PANError));
                     }
                   }
                   else
@@ -3683,21 +3683,21 @@ public partial class Import : BasePage
                   Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 205, SalaryDetailColumnList.ColumnNames[205], "Landlord Name is given than PAN is required"));
               }
 
-              SAF1 = string.Empty;
+              PANError = string.Empty;
               value = Convert.ToString(dtimport.Rows[iRowIndex][(207 + Sectionvalue)]).Trim();
               if (value.Length > 0)
               {
                   if (value != "GOVERNMENT" && value != "NONRESDENT" && value != "OTHERVALUE")
                   {
-                    SAF1 = ValidatePAN(value);
-                    if (SAF1.Length == 0)
+                    PANError = ValidatePAN(value);
+                    if (PANError.Length == 0)
                     {
                       BranSalary.PANLend4 = value;
                     }
                     else
                     {
                       isError = true;
-                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 207, SalaryDetailColumnList.ColumnNames[207], SAF1));
+                      Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 207, SalaryDetailColumnList.ColumnNames[207], PANError));
                     }
                   }
                   else

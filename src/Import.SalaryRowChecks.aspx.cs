@@ -1157,7 +1157,7 @@ public partial class Import : BasePage
                 // is 18 or 25. It is added to OtherIncome further down when the "Tax Deducted"
                 // layout is in use.
                 double SectionAmt =  0.0;
-                string value1 = string.Empty, value2 = string.Empty;
+                string grossValue = string.Empty, deductibleValue = string.Empty;
                 SectionAmt = 0.0;
                 WriteLogFile("49", path);
                 WriteLogFile("50", path);
@@ -1165,14 +1165,14 @@ public partial class Import : BasePage
                 // amount. The first starts at 94 + Sectionvalue and each next one is 3 columns
                 // further right, up to column 165 + Sectionvalue.
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(94 + Sectionvalue)]).Trim();  
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(95 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(96 + Sectionvalue)]).Trim();
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(95 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(96 + Sectionvalue)]).Trim();
 
                 // A triple is read only when a section is named and its deductible amount is above
                 // 0. A section with a zero or blank deductible is ignored.
-                if ((((value.Length > 0) && (Common.ConvertToDouble(value2) > 0))))
+                if ((((value.Length > 0) && (Common.ConvertToDouble(deductibleValue) > 0))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1245,11 +1245,11 @@ public partial class Import : BasePage
                 // each time. Their error column numbers are written without the Sectionvalue
                 // shift.
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(97 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(98 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(99 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && (Common.ConvertToDouble(value2) > 0))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(98 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(99 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && (Common.ConvertToDouble(deductibleValue) > 0))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1313,12 +1313,12 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(100 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(101 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(102 + Sectionvalue)]).Trim();
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(101 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(102 + Sectionvalue)]).Trim();
 
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1382,11 +1382,11 @@ public partial class Import : BasePage
                 }
 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(103 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(104 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(105 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && (Common.ConvertToDouble(value2) > 0))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(104 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(105 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && (Common.ConvertToDouble(deductibleValue) > 0))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1450,11 +1450,11 @@ public partial class Import : BasePage
                 }
 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(106 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(107 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(108 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(107 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(108 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0)) 
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0)) 
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1518,11 +1518,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(109 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(110 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(111 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(110 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(111 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1586,12 +1586,12 @@ public partial class Import : BasePage
                 }
 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(112 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(113 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(114 + Sectionvalue)]).Trim();
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(113 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(114 + Sectionvalue)]).Trim();
 
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1654,12 +1654,12 @@ public partial class Import : BasePage
                   }
                 }
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(115 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(116 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(117 + Sectionvalue)]).Trim();
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(116 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(117 + Sectionvalue)]).Trim();
 
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1723,11 +1723,11 @@ public partial class Import : BasePage
                 }
                                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(118 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(119 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(120 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(119 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(120 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1791,11 +1791,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(121 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(122 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(123 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(122 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(123 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1859,11 +1859,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(124 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(125 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(126 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(125 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(126 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1927,11 +1927,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(127 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(128 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(129 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(128 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(129 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -1995,12 +1995,12 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(130 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(131 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(132 + Sectionvalue)]).Trim();
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(131 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(132 + Sectionvalue)]).Trim();
 
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2064,11 +2064,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(133 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(134 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(135 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(134 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(135 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2132,11 +2132,11 @@ public partial class Import : BasePage
                 }
 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(136 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(137 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(138 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(137 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(138 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2200,11 +2200,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(139 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(140 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(141 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(140 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(141 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2267,11 +2267,11 @@ public partial class Import : BasePage
                   }
                 }
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(142 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(143 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(144 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(143 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(144 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2335,11 +2335,11 @@ public partial class Import : BasePage
                 }
 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(145 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(146 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(147 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(146 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(147 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2403,11 +2403,11 @@ public partial class Import : BasePage
                 }
                 
                 value = Convert.ToString(dtimport.Rows[iRowIndex][(148 + Sectionvalue)]).Trim();
-                value1 = Convert.ToString(dtimport.Rows[iRowIndex][(149 + Sectionvalue)]).Trim();
-                value2 = Convert.ToString(dtimport.Rows[iRowIndex][(150 + Sectionvalue)]).Trim();
-                if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+                grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(149 + Sectionvalue)]).Trim();
+                deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(150 + Sectionvalue)]).Trim();
+                if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
                 {
-                  if ((value1.Length > 0 && value2.Length > 0))
+                  if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                   {
                     ChapterVIADetails CHA16 = new ChapterVIADetails();
                     if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2471,11 +2471,11 @@ public partial class Import : BasePage
                 }
                
               value = Convert.ToString(dtimport.Rows[iRowIndex][(151 + Sectionvalue)]).Trim();
-              value1 = Convert.ToString(dtimport.Rows[iRowIndex][(152 + Sectionvalue)]).Trim();
-              value2 = Convert.ToString(dtimport.Rows[iRowIndex][(153 + Sectionvalue)]).Trim();
-              if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+              grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(152 + Sectionvalue)]).Trim();
+              deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(153 + Sectionvalue)]).Trim();
+              if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
               {
-                if ((value1.Length > 0 && value2.Length > 0))
+                if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                 {
                   ChapterVIADetails CHA16 = new ChapterVIADetails();
                   if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2538,11 +2538,11 @@ public partial class Import : BasePage
                 }
               }
               value = Convert.ToString(dtimport.Rows[iRowIndex][(154 + Sectionvalue)]).Trim();
-              value1 = Convert.ToString(dtimport.Rows[iRowIndex][(155 + Sectionvalue)]).Trim();
-              value2 = Convert.ToString(dtimport.Rows[iRowIndex][(156 + Sectionvalue)]).Trim();
-              if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+              grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(155 + Sectionvalue)]).Trim();
+              deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(156 + Sectionvalue)]).Trim();
+              if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
               {
-                if ((value1.Length > 0 && value2.Length > 0))
+                if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                 {
                   ChapterVIADetails CHA16 = new ChapterVIADetails();
                   if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2606,11 +2606,11 @@ public partial class Import : BasePage
               }
            
               value = Convert.ToString(dtimport.Rows[iRowIndex][(157 + Sectionvalue)]).Trim();
-              value1 = Convert.ToString(dtimport.Rows[iRowIndex][(158 + Sectionvalue)]).Trim();
-              value2 = Convert.ToString(dtimport.Rows[iRowIndex][(159 + Sectionvalue)]).Trim();
-              if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+              grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(158 + Sectionvalue)]).Trim();
+              deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(159 + Sectionvalue)]).Trim();
+              if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
               {
-                if ((value1.Length > 0 && value2.Length > 0))
+                if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                 {
                   ChapterVIADetails CHA16 = new ChapterVIADetails();
                   if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2674,11 +2674,11 @@ public partial class Import : BasePage
               }
              
               value = Convert.ToString(dtimport.Rows[iRowIndex][(160 + Sectionvalue)]).Trim();
-              value1 = Convert.ToString(dtimport.Rows[iRowIndex][(161 + Sectionvalue)]).Trim();
-              value2 = Convert.ToString(dtimport.Rows[iRowIndex][(162 + Sectionvalue)]).Trim();
-              if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+              grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(161 + Sectionvalue)]).Trim();
+              deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(162 + Sectionvalue)]).Trim();
+              if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
               {
-                if ((value1.Length > 0 && value2.Length > 0))
+                if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                 {
                   ChapterVIADetails CHA16 = new ChapterVIADetails();
                   if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))
@@ -2742,11 +2742,11 @@ public partial class Import : BasePage
               }
                 
               value = Convert.ToString(dtimport.Rows[iRowIndex][(163 + Sectionvalue)]).Trim();
-              value1 = Convert.ToString(dtimport.Rows[iRowIndex][(164 + Sectionvalue)]).Trim();
-              value2 = Convert.ToString(dtimport.Rows[iRowIndex][(165 + Sectionvalue)]).Trim();
-              if ((((value.Length > 0) && ((Common.ConvertToDouble(value2) > 0)))))
+              grossValue = Convert.ToString(dtimport.Rows[iRowIndex][(164 + Sectionvalue)]).Trim();
+              deductibleValue = Convert.ToString(dtimport.Rows[iRowIndex][(165 + Sectionvalue)]).Trim();
+              if ((((value.Length > 0) && ((Common.ConvertToDouble(deductibleValue) > 0)))))
               {
-                if ((value1.Length > 0 && value2.Length > 0))
+                if ((grossValue.Length > 0 && deductibleValue.Length > 0))
                 {
                   ChapterVIADetails CHA16 = new ChapterVIADetails();
                   if (SalarySectionDictionary.TryGetValue(value, out SalarySectionValue))

@@ -728,8 +728,9 @@ public partial class Import : BasePage
                 int Counter10 = 0;
 
                 // Section 10 exemptions are 20 triples of section, amount and remarks, starting at
-                // column 21. y1 moves by 3 per triple, so the last triple covers columns 78 to 80.
-                int y1 = 21;
+                // column 21. Section10Column moves by 3 per triple, so the last triple covers
+                // columns 78 to 80.
+                int Section10Column = 21;
                 double Un10Amt = 0.0;
                 string Remarks = string.Empty;
 
@@ -737,9 +738,9 @@ public partial class Import : BasePage
                 Counter10 = 0;
                 while (Counter10 < 20)
                 {
-                  value = Convert.ToString(dtimport.Rows[iRowIndex][y1]).Trim();
-                  Un10Amt = dtimport.Rows[iRowIndex][y1 + 1].ToString().Trim() == "" ? 0.0 : Convert.ToDouble(dtimport.Rows[iRowIndex][y1 + 1].ToString());
-                  Remarks = Convert.ToString(dtimport.Rows[iRowIndex][y1 + 2]).Trim();
+                  value = Convert.ToString(dtimport.Rows[iRowIndex][Section10Column]).Trim();
+                  Un10Amt = dtimport.Rows[iRowIndex][Section10Column + 1].ToString().Trim() == "" ? 0.0 : Convert.ToDouble(dtimport.Rows[iRowIndex][Section10Column + 1].ToString());
+                  Remarks = Convert.ToString(dtimport.Rows[iRowIndex][Section10Column + 2]).Trim();
 
                   // A triple is considered only when its amount is non-zero. A section or remarks
                   // cell with a zero or blank amount is ignored.
@@ -768,7 +769,7 @@ public partial class Import : BasePage
                         else
                         {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 1, "Section 10 Section " + Counter10, "Select valid section"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 1, "Section 10 Section " + Counter10, "Select valid section"));
                         }
 
                         if (ValidateDecimalNumber(Un10Amt.ToString()))
@@ -778,7 +779,7 @@ public partial class Import : BasePage
                           if (Un10Amt <= 0 || Un10Amt.ToString().Length > 10)
                           {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
                           }
                           else
                           {
@@ -788,7 +789,7 @@ public partial class Import : BasePage
                         else
                         {
                           isError = true;
-                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
+                          Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
                         }
 
                         // Remarks are mandatory for every Section 10 entry and may be up to 255
@@ -798,7 +799,7 @@ public partial class Import : BasePage
                           if (!ValidateLength(Remarks, 255, true, out Errormsg))
                           {
                             isError = true;
-                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, y1 + 3, "Section 10 Remarks " + (Counter10 + 1), "Section 10 Remarks cannot be more than 255 characters length"));
+                            Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 3, "Section 10 Remarks " + (Counter10 + 1), "Section 10 Remarks cannot be more than 255 characters length"));
                             SR.Remarks = null;
                           }
                           else
@@ -847,7 +848,7 @@ public partial class Import : BasePage
 
                       }
                   }
-                  y1 = y1 + 3;
+                  Section10Column = Section10Column + 3;
                   Counter10++; 
                 }
 
@@ -1151,8 +1152,8 @@ public partial class Import : BasePage
                     BranSalary.GrossTotalIncome = 0.0;
                 }
                 
-                List<ChapterVIADetails> CHA16LST = new List<ChapterVIADetails>();
-                BranSalary.ChapterVIADetails = CHA16LST;
+                List<ChapterVIADetails> ChapterVIAList = new List<ChapterVIADetails>();
+                BranSalary.ChapterVIADetails = ChapterVIAList;
                 // SectionAmt keeps the gross amount of the last Chapter VIA entry whose section ID
                 // is 18 or 25. It is added to OtherIncome further down when the "Tax Deducted"
                 // layout is in use.
@@ -2829,17 +2830,17 @@ public partial class Import : BasePage
               }
               
               WriteLogFile("54", path);
-              if (CHA16LST != null)
+              if (ChapterVIAList != null)
               {
                   bool isDuplicate = false;
-                  if (CHA16LST.Count > 0)
+                  if (ChapterVIAList.Count > 0)
                   {
                       // Groups the Chapter VIA entries by section ID. Any ID that appears more
                       // than once rejects the row. Entries whose section lookup failed are grouped
                       // under whatever ID they were left with.
                       IEnumerable<ad<int, int>> counts =
 
-                          from item in CHA16LST
+                          from item in ChapterVIAList
                           group item by item.SalarySectionID
                               into itemlist
                               select new ad<int, int>(itemlist.Key, itemlist.Count());
@@ -3934,8 +3935,8 @@ public partial class Import : BasePage
 
               WriteLogFile("96", path);
               double TotalDedUnderChapter6AValue = 0;
-              double TotalDedUnderChapter6ADouble = 0;
-              double TotalTotalDedUnderChapter6D = 0;
+              double TotalDedUnder80CGroup = 0;
+              double DedUnder80CCD1B = 0;
               // Starts 3 before the first deductible column, so the nth entry is reported under
               // column name 93 + 3n. This follows list position, so entries skipped above shift
               // the names.
@@ -4095,7 +4096,7 @@ public partial class Import : BasePage
                       WriteLogFile("96-10-1", path);
                       // Only the last 80CCD(1B) entry is counted. Its qualifying amount is limited
                       // to 50000.
-                      TotalTotalDedUnderChapter6D = ChapVIA.QualifyingAmount;
+                      DedUnder80CCD1B = ChapVIA.QualifyingAmount;
                       if (ChapVIA.QualifyingAmount > 50000)
                       {
                           isError = true;
@@ -4111,7 +4112,7 @@ public partial class Import : BasePage
                   if (ChapVIA.SalarySectionID == 3 || ChapVIA.SalarySectionID == 4 || ChapVIA.SalarySectionID == 5 || ChapVIA.SalarySectionID == 20)
                   {
                       WriteLogFile("96-13", path);
-                      TotalDedUnderChapter6ADouble = TotalDedUnderChapter6ADouble + ChapVIA.DeductibleAmount;
+                      TotalDedUnder80CGroup = TotalDedUnder80CGroup + ChapVIA.DeductibleAmount;
                   }
                   WriteLogFile("96-14", path);
               }
@@ -4123,12 +4124,12 @@ public partial class Import : BasePage
                 if (Common.ConvertToInt(SessionHelper.Current.FinYear) >= 2015)
                 {
                     WriteLogFile("96-15-1", path);
-                    if ((TotalDedUnderChapter6ADouble + TotalTotalDedUnderChapter6D) > 200000)
+                    if ((TotalDedUnder80CGroup + DedUnder80CCD1B) > 200000)
                     {
                         isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 166, SalaryDetailColumnList.ColumnNames[166], "Sum of amount for sections 80C,80CCC,80CCD(1) and 80CCD(1B) should not exceed 200000."));
                     }
-                    else if (TotalDedUnderChapter6ADouble > 150000)
+                    else if (TotalDedUnder80CGroup > 150000)
                     {
                         isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 166, SalaryDetailColumnList.ColumnNames[166], "Sum of amount for sections 80C,80CCC and 80CCD(1) should not exceed 150000."));
@@ -4138,7 +4139,7 @@ public partial class Import : BasePage
                 else
                 {
                     WriteLogFile("96-15-3", path);
-                    if (TotalDedUnderChapter6ADouble > (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2013 && Common.ConvertToInt(SessionHelper.Current.FinYear) < 2015 ? 150000 : 100000))
+                    if (TotalDedUnder80CGroup > (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2013 && Common.ConvertToInt(SessionHelper.Current.FinYear) < 2015 ? 150000 : 100000))
                     {
                         isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 166, SalaryDetailColumnList.ColumnNames[166], "Sum of amount for sections 80C,80CCC and" + ((Convert.ToInt32(SessionHelper.Current.FinYear) >= 2012 ? " 80CCD(1)" : " 80CCD")) + " should not exceed " + (Common.ConvertToInt(SessionHelper.Current.FinYear) > 2013 ? "150000." : "100000.")));
@@ -4410,9 +4411,9 @@ public partial class Import : BasePage
 
              // Whichever accommodation value is non-zero is used, less rent paid, as the expected
              // value of perquisites.
-             double PWA = BranSalary.PerkWhereAccIsUnfurnished != 0 ? BranSalary.PerkWhereAccIsUnfurnished : BranSalary.PerkFurnishedTotal;
+             double AccommodationPerk = BranSalary.PerkWhereAccIsUnfurnished != 0 ? BranSalary.PerkWhereAccIsUnfurnished : BranSalary.PerkFurnishedTotal;
 
-             if (BranSalary.ValueOfPerquisites != Math.Round(PWA - BranSalary.RentPaidByEmployee, 2))
+             if (BranSalary.ValueOfPerquisites != Math.Round(AccommodationPerk - BranSalary.RentPaidByEmployee, 2))
              {
                       isError = true;
                       Errorlist.Add(CreateError(iRowIndex + Toexceldwn, 186, SalaryDetailColumnList.ColumnNames[186], "Amount is mismatching"));

@@ -68,7 +68,7 @@ public partial class Import : BasePage
           WriteLogFile("3", path);
           // State names must match the database exactly, because this dictionary is keyed by the
           // exact name. ToDictionary throws if two states share a name.
-          Dictionary<string, int> desStateDictionary = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
+          Dictionary<string, int> StateDictionary = new StateFacade().GetStates().ToDictionary(n => n.StateName, n => n.StateID);
           WriteLogFile("4", path);
           // Section names from the sheet are looked up here for both the Section 10 triples and
           // the Chapter VIA triples.
@@ -547,7 +547,7 @@ public partial class Import : BasePage
                   int stateValue;
                   // The state must match a database state name exactly (ordinal key, no case
                   // folding). A blank state is an error.
-                  if (desStateDictionary.TryGetValue(employee.StateName, out stateValue))
+                  if (StateDictionary.TryGetValue(employee.StateName, out stateValue))
                   {
                       employee.StateID = stateValue;
                   }
@@ -731,7 +731,7 @@ public partial class Import : BasePage
                 // column 21. Section10Column moves by 3 per triple, so the last triple covers
                 // columns 78 to 80.
                 int Section10Column = 21;
-                double Un10Amt = 0.0;
+                double Section10Amount = 0.0;
                 string Remarks = string.Empty;
 
                 BranSalary.Section10Details = new List<Section10Details>();
@@ -739,16 +739,16 @@ public partial class Import : BasePage
                 while (Counter10 < 20)
                 {
                   value = Convert.ToString(dtimport.Rows[iRowIndex][Section10Column]).Trim();
-                  Un10Amt = dtimport.Rows[iRowIndex][Section10Column + 1].ToString().Trim() == "" ? 0.0 : Convert.ToDouble(dtimport.Rows[iRowIndex][Section10Column + 1].ToString());
+                  Section10Amount = dtimport.Rows[iRowIndex][Section10Column + 1].ToString().Trim() == "" ? 0.0 : Convert.ToDouble(dtimport.Rows[iRowIndex][Section10Column + 1].ToString());
                   Remarks = Convert.ToString(dtimport.Rows[iRowIndex][Section10Column + 2]).Trim();
 
                   // A triple is considered only when its amount is non-zero. A section or remarks
                   // cell with a zero or blank amount is ignored.
-                  if (Un10Amt != 0 && (Un10Amt != 0 || value.Trim() != "" || Remarks.Trim() != ""))
+                  if (Section10Amount != 0 && (Section10Amount != 0 || value.Trim() != "" || Remarks.Trim() != ""))
                   {
                     if ((value.Trim() == "" || value.Trim() == string.Empty))//if Section is Blank
                     {
-                      if (Un10Amt.ToString().Trim() != "")
+                      if (Section10Amount.ToString().Trim() != "")
                       {
                         // A blank section with an amount is filed under "10OTHERS". That name
                         // still has to exist in SalarySectionDictionary.
@@ -757,7 +757,7 @@ public partial class Import : BasePage
                     }
                     if (value.Length > 0)
                     {
-                      if (Un10Amt.ToString().Length > 0)
+                      if (Section10Amount.ToString().Length > 0)
                       {
                         Section10Details SR = new Section10Details();
 
@@ -772,18 +772,18 @@ public partial class Import : BasePage
                           Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 1, "Section 10 Section " + Counter10, "Select valid section"));
                         }
 
-                        if (ValidateDecimalNumber(Un10Amt.ToString()))
+                        if (ValidateDecimalNumber(Section10Amount.ToString()))
                         {
                           // A Section 10 amount must be positive, and its text form may be at most
                           // 10 characters long.
-                          if (Un10Amt <= 0 || Un10Amt.ToString().Length > 10)
+                          if (Section10Amount <= 0 || Section10Amount.ToString().Length > 10)
                           {
                             isError = true;
                             Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Section10Column + 2, "Section 10 Amount " + (Counter10 + 1), "Specify Valid Amount"));
                           }
                           else
                           {
-                            SR.Amount = Un10Amt;
+                            SR.Amount = Section10Amount;
                           }
                         }
                         else
@@ -823,7 +823,7 @@ public partial class Import : BasePage
                           isError = true;
                           Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 1, "Section 10 Section " + Counter10, "Section cannot be blank"));
                       }
-                      else if (Un10Amt.ToString().Trim() == "" || Un10Amt.ToString().Trim() == string.Empty)
+                      else if (Section10Amount.ToString().Trim() == "" || Section10Amount.ToString().Trim() == string.Empty)
                       {
                           isError = true;
                         Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + (Counter10 + 1), "Amount cannot be blank"));
@@ -840,7 +840,7 @@ public partial class Import : BasePage
                             isError = true;
                             Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 1, "Section 10 Section " + Counter10, "Section cannot be blank"));
                         }
-                        else if (Un10Amt.ToString().Trim() == "" || Un10Amt.ToString().Trim() == string.Empty)
+                        else if (Section10Amount.ToString().Trim() == "" || Section10Amount.ToString().Trim() == string.Empty)
                         {
                             isError = true;
                             Errorlist.Add(CreateError(iRowIndex + Toexceldwn, Counter10 + 2, "Section 10 Amount " + (Counter10 + 1), "Amount cannot be blank"));

@@ -281,7 +281,7 @@ public partial class Import : BasePage
             List<DeductionForm24> D24_NewDeductions = new List<DeductionForm24>();
             List<DeductionForm26> D26_NewDeductions = new List<DeductionForm26>();
             List<DeductionForm27> D27_NewDeductions = new List<DeductionForm27>();
-            bool isTrue = true;
+            bool success = true;
             // When chkDeleteRecords is checked, the whole list is recreated with no comparison
             // against stored deductions. Otherwise rows are split by serial number into updates
             // and new inserts.
@@ -320,12 +320,12 @@ public partial class Import : BasePage
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();
-                        isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D24_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                        success = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D24_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
                     }
                     else if (formID == 2)//means (26Q)
                     {
                         // When no queue path is set, the update runs in this request. Otherwise
-                        // the file is handed to the queue and isTrue stays true, so the new
+                        // the file is handed to the queue and success stays true, so the new
                         // deductions below are still created now.
                         if (string.IsNullOrEmpty(queuePath))
                         {
@@ -333,7 +333,7 @@ public partial class Import : BasePage
                                            ded => ded.DeductionSerialNo,
                                            ex => ex.DeductionSerialNo,
                                            (ded, ex) => ded).ToList();
-                            isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D26_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                            success = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D26_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
                         }
                         else
                         {
@@ -355,7 +355,7 @@ public partial class Import : BasePage
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();
-                        isTrue = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D27_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
+                        success = new ImportExportFacade().UpdateDeductionDetail(ToNullDataTable(D27_UpdateDeductions), SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), Convert.ToInt32(cmbQuarter.SelectedItem.Value));
                         }
                         else
                         {
@@ -371,7 +371,7 @@ public partial class Import : BasePage
                 if (newDeductions.Count() > 0)
                 {
                     // New deductions are created only if the update step succeeded or was queued.
-                    if (isTrue)
+                    if (success)
                     {
 
                         //Getting deduction details
@@ -385,7 +385,7 @@ public partial class Import : BasePage
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
 
-                            isTrue = CreateDeductionList(D24_NewDeductions);
+                            success = CreateDeductionList(D24_NewDeductions);
                         }
                         else if (formID == 2)//means (26Q)
                         {
@@ -394,7 +394,7 @@ public partial class Import : BasePage
                                          deduction => deduction.DeductionSerialNo,
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
-                            isTrue = CreateDeductionList(D26_NewDeductions);
+                            success = CreateDeductionList(D26_NewDeductions);
                         }
                         else
                         {
@@ -402,7 +402,7 @@ public partial class Import : BasePage
                                          deduction => deduction.DeductionSerialNo,
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
-                            isTrue = CreateDeductionList(D27_NewDeductions);
+                            success = CreateDeductionList(D27_NewDeductions);
                         }
                     }
                 }
@@ -416,22 +416,22 @@ public partial class Import : BasePage
                     // CreateDeductionListVB for the full reload.
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        isTrue = CreateDeductionList(D24);
+                        success = CreateDeductionList(D24);
                     }
                     else
                     {
-                        isTrue = CreateDeductionListVB(D24);
+                        success = CreateDeductionListVB(D24);
                     }
                 }
                 else if (formID == 2)//means (26Q)
                 {
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        isTrue = CreateDeductionList(D26);
+                        success = CreateDeductionList(D26);
                     }
                     else
                     {
-                        isTrue = CreateDeductionListVB(D26);
+                        success = CreateDeductionListVB(D26);
                     }
                 }
                 else
@@ -439,17 +439,17 @@ public partial class Import : BasePage
                     // Every form value other than 1 and 2 is handled as 27Q here.
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        isTrue = CreateDeductionList(D27);
+                        success = CreateDeductionList(D27);
                     }
                     else
                     {
-                        isTrue = CreateDeductionListVB(D27);
+                        success = CreateDeductionListVB(D27);
                     }
                 }
             }
 
             // The result is false if any update or insert step reported failure.
-            return isTrue;
+            return success;
         }
 
     }

@@ -52,18 +52,18 @@ public partial class Import : BasePage
     /// <returns></returns>
     private bool CreateDeducteeList(object deductions, int formID)
     {
-        List<DeductionForm26> D26 = null;
-        List<DeductionForm27> D27 = null;
+        List<DeductionForm26> deductions26 = null;
+        List<DeductionForm27> deductions27 = null;
         List<ImportDeductee> deducteeList = null;
         // Only 2 (26Q) and 3 (27Q) are recognised. Any other value leaves both lists null.
         if (formID == 2)//means (26Q)
         {
-            D26 = (List<DeductionForm26>)deductions;
+            deductions26 = (List<DeductionForm26>)deductions;
         }
         else
             if (formID == 3)//means (27Q)
             {
-                D27 = (List<DeductionForm27>)deductions;
+                deductions27 = (List<DeductionForm27>)deductions;
             }
         // panRef is cleared at the start of each call.
         panRef = string.Empty;
@@ -74,20 +74,20 @@ public partial class Import : BasePage
         int pan = Convert.ToInt32(new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false).Substring(5));
         int serial = new ImportExportFacade().GetMaxDeducteeSerialNo(SessionHelper.Current.SelectedBranchID, false);
 
-        // Every value other than 2 takes the 27Q path and uses D27.
+        // Every value other than 2 takes the 27Q path and uses deductions27.
         if (formID == 2)//means (26Q)
         {
             // One deductee is made per reference: the upper-cased, trimmed CustID when chkCustID
             // is checked, otherwise the deductee serial number. Each group keeps its highest
             // RowNo, so the last row in the file wins. For example, if rows 3 and 7 share CustID
             // "ab1 ", they group under "AB1" and row 7 is kept.
-            deducteeList = D26.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
+            deducteeList = deductions26.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
                 .Select(g => new ImportDeductee { RowNo = g.Max(item => item.RowNo), ReferenceNo = g.Key.refNo })
                 .ToList();
         }
         else
         {
-            deducteeList = D27.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
+            deducteeList = deductions27.GroupBy(lines => new { refNo = chkCustID.Checked ? lines.CustID.Trim().ToUpper() : lines.DeducteeSerialNo.ToString() })
                 .Select(g => new ImportDeductee { RowNo = g.Max(item => item.RowNo), ReferenceNo = g.Key.refNo })
                 .ToList();
         }
@@ -96,14 +96,14 @@ public partial class Import : BasePage
         {
             // The join on RowNo cuts the deduction rows down to the single row chosen per
             // reference, so each deductee is inserted only once.
-            D26 = (from ded in D26
+            deductions26 = (from ded in deductions26
                    join de in deducteeList
                    on ded.RowNo equals de.RowNo
                    select ded).ToList();
         }
         else
         {
-            D27 = (from ded in D27
+            deductions27 = (from ded in deductions27
                    join de in deducteeList
                    on ded.RowNo equals de.RowNo
                    select ded).ToList();
@@ -112,8 +112,8 @@ public partial class Import : BasePage
         if (formID == 2)//means (26Q)
         {
             // ToList runs the projection straight away, in list order, so serial and pan are
-            // incremented in the same order as the D26 rows.
-            var newDeductees = D26.Select(ded =>
+            // incremented in the same order as the deductions26 rows.
+            var newDeductees = deductions26.Select(ded =>
                 new
                 {
                     BRANCHID = SessionHelper.Current.SelectedBranchID,
@@ -147,7 +147,7 @@ public partial class Import : BasePage
         }
         else if (formID == 3)//means (27Q)
         {
-            var newDeductees = D27.Select(ded =>
+            var newDeductees = deductions27.Select(ded =>
                 new
                 {
                     BRANCHID = SessionHelper.Current.SelectedBranchID,
@@ -184,11 +184,11 @@ public partial class Import : BasePage
         {
             if (formID == 2)//means (26Q)
             {
-                (D26.Select(ded => ded)).ToList().ForEach(AssignCustomID);
+                (deductions26.Select(ded => ded)).ToList().ForEach(AssignCustomID);
             }
             else
             {
-                (D27.Select(ded => ded)).ToList().ForEach(AssignCustomID);
+                (deductions27.Select(ded => ded)).ToList().ForEach(AssignCustomID);
             }
         }
 
@@ -201,7 +201,7 @@ public partial class Import : BasePage
             // Deductees are matched to database rows on exact name and PAN, and the string
             // comparison is case-sensitive. A row with no match gets no non-employee record.
             // Several database rows with the same name and PAN give several records.
-            var newNonEmployees = from deductee in D26
+            var newNonEmployees = from deductee in deductions26
                                   join emp in deductees.AsEnumerable()
                                on new
                                {
@@ -223,7 +223,7 @@ public partial class Import : BasePage
         }
         else if (formID == 3)//means (27Q)
         {
-            var newNonEmployees = D27.Join(deductees.AsEnumerable(),
+            var newNonEmployees = deductions27.Join(deductees.AsEnumerable(),
                                            deductee => new
                                                            {
                                                              Name= deductee.DeducteeName,
@@ -255,23 +255,23 @@ public partial class Import : BasePage
     private bool ImportDeductions(object deductions, int formID)
     {
         {
-            List<DeductionForm24> D24 = null;
-            List<DeductionForm26> D26 = null;
-            List<DeductionForm27> D27 = null;
+            List<DeductionForm24> deductions24 = null;
+            List<DeductionForm26> deductions26 = null;
+            List<DeductionForm27> deductions27 = null;
 
             if (formID == 1)//means (24Q)
             {
-                D24 = (List<DeductionForm24>)deductions;
+                deductions24 = (List<DeductionForm24>)deductions;
             }
             else
                 if (formID == 2)//means (26Q)
                 {
-                    D26 = (List<DeductionForm26>)deductions;
+                    deductions26 = (List<DeductionForm26>)deductions;
                 }
                 else
                     if (formID == 3)//means (27Q)
                     {
-                        D27 = (List<DeductionForm27>)deductions;
+                        deductions27 = (List<DeductionForm27>)deductions;
                     }
 
             List<ImportDeduction> existingDeductions = new List<ImportDeduction>();
@@ -294,16 +294,16 @@ public partial class Import : BasePage
                 List<ImportDeduction> dbDeductionList = deductionSrno.Select(sno => new ImportDeduction { DeductionSerialNo = sno }).ToList();
                 if (formID == 1)//means (24Q)
                 {
-                    existingDeductions = D24.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                    existingDeductions = deductions24.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                 }
                 else
                     if (formID == 2)//means (26Q)
                     {
-                        existingDeductions = D26.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                        existingDeductions = deductions26.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                     }
                     else
                     {
-                        existingDeductions = D27.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                        existingDeductions = deductions27.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                     }
 
                 //Found Common Deductions to Update
@@ -316,7 +316,7 @@ public partial class Import : BasePage
                 {
                     if (formID == 1)//means (24Q)
                     {
-                        D24_UpdateDeductions = D24.Join(updateD,
+                        D24_UpdateDeductions = deductions24.Join(updateD,
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();
@@ -329,7 +329,7 @@ public partial class Import : BasePage
                         // deductions below are still created now.
                         if (string.IsNullOrEmpty(queuePath))
                         {
-                            D26_UpdateDeductions = D26.Join(updateD,
+                            D26_UpdateDeductions = deductions26.Join(updateD,
                                            ded => ded.DeductionSerialNo,
                                            ex => ex.DeductionSerialNo,
                                            (ded, ex) => ded).ToList();
@@ -351,7 +351,7 @@ public partial class Import : BasePage
                     {
                         if (string.IsNullOrEmpty(queuePath))
                         {
-                        D27_UpdateDeductions = D27.Join(updateD,
+                        D27_UpdateDeductions = deductions27.Join(updateD,
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();
@@ -380,7 +380,7 @@ public partial class Import : BasePage
                         {
                             // The join brings back the full imported rows for the new serial
                             // numbers. A serial number repeated in the file gives repeated rows.
-                            D24_NewDeductions = D24.Join(newDeductions,
+                            D24_NewDeductions = deductions24.Join(newDeductions,
                                          deduction => deduction.DeductionSerialNo,
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
@@ -390,7 +390,7 @@ public partial class Import : BasePage
                         else if (formID == 2)//means (26Q)
                         {
 
-                            D26_NewDeductions = D26.Join(newDeductions,
+                            D26_NewDeductions = deductions26.Join(newDeductions,
                                          deduction => deduction.DeductionSerialNo,
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
@@ -398,7 +398,7 @@ public partial class Import : BasePage
                         }
                         else
                         {
-                            D27_NewDeductions = D27.Join(newDeductions,
+                            D27_NewDeductions = deductions27.Join(newDeductions,
                                          deduction => deduction.DeductionSerialNo,
                                          ex => ex.DeductionSerialNo,
                                          (deduction, ex) => deduction).ToList();
@@ -416,22 +416,22 @@ public partial class Import : BasePage
                     // CreateDeductionListVB for the full reload.
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        success = CreateDeductionList(D24);
+                        success = CreateDeductionList(deductions24);
                     }
                     else
                     {
-                        success = CreateDeductionListVB(D24);
+                        success = CreateDeductionListVB(deductions24);
                     }
                 }
                 else if (formID == 2)//means (26Q)
                 {
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        success = CreateDeductionList(D26);
+                        success = CreateDeductionList(deductions26);
                     }
                     else
                     {
-                        success = CreateDeductionListVB(D26);
+                        success = CreateDeductionListVB(deductions26);
                     }
                 }
                 else
@@ -439,11 +439,11 @@ public partial class Import : BasePage
                     // Every form value other than 1 and 2 is handled as 27Q here.
                     if (new ImportFVUFacade().IsSequenceCorrect())
                     {
-                        success = CreateDeductionList(D27);
+                        success = CreateDeductionList(deductions27);
                     }
                     else
                     {
-                        success = CreateDeductionListVB(D27);
+                        success = CreateDeductionListVB(deductions27);
                     }
                 }
             }

@@ -274,7 +274,7 @@ public partial class Import : BasePage
                         deductions27 = (List<DeductionForm27>)deductions;
                     }
 
-            List<ImportDeduction> existingDeductions = new List<ImportDeduction>();
+            List<ImportDeduction> importedDeductions = new List<ImportDeduction>();
             List<DeductionForm24> D24_UpdateDeductions = new List<DeductionForm24>();
             List<DeductionForm26> D26_UpdateDeductions = new List<DeductionForm26>();
             List<DeductionForm27> D27_UpdateDeductions = new List<DeductionForm27>();
@@ -294,29 +294,29 @@ public partial class Import : BasePage
                 List<ImportDeduction> dbDeductionList = deductionSrno.Select(sno => new ImportDeduction { DeductionSerialNo = sno }).ToList();
                 if (formID == 1)//means (24Q)
                 {
-                    existingDeductions = deductions24.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                    importedDeductions = deductions24.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                 }
                 else
                     if (formID == 2)//means (26Q)
                     {
-                        existingDeductions = deductions26.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                        importedDeductions = deductions26.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                     }
                     else
                     {
-                        existingDeductions = deductions27.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
+                        importedDeductions = deductions27.Select(sno => new ImportDeduction { DeductionSerialNo = sno.DeductionSerialNo }).ToList();
                     }
 
                 //Found Common Deductions to Update
-                IEnumerable<ImportDeduction> updateD=existingDeductions.Intersect(dbDeductionList);
+                IEnumerable<ImportDeduction> updateDeductions=importedDeductions.Intersect(dbDeductionList);
                 // Imported serial numbers that are not already stored become new deductions.
-                var newDeductions = existingDeductions.Except(dbDeductionList).ToList();
+                var newDeductions = importedDeductions.Except(dbDeductionList).ToList();
 
                 // The 24Q update always runs straight away, because it has no queue path.
-                if (updateD.Count() > 0)
+                if (updateDeductions.Count() > 0)
                 {
                     if (formID == 1)//means (24Q)
                     {
-                        D24_UpdateDeductions = deductions24.Join(updateD,
+                        D24_UpdateDeductions = deductions24.Join(updateDeductions,
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();
@@ -329,7 +329,7 @@ public partial class Import : BasePage
                         // deductions below are still created now.
                         if (string.IsNullOrEmpty(queuePath))
                         {
-                            D26_UpdateDeductions = deductions26.Join(updateD,
+                            D26_UpdateDeductions = deductions26.Join(updateDeductions,
                                            ded => ded.DeductionSerialNo,
                                            ex => ex.DeductionSerialNo,
                                            (ded, ex) => ded).ToList();
@@ -351,7 +351,7 @@ public partial class Import : BasePage
                     {
                         if (string.IsNullOrEmpty(queuePath))
                         {
-                        D27_UpdateDeductions = deductions27.Join(updateD,
+                        D27_UpdateDeductions = deductions27.Join(updateDeductions,
                                                       ded => ded.DeductionSerialNo,
                                                       ex => ex.DeductionSerialNo,
                                                       (ded, ex) => ded).ToList();

@@ -20,23 +20,23 @@ public partial class Import : BasePage
 
     /// <summary>
     /// Despite the name, the return value is true when the import failed and false when every step
-    /// succeeded. Each facade and BulkInsert result is negated into isImported, so a step returning
+    /// succeeded. Each facade and BulkInsert result is negated into failed, so a step returning
     /// false sets the flag and the method returns early.
     /// </summary>
     private bool ImportSalaryDetails(List<ImportExportSalary> salaryDetails, bool DeleteAll)
     {
-        bool isImported = false;
+        bool failed = false;
         DataTable dtExistDeductee = null;
         try
         {
             // Existing salary rows for the selected branch are cleared first, scoped by DeleteAll.
             // If the delete reports failure the method stops before any employee or salary data is
             // touched.
-            isImported = !new ImportExportFacade().DeleteExistingSalaryDetails(SessionHelper.Current.SelectedBranchID, DeleteAll);
+            failed = !new ImportExportFacade().DeleteExistingSalaryDetails(SessionHelper.Current.SelectedBranchID, DeleteAll);
 
-            if (isImported)
+            if (failed)
             {
-                return isImported;
+                return failed;
             }
 
             #region UPDATE EMPLOYEE DETAILS
@@ -65,16 +65,16 @@ public partial class Import : BasePage
                                    }).ToList();
             if (UpdateEmployees.Count > 0)
             {
-                // The update is skipped entirely when the list is empty. isImported then keeps the
+                // The update is skipped entirely when the list is empty. failed then keeps the
                 // false value left by the delete step.
-                isImported = !new ImportExportFacade().UpdateEmployeeDetail(ToNullDataTable(UpdateEmployees), SessionHelper.Current.SelectedBranchID, false);
+                failed = !new ImportExportFacade().UpdateEmployeeDetail(ToNullDataTable(UpdateEmployees), SessionHelper.Current.SelectedBranchID, false);
             }
 
             UpdateEmployees = null;
 
-            if (isImported)
+            if (failed)
             {
-                return isImported;
+                return failed;
             }
             #endregion UPDATE EMPLOYEE DETAILS
 
@@ -122,13 +122,13 @@ public partial class Import : BasePage
 
             if (NewDeductees.Count > 0)
             {
-                // When there are no new deductees nothing is inserted and isImported stays false.
-                isImported = !DB.BulkInsert(ToNullDataTable(NewDeductees), "DEDUCTEE");
+                // When there are no new deductees nothing is inserted and failed stays false.
+                failed = !DB.BulkInsert(ToNullDataTable(NewDeductees), "DEDUCTEE");
             }
 
-            if (isImported)
+            if (failed)
             {
-                return isImported;
+                return failed;
             }
             #endregion INSERT NEW DEDUCTEE DETAILS
 
@@ -203,7 +203,7 @@ public partial class Import : BasePage
 
                 // This insert runs even if neither join produced rows, in which case an empty
                 // table is passed to BulkInsert.
-                isImported = !DB.BulkInsert(ToNullDataTable(insertNewEmployeeDetails), "EMPLOYEE");
+                failed = !DB.BulkInsert(ToNullDataTable(insertNewEmployeeDetails), "EMPLOYEE");
 
                 // The lists and table are released here because the import can be large and each
                 // later step loads its own fresh copy from the database.
@@ -211,9 +211,9 @@ public partial class Import : BasePage
                 insertNewEmployeeDetails = null;
                 dtExistDeductee = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
             }
             #endregion INSERT NEW EMPLOYEE DETAILS
@@ -363,7 +363,7 @@ public partial class Import : BasePage
                 if (oSalaryDetails.Count > 0)
                 {
                     // The third argument is passed as null.
-                    isImported = !new ImportExportFacade().UpdateSalaryDetail(ToNullDataTable(oSalaryDetails), SessionHelper.Current.SelectedBranchID, null);
+                    failed = !new ImportExportFacade().UpdateSalaryDetail(ToNullDataTable(oSalaryDetails), SessionHelper.Current.SelectedBranchID, null);
                 }
 
                 // Setting dtExistDeductee to null here matters beyond memory: insertSalaryDetails
@@ -373,9 +373,9 @@ public partial class Import : BasePage
                 dtExistDeductee = null;
                 updateSalaryDetails = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 //INSERT NEW SALARY DETAILS
@@ -472,15 +472,15 @@ public partial class Import : BasePage
 
                 // This insert runs even when there are no new salary rows, passing BulkInsert an
                 // empty table.
-                isImported = !DB.BulkInsert(ToNullDataTable(oNewSalaryDetails), "SALARYDETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(oNewSalaryDetails), "SALARYDETAIL");
 
                 oNewSalaryDetails = null;
                 dtExistDeductee = null;
                 insertSalaryDetails = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 #region CHAPTER Vi A DETAILS
@@ -523,14 +523,14 @@ public partial class Import : BasePage
                                                    DeductibleAmount = VIA.DeductibleAmount
                                                }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsChapterVIADetails), "CHAPTERVIADETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsChapterVIADetails), "CHAPTERVIADETAIL");
 
                 existsChapterVIADetails = null;
                 _ChapterVIA = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
                 #endregion CHAPTER Vi A DETAILS
 
@@ -563,11 +563,11 @@ public partial class Import : BasePage
                                                   Amount = VIA.Amount
                                               }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 #endregion SECTION16 DETAILS
@@ -603,7 +603,7 @@ public partial class Import : BasePage
                                                   Remarks = VIA.Remarks
                                               }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");
 
                 existsSection16Details = null;
                 _Section16 = null;
@@ -611,16 +611,16 @@ public partial class Import : BasePage
                 _Section10 = null;
                 dtExistDeductee = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
                 #endregion SECTION10 DETAILS
 
                 // Renumbering the employee serial numbers runs after all inserts have succeeded,
-                // and its string result becomes isImported.
+                // and its string result becomes failed.
                 String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
-                isImported = Common.ConvertToBoolean(RecNo);
+                failed = Common.ConvertToBoolean(RecNo);
             }
             else
             {
@@ -751,16 +751,16 @@ public partial class Import : BasePage
 
                 if (oSalaryDetails.Count > 0)
                 {
-                    isImported = !new ImportExportFacade().UpdateSalaryDetail(ToNullDataTable(oSalaryDetails), SessionHelper.Current.SelectedBranchID, null);
+                    failed = !new ImportExportFacade().UpdateSalaryDetail(ToNullDataTable(oSalaryDetails), SessionHelper.Current.SelectedBranchID, null);
                 }
 
                 oSalaryDetails = null;
                 dtExistDeductee = null;
                 updateSalaryDetails = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 //INSERT NEW SALARY DETAILS
@@ -855,15 +855,15 @@ public partial class Import : BasePage
                                              SAFTaxAmtDeposited = d.salaryDetails.SAFTaxDeducted == 0 ? GetNullableDouble(null) : d.salaryDetails.SAFTaxDeducted
                                          }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(oNewSalaryDetails), "SALARYDETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(oNewSalaryDetails), "SALARYDETAIL");
 
                 oNewSalaryDetails = null;
                 dtExistDeductee = null;
                 insertSalaryDetails = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 #region CHAPTER Vi A DETAILS
@@ -904,14 +904,14 @@ public partial class Import : BasePage
                                                    DeductibleAmount = VIA.DeductibleAmount
                                                }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsChapterVIADetails), "CHAPTERVIADETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsChapterVIADetails), "CHAPTERVIADETAIL");
 
                 existsChapterVIADetails = null;
                 _ChapterVIA = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
                 #endregion CHAPTER Vi A DETAILS
 
@@ -942,11 +942,11 @@ public partial class Import : BasePage
                                                   Amount = VIA.Amount
                                               }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
 
                 #endregion SECTION16 DETAILS
@@ -980,7 +980,7 @@ public partial class Import : BasePage
                                                   Remarks = VIA.Remarks
                                               }).ToList();
 
-                isImported = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");
+                failed = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");
 
                 existsSection16Details = null;
                 _Section16 = null;
@@ -988,25 +988,25 @@ public partial class Import : BasePage
                 _Section10 = null;
                 dtExistDeductee = null;
 
-                if (isImported)
+                if (failed)
                 {
-                    return isImported;
+                    return failed;
                 }
                 #endregion SECTION10 DETAILS
 
                 // This renumbering runs after all inserts have succeeded and its converted result
-                // becomes isImported, as it does in the reference-number branch.
+                // becomes failed, as it does in the reference-number branch.
                 String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
-                isImported = Common.ConvertToBoolean(RecNo);
+                failed = Common.ConvertToBoolean(RecNo);
             }
 
             // TDS amounts are recalculated after either branch completes. This runs before the
             // final flag check, so it happens even when the serial-number update reports failure.
             new F007_ImportFacade().UpdateTDSAmount();
 
-            if (isImported)
+            if (failed)
             {
-                return isImported;
+                return failed;
             }
             #endregion UPDATE/INSERT SALARY DETAILS
         }
@@ -1014,9 +1014,9 @@ public partial class Import : BasePage
         {
             // Any exception is reported to the caller as a failed import rather than rethrown.
             // Rows already written by earlier steps are not rolled back here.
-            isImported = true;
+            failed = true;
         }
-        return isImported;
+        return failed;
     }
     #endregion Private Members
 }

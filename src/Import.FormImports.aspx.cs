@@ -140,7 +140,7 @@ public partial class Import : BasePage
     #region Import Friend Methods
     private void ImportForm26(ImportExportForm26 form26Import, string filepath, List<ErrorList> partPaymentWarnings)
     {
-        bool executeCode = false;
+        bool imported = false;
 
         form26Import.BranchID = SessionHelper.Current.SelectedBranchID;
         form26Import.FormID = Convert.ToInt16(cmbForm.SelectedItem.Value);
@@ -149,13 +149,13 @@ public partial class Import : BasePage
         // Form type 2 is passed here, whereas the Form 27 path passes 3.
         if (Import26Records(form26Import, 2))
         {
-            executeCode = true;
+            imported = true;
         }
         else { ShowAlertMessage("Error occurred during importing."); }
 
         // The warnings file, or else the success alert, comes only when the import succeeded. After
         // a failure, the user sees the error alert alone.
-        if (partPaymentWarnings.Count > 0 && executeCode != false)
+        if (partPaymentWarnings.Count > 0 && imported != false)
         {
             DataSet Errors = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(partPaymentWarnings.GetType().GetGenericArguments()[0], partPaymentWarnings);
             Errors.Tables[0].TableName = "DeductionErrorList";
@@ -163,7 +163,7 @@ public partial class Import : BasePage
             hlnkOpenErrors.Text = "View Warning(s)";
             ShowAlertMessage("Some deduction(s) are skipped due to partpayment");
         }
-        else if (executeCode)
+        else if (imported)
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "alert", "ShowAlert();", true);
 
         // The cached import data and errors are cleared so a later postback cannot re-import the
@@ -174,7 +174,7 @@ public partial class Import : BasePage
 
     private void ImportForm27(ImportExportForm27 form27Import, string filepath, List<ErrorList> partPaymentWarnings)
     {
-        bool executeCode = false;
+        bool imported = false;
 
         form27Import.BranchID = SessionHelper.Current.SelectedBranchID;
         form27Import.FormID = Convert.ToInt16(cmbForm.SelectedItem.Value);
@@ -182,11 +182,11 @@ public partial class Import : BasePage
 
         if (Import27Records(form27Import, 3))
         {
-            executeCode = true;
+            imported = true;
         }
         else { ShowAlertMessage("Error occurred during importing."); }
 
-        if (partPaymentWarnings.Count > 0 && executeCode != false)
+        if (partPaymentWarnings.Count > 0 && imported != false)
         {
             DataSet Errors = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(partPaymentWarnings.GetType().GetGenericArguments()[0], partPaymentWarnings);
             Errors.Tables[0].TableName = "DeductionErrorList";
@@ -194,7 +194,7 @@ public partial class Import : BasePage
             hlnkOpenErrors.Text = "View Warning(s)";
             ShowAlertMessage("Some deduction(s) are skipped due to partpayment");
         }
-        else if (executeCode)
+        else if (imported)
             ShowAlertMessage("Data imported successfully.");
 
         ViewState["importRecords"] = null;

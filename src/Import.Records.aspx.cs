@@ -21,21 +21,21 @@ public partial class Import : BasePage, IRequiresSessionState
 
     private void ImportForm24(string filepath, List<ErrorList> partPaymentWarnings)
     {
-        bool blncheckWarning = false; //for partpayment warning.
+        bool imported = false; //for partpayment warning.
         form24Import.BranchID = SessionHelper.Current.SelectedBranchID;
         form24Import.FormID = Convert.ToInt16(cmbForm.SelectedItem.Value);
         form24Import.Quarter = Convert.ToInt16(cmbQuarter.SelectedItem.Value);
 
         if (Import24Records(form24Import))
         {
-            blncheckWarning = true;
+            imported = true;
         }
         else
         {
             ShowAlertMessage("Error occurred during importing.");
         }
         //for partPayment warning.
-        if (partPaymentWarnings.Count > 0 && blncheckWarning != false)
+        if (partPaymentWarnings.Count > 0 && imported != false)
         {
             // The warning list is turned into a table using its element type, and the table is
             // named so the error file can find it. Warnings are shown only when the import worked.
@@ -46,7 +46,7 @@ public partial class Import : BasePage, IRequiresSessionState
             hlnkOpenErrors.Text = "View Warning(s)";           
             ShowAlertMessage("Some deduction(s) are skipped due to partpayment");
         }
-        else if (blncheckWarning)
+        else if (imported)
             ShowAlertMessage("Data imported successfully.");
         //for partPayment warning
         ViewState["importRecords"] = null;

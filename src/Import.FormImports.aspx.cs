@@ -155,7 +155,7 @@ public partial class Import : BasePage
 
         // The warnings file, or else the success alert, comes only when the import succeeded. After
         // a failure, the user sees the error alert alone.
-        if (partPaymentWarnings.Count > 0 && imported != false)
+        if (partPaymentWarnings.Count > 0 && imported)
         {
             DataSet Errors = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(partPaymentWarnings.GetType().GetGenericArguments()[0], partPaymentWarnings);
             Errors.Tables[0].TableName = "DeductionErrorList";
@@ -186,7 +186,7 @@ public partial class Import : BasePage
         }
         else { ShowAlertMessage("Error occurred during importing."); }
 
-        if (partPaymentWarnings.Count > 0 && imported != false)
+        if (partPaymentWarnings.Count > 0 && imported)
         {
             DataSet Errors = Jalsano.Framework.Utils.ListConvertor.ConvertToDataSet(partPaymentWarnings.GetType().GetGenericArguments()[0], partPaymentWarnings);
             Errors.Tables[0].TableName = "DeductionErrorList";

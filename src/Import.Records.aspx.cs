@@ -35,7 +35,7 @@ public partial class Import : BasePage, IRequiresSessionState
             ShowAlertMessage("Error occurred during importing.");
         }
         //for partPayment warning.
-        if (partPaymentWarnings.Count > 0 && imported != false)
+        if (partPaymentWarnings.Count > 0 && imported)
         {
             // The warning list is turned into a table using its element type, and the table is
             // named so the error file can find it. Warnings are shown only when the import worked.

@@ -17,7 +17,7 @@ public partial class Import : BasePage
     {
         // Loads the branch's existing deductees for the selected form; the join below can only
         // link records to deductees already stored here.
-        DataTable existingDeductions = new ImportExportFacade().GetExistingDeducteeDetail(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), 1);
+        DataTable existingDeductees = new ImportExportFacade().GetExistingDeducteeDetail(SessionHelper.Current.SelectedBranchID, Convert.ToInt32(cmbForm.SelectedItem.Value), 1);
 
         #region - Deduction -
 
@@ -29,7 +29,7 @@ public partial class Import : BasePage
         // reference null. Both key selectors must use the same shape and the same casing, or
         // anonymous-type equality never matches. A record with no matching deductee is dropped
         // silently, and a deductee row that appears twice yields two deduction rows.
-        var DeductionList = deduction26.Join(existingDeductions.AsEnumerable(),
+        var DeductionList = deduction26.Join(existingDeductees.AsEnumerable(),
 
                                                 ded => new { CustID = chkCustID.Checked ? ded.CustID.Trim().ToUpper() : null, SerialNo = chkCustID.Checked ? 0 : ded.DeducteeSerialNo },
                                                 deductee => new { CustID = chkCustID.Checked ? deductee.Field<string>("REFERENCENO").Trim().ToUpper() : null, SerialNo = chkCustID.Checked ? 0 : deductee.Field<int>("SERIALNO") },

@@ -38,7 +38,7 @@ public partial class Import : BasePage
 				// reference is compared and the serial number part is fixed to 0; with it off,
 				// only the serial number is compared. A deductee row whose REFERENCENO is null
 				// throws when trimmed, and the catch turns that into a false result.
-				var list = (from ded in batch
+				var rows = (from ded in batch
 							join deductee in existingDeductees.AsEnumerable() on new { CustomerID = chkCustID.Checked ? ded.CustID.Trim().ToUpper() : null, EmployeeSerialNO = !chkCustID.Checked ? ded.EmployeeSerialNO : 0 } equals new { CustomerID = chkCustID.Checked ? deductee.Field<string>("REFERENCENO").Trim().ToUpper() : null, EmployeeSerialNO = !chkCustID.Checked ? deductee.Field<int>("SERIALNO") : 0 }
 							select new
 							{
@@ -105,7 +105,7 @@ public partial class Import : BasePage
 
 				// A failed insert returns at once; batches already written are not rolled back
 				// here.
-				if (!DB.BulkInsert(ToNullDataTable(list), "DEDUCTIONDETAIL")) return false;
+				if (!DB.BulkInsert(ToNullDataTable(rows), "DEDUCTIONDETAIL")) return false;
 				
 				//2021-12-28 IImported Challan allocation TO Deduction is write below
 				DataTable existingDeduction = new ImportExportFacade().GetExistingDeductionDetail(SessionHelper.Current.SelectedBranchID, 1, Convert.ToInt32(cmbQuarter.SelectedItem.Value));
@@ -117,8 +117,8 @@ public partial class Import : BasePage
 				// Each deduction is joined to the challan of its challan serial number. Only
 				// deductions whose serial number is already in DEDUCTIONDETAIL are linked, which is
 				// why this runs after the first bulk insert.
-				var list2 = (from d in (from ded in batch join dedIDs in deducIDs on ded.DeductionSerialNo equals dedIDs.SERIALNO select new { ded, dedIDs }) join chaIDs in chalIDs on d.ded.ChallanSerialNo equals chaIDs.SERIALNO select new { ERETURNID = -1, DEDUCTIONID = d.dedIDs.DEDUCTIONID, CHALLANID = chaIDs.CHALLANID, BRANCHID = SessionHelper.Current.SelectedBranchID }).ToList();
-				if (!DB.BulkInsert(ToNullDataTable(list2), "DEDCHALINK")) return false;
+				var links = (from d in (from ded in batch join dedIDs in deducIDs on ded.DeductionSerialNo equals dedIDs.SERIALNO select new { ded, dedIDs }) join chaIDs in chalIDs on d.ded.ChallanSerialNo equals chaIDs.SERIALNO select new { ERETURNID = -1, DEDUCTIONID = d.dedIDs.DEDUCTIONID, CHALLANID = chaIDs.CHALLANID, BRANCHID = SessionHelper.Current.SelectedBranchID }).ToList();
+				if (!DB.BulkInsert(ToNullDataTable(links), "DEDCHALINK")) return false;
 				//2021-12-28 IImported Challan allocation TO Deduction is write above
 			}
 			result = true;

@@ -231,7 +231,7 @@ public partial class Import : BasePage
             if (chkCustID.Checked == true)
             {
 
-                var existSalaryDetail = from sal in salaryDetails
+                var importedSalaryDetail = from sal in salaryDetails
                                         select new ImportSalary
                                         {
                                             ReferenceNo = sal.employee.ReferenceNumber
@@ -247,7 +247,7 @@ public partial class Import : BasePage
                 // insert sets depends on how ImportSalary defines equality. If it only compares
                 // references, Intersect finds nothing and every record falls into the insert set.
                 var updateSalaryDetails = from sal in salaryDetails
-                                          join ex in existSalaryDetail.Intersect(existingSalaryDetail)
+                                          join ex in importedSalaryDetail.Intersect(existingSalaryDetail)
                                             on new { ReferenceNo = sal.employee.ReferenceNumber } equals new { ReferenceNo = ex.ReferenceNo }
                                           select new ImportExportSalary
                                           {
@@ -259,7 +259,7 @@ public partial class Import : BasePage
                 // existingSalaryDetail source. That source is itself deferred over
                 // dtExistDeductee, which is replaced before the insert step runs.
                 var insertSalaryDetails = from sal in salaryDetails
-                                          join ex in existSalaryDetail.Except(existingSalaryDetail)
+                                          join ex in importedSalaryDetail.Except(existingSalaryDetail)
                                             on new { ReferenceNo = sal.employee.ReferenceNumber } equals new { ReferenceNo = ex.ReferenceNo }
                                           select new ImportExportSalary
                                           {
@@ -627,7 +627,7 @@ public partial class Import : BasePage
                 // This is the serial-number branch. Matching uses the integer SERIALNO column, so
                 // Field<int> throws when a row holds a database null. That exception reaches the
                 // outer catch and the import reports failure.
-                var existSalaryDetail = from sal in salaryDetails
+                var importedSalaryDetail = from sal in salaryDetails
                                         select new ImportSalary
                                         {
                                             SerialNo = sal.employee.SerialNumber
@@ -640,7 +640,7 @@ public partial class Import : BasePage
                                            };
 
                 var updateSalaryDetails = from sal in salaryDetails
-                                          join ex in existSalaryDetail.Intersect(existingSalaryDetail)
+                                          join ex in importedSalaryDetail.Intersect(existingSalaryDetail)
                                             on sal.employee.SerialNumber equals ex.SerialNo
                                           select new ImportExportSalary
                                           {
@@ -649,7 +649,7 @@ public partial class Import : BasePage
                                           };
 
                 var insertSalaryDetails = from sal in salaryDetails
-                                          join ex in existSalaryDetail.Except(existingSalaryDetail)
+                                          join ex in importedSalaryDetail.Except(existingSalaryDetail)
                                             on sal.employee.SerialNumber equals ex.SerialNo
                                           select new ImportExportSalary
                                           {

@@ -50,9 +50,9 @@ public partial class Import : BasePage
                                                 {
                                                     DEDUCTIONSERIALNO = d.ded.DeductionSerialNo,
                                                     ID = -1,
-                                                    QUARTER = (int)d.ded.Quarter,
+                                                    QUARTER = d.ded.Quarter,
                                                     BRANCHID = SessionHelper.Current.SelectedBranchID,
-                                                    FORMID = (int)d.ded.FormID,
+                                                    FORMID = d.ded.FormID,
                                                     DEDUCTEEID = d.deductee.Field<int>("DEDUCTEEID"),
                                                     DEDUCTEETYPE = 0,
                                                     DEDUCTEENAME = "",

@@ -293,7 +293,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                       ded.EmployeeName,
                                       ded.DOB,
                                       ded.EmploymentFrom,
-                                      (int)ded.StatusCode
+                                      ded.StatusCode
                                       ));            
         }
        // Every row is written as deductee type 2, and the same status code fills both the deductor
@@ -308,8 +308,8 @@ public partial class Import : BasePage, IRequiresSessionState
                             m_PAN = ded.PAN,
                             m_PANReference = ded.PANREFERENCE,
                             m_ReferenceNo = ded.CustID,
-                            m_DeductorStatus = (int)ded.StatusCode,
-                            m_DeducteeStatus = (int)ded.StatusCode,
+                            m_DeductorStatus = ded.StatusCode,
+                            m_DeducteeStatus = ded.StatusCode,
                             m_DOB = ded.DOB,
                             m_DOBLocation = "",
                             m_Gender = ded.Gender,

@@ -228,7 +228,7 @@ public partial class Import : BasePage
             // When the customer-ID box is checked every match below uses the reference number.
             // Otherwise the parallel branch matches on the integer serial number instead; both
             // branches run the same sequence of steps.
-            if (chkCustID.Checked == true)
+            if (chkCustID.Checked)
             {
 
                 var importedSalaryDetail = from sal in salaryDetails

@@ -340,8 +340,7 @@ public partial class Import : BasePage
                             // The status text only says the update has been queued. Its result is
                             // not known when this method returns.
                             lblImportStatus.Text = "Under Progress...";
-                            ImportExportFacade import = new ImportExportFacade();
-                            import.UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
+                            new ImportExportFacade().UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
                             SendMessageToQueue(filePath);
                         }
 
@@ -360,8 +359,7 @@ public partial class Import : BasePage
                         else
                         {
                             lblImportStatus.Text = "Under Progress...";
-                            ImportExportFacade import = new ImportExportFacade();
-                            import.UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
+                            new ImportExportFacade().UpdateCurReqForNew(SessionHelper.Current.SelectedBranchID);
                             SendMessageToQueue(filePath);
 
                         }

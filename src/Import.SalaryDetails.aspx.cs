@@ -619,8 +619,7 @@ public partial class Import : BasePage
 
                 // Renumbering the employee serial numbers runs after all inserts have succeeded,
                 // and its string result becomes failed.
-                String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
-                failed = Common.ConvertToBoolean(RecNo);
+                failed = Common.ConvertToBoolean(new ImportExportFacade().UpdateEmpSerialNoBranchwise());
             }
             else
             {
@@ -996,8 +995,7 @@ public partial class Import : BasePage
 
                 // This renumbering runs after all inserts have succeeded and its converted result
                 // becomes failed, as it does in the reference-number branch.
-                String RecNo = new ImportExportFacade().UpdateEmpSerialNoBranchwise();
-                failed = Common.ConvertToBoolean(RecNo);
+                failed = Common.ConvertToBoolean(new ImportExportFacade().UpdateEmpSerialNoBranchwise());
             }
 
             // TDS amounts are recalculated after either branch completes. This runs before the

@@ -37,7 +37,7 @@ public partial class Import : BasePage
 
         // Combined rate is income tax plus surcharge on it, plus cess on that sum. For example, 10
         // with surcharge 10 and cess 4 gives 10*1.10 = 11, then 11*1.04 = 11.44.
-        var csvDataTable = ToNullDataTable
+        var deductionTable = ToNullDataTable
                 ((from d in combinedData
                  let taxRate = (Common.ConvertToDouble(d.ded.IncomeTaxRate) * (Common.ConvertToDouble(d.ded.SurchargeRate) / 100) + Common.ConvertToDouble(d.ded.IncomeTaxRate)) + ((Common.ConvertToDouble(d.ded.IncomeTaxRate) * (Common.ConvertToDouble(d.ded.SurchargeRate) / 100) + Common.ConvertToDouble(d.ded.IncomeTaxRate)) * (Common.ConvertToDouble(d.ded.CessRate) / 100))
                  select new
@@ -129,7 +129,7 @@ public partial class Import : BasePage
                  }).ToList());
 
         // Rows must be in the table before the read-back below, or the link join will find no IDs.
-        if (!DB.BulkInsert(csvDataTable, "DEDUCTIONDETAIL"))
+        if (!DB.BulkInsert(deductionTable, "DEDUCTIONDETAIL"))
         {
             return false;
         }
@@ -181,7 +181,7 @@ public partial class Import : BasePage
 
         // A link is created only where both the deduction serial and the challan serial resolve. A
         // record whose challan serial is not found gets no link.
-        var csvChallanDeductionData = ToNullDataTable
+        var linkTable = ToNullDataTable
                 ((from d in deduction26
                  join dedIDs in deductionIDs on d.DeductionSerialNo equals dedIDs.serial
                  join chaIDs in challanIDs on d.ChallanSerialNo equals chaIDs.serial
@@ -195,7 +195,7 @@ public partial class Import : BasePage
                  }).ToList());
 
 
-        if (!DB.BulkInsert(csvChallanDeductionData, "DEDCHALINK"))
+        if (!DB.BulkInsert(linkTable, "DEDCHALINK"))
         {
             return false;
         }

@@ -552,15 +552,15 @@ public partial class Import : BasePage
                     }
                 }
 
-                var existsSection16Details = (from VIA in _Section16.Where(item => item.Amount > 0)
+                var existsSection16Details = (from sec16 in _Section16.Where(item => item.Amount > 0)
                                               join tbl in dtExistDeductee.AsEnumerable()
-                                                on new { ReferenceNo = VIA.ReferenceNumber } equals new { ReferenceNo = tbl.Field<string>("REFERENCENO") }
+                                                on new { ReferenceNo = sec16.ReferenceNumber } equals new { ReferenceNo = tbl.Field<string>("REFERENCENO") }
                                               select new
                                               {
                                                   Section16DetailId = -1,
                                                   SalaryDetailID = tbl.Field<int>("SALARYDETAILID"),
-                                                  SalarySectionId = VIA.SalarySectionID,
-                                                  Amount = VIA.Amount
+                                                  SalarySectionId = sec16.SalarySectionID,
+                                                  Amount = sec16.Amount
                                               }).ToList();
 
                 failed = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
@@ -591,16 +591,16 @@ public partial class Import : BasePage
 
                 // Section 10 lines with a positive amount are linked to their salary row by
                 // reference number, carrying their remarks across.
-                var existsSection10Details = (from VIA in _Section10.Where(item => item.Amount > 0)
+                var existsSection10Details = (from sec10 in _Section10.Where(item => item.Amount > 0)
                                               join tbl in dtExistDeductee.AsEnumerable()
-                                                on new { ReferenceNo = VIA.ReferenceNumber } equals new { ReferenceNo = tbl.Field<string>("REFERENCENO") }
+                                                on new { ReferenceNo = sec10.ReferenceNumber } equals new { ReferenceNo = tbl.Field<string>("REFERENCENO") }
                                               select new
                                               {
                                                   Section10DetailId = -1,
                                                   SalaryDetailID = tbl.Field<int>("SALARYDETAILID"),
-                                                  SalarySectionId = VIA.SalarySectionID,
-                                                  Amount = VIA.Amount,
-                                                  Remarks = VIA.Remarks
+                                                  SalarySectionId = sec10.SalarySectionID,
+                                                  Amount = sec10.Amount,
+                                                  Remarks = sec10.Remarks
                                               }).ToList();
 
                 failed = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");
@@ -930,15 +930,15 @@ public partial class Import : BasePage
                     }
                 }
 
-                var existsSection16Details = (from VIA in _Section16.Where(item => item.Amount > 0)
+                var existsSection16Details = (from sec16 in _Section16.Where(item => item.Amount > 0)
                                               join tbl in dtExistDeductee.AsEnumerable()
-                                                on VIA.SerialNo equals tbl.Field<int>("SERIALNO")
+                                                on sec16.SerialNo equals tbl.Field<int>("SERIALNO")
                                               select new
                                               {
                                                   Section16DetailId = -1,
                                                   SalaryDetailID = tbl.Field<int>("SALARYDETAILID"),
-                                                  SalarySectionId = VIA.SalarySectionID,
-                                                  Amount = VIA.Amount
+                                                  SalarySectionId = sec16.SalarySectionID,
+                                                  Amount = sec16.Amount
                                               }).ToList();
 
                 failed = !DB.BulkInsert(ToNullDataTable(existsSection16Details), "SECTION16DETAIL");
@@ -967,16 +967,16 @@ public partial class Import : BasePage
                     }
                 }
 
-                var existsSection10Details = (from VIA in _Section10.Where(item => item.Amount > 0)
+                var existsSection10Details = (from sec10 in _Section10.Where(item => item.Amount > 0)
                                               join tbl in dtExistDeductee.AsEnumerable()
-                                                on VIA.SerialNo equals tbl.Field<int>("SERIALNO")
+                                                on sec10.SerialNo equals tbl.Field<int>("SERIALNO")
                                               select new
                                               {
                                                   Section10DetailId = -1,
                                                   SalaryDetailID = tbl.Field<int>("SALARYDETAILID"),
-                                                  SalarySectionId = VIA.SalarySectionID,
-                                                  Amount = VIA.Amount,
-                                                  Remarks = VIA.Remarks
+                                                  SalarySectionId = sec10.SalarySectionID,
+                                                  Amount = sec10.Amount,
+                                                  Remarks = sec10.Remarks
                                               }).ToList();
 
                 failed = !DB.BulkInsert(ToNullDataTable(existsSection10Details), "SECTION10DETAIL");

@@ -2838,14 +2838,14 @@ public partial class Import : BasePage
                       // Groups the Chapter VIA entries by section ID. Any ID that appears more
                       // than once rejects the row. Entries whose section lookup failed are grouped
                       // under whatever ID they were left with.
-                      IEnumerable<ad<int, int>> counts =
+                      IEnumerable<KeyCount<int, int>> counts =
 
                           from item in ChapterVIAList
                           group item by item.SalarySectionID
                               into itemlist
-                              select new ad<int, int>(itemlist.Key, itemlist.Count());
+                              select new KeyCount<int, int>(itemlist.Key, itemlist.Count());
 
-                      foreach (ad<int, int> itemcount in counts)
+                      foreach (KeyCount<int, int> itemcount in counts)
                       {
                           if (itemcount.SectionCount > 1)
                           {

@@ -3,9 +3,9 @@ namespace Jalsano.TDS.BusinessObjects
     /// <summary>
     /// A key and the number of times it occurs, as the salary import counts Chapter VI-A sections
     /// </summary>
-    public class ad<T1, T2>
+    public class KeyCount<T1, T2>
     {
-        public ad(T1 key, T2 count)
+        public KeyCount(T1 key, T2 count)
         {
             Key = key;
             SectionCount = count;

@@ -1,5 +1,4 @@
 // Stand-in for System.Messaging's Message and BinaryMessageFormatter (see MessageQueue.cs).
-using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 

@@ -2,7 +2,6 @@
 // A private queue is a folder under the folder that appSettings "PrivateQueuesFolder" names (missing or empty: the
 // folder PrivateQueues in the temp folder); a message is a file in it holding the body serialized by the message's
 // formatter. Only the members the Import page calls. The service that works the queues off is not part of this project.
-using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;

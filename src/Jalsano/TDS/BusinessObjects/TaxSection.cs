@@ -1,5 +1,3 @@
-using System;
-
 namespace Jalsano.TDS.BusinessObjects
 {
     /// <summary>

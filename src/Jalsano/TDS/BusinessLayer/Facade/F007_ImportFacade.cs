@@ -1,4 +1,3 @@
-using System;
 using Jalsano.TDS.DataLayer.DataObjects;
 
 namespace Jalsano.TDS.BusinessLayer.Facade

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 using System.Linq;
 using Jalsano.TDS.BusinessObjects;

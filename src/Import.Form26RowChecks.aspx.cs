@@ -34,11 +34,11 @@ public partial class Import : BasePage, IRequiresSessionState
         List<string> columnNames = null;
         List<string> challanColumnNames = null;
         // Data rows start at index 2 because row 0 holds the headers and row 1 is never read.
-        // Error rows are reported as rowNo + columnCount, so index 2 appears as row 3 in the error
+        // Error rows are reported as rowNo + headerRow, so index 2 appears as row 3 in the error
         // file.
         int rowNo = 2;
         int colNo = 0;
-        int columnCount = 1;
+        int headerRow = 1;
         bool hasErrors = false;
         int columnIndex = 1;
         int index = 0;
@@ -194,7 +194,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 hasErrors = true;
-                challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify only numbers and must be greater than 0"));
+                challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify only numbers and must be greater than 0"));
             }
             colNo++;
 
@@ -213,7 +213,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Section is not valid"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Section is not valid"));
                 }
                 // A challan serial number already linked in storage must keep its stored section.
                 // A different section in the file is reported, not applied.
@@ -223,14 +223,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (challan.SectionID != linkedChallans[index].SectionID)
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Challan is already linked with section" + linkedChallans[index].SectionName + "; Section can not be updated"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Challan is already linked with section" + linkedChallans[index].SectionName + "; Section can not be updated"));
                     }
                 }
             }
             else
             {
                 hasErrors = true;
-                challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Section"));
+                challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Section"));
             }
             colNo++;
 
@@ -245,7 +245,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                 }
             }
             colNo++;
@@ -261,7 +261,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                     }
                 }
                 colNo++;
@@ -271,7 +271,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (inputValue.Length > 0 && !ValidateDecimalNumber(inputValue))
             {
                 hasErrors = true;
-                challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Surcharge amount should not be specified for Form26"));
+                challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Surcharge amount should not be specified for Form26"));
             }
             else if (inputValue.Length > 0)
             {
@@ -289,7 +289,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Education Cess amount should not be specified for Form26"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Education Cess amount should not be specified for Form26"));
                 }
             }
             colNo++;
@@ -304,7 +304,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                 }
             }
             colNo++;
@@ -319,7 +319,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                 }
             }
             colNo++;
@@ -334,7 +334,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                 }
             }
             colNo++;
@@ -357,19 +357,19 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Total Tax Amount should be equal to sum of TaxAmounts"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Total Tax Amount should be equal to sum of TaxAmounts"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Amount"));
                 }
             }
             else
             {
                 hasErrors = true;
-                challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Total Challan Amount Should be Greater Than 0"));
+                challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Total Challan Amount Should be Greater Than 0"));
             }
             colNo++;
 
@@ -390,14 +390,14 @@ public partial class Import : BasePage, IRequiresSessionState
                             break;
                         default:
                             hasErrors = true;
-                            challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify valid Type of Payment."));
+                            challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify valid Type of Payment."));
                             break;
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Type of Payment."));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Type of Payment."));
                 }
                 colNo++;
             }
@@ -419,13 +419,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "For current Form and Quarter Transfer Voucher payment is not allowed"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "For current Form and Quarter Transfer Voucher payment is not allowed"));
                 }
             }
             else
             {
                 hasErrors = true;
-                challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Specify Payment Mode"));
+                challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Specify Payment Mode"));
             }
             // Each mode branch reads its number and date from colNo, which now points just past
             // Total Amount, or past Type of Payment after 2012. The cheque fields are read from
@@ -443,13 +443,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify only Number"));
                 }
                 colNo++;
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][colNo]).Trim();
@@ -470,13 +470,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be less than current date"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be less than current date"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Date"));
                 }
                 colNo++;
                 fixedColNo = Common.ConvertToInt(SessionHelper.Current.FinYear) > 2012 ? 15 : 13;
@@ -492,19 +492,19 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], dateFormatError));
+                            challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Specify only Number"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Specify only Number"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Cheque/DD Number is mandatory"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Cheque/DD Number is mandatory"));
                 }
                 fixedColNo++;
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][fixedColNo]).Trim();
@@ -524,13 +524,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Cheque/DD Date should be before Challan Paid Date"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Cheque/DD Date should be before Challan Paid Date"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Specify Valid Date"));
                 }
                 fixedColNo++;
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][fixedColNo]).Trim();
@@ -541,7 +541,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], dateFormatError));
+                    challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], dateFormatError));
                 }
                 challan.TransferVoucherNumber = "";
                 challan.LastTransferVoucherNumber = "";
@@ -559,13 +559,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should be of length 5"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should be of length 5"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify only Number"));
                 }
                 colNo++;
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][colNo]).Trim();
@@ -583,13 +583,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be in less than current date"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be in less than current date"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Date"));
                 }
                 colNo++;
                 challan.ChequeNumber = "";
@@ -617,7 +617,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should not be more than 9"));
+                            challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number should not be more than 9"));
                         }
                     }
                     else
@@ -630,14 +630,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number length should be 5"));
+                            challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Number length should be 5"));
                         }
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify only Number"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify only Number"));
                 }
                 colNo++;
                 inputValue = Convert.ToString(dtChallans.Rows[rowNo][colNo]).Trim();
@@ -655,13 +655,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be in current financial year"));
+                        challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Bank/TransferVoucher Date should be in current financial year"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, colNo, challanColumnNames[colNo], "Specify Valid Date"));
+                    challanErrors.Add(CreateError(rowNo + headerRow, colNo, challanColumnNames[colNo], "Specify Valid Date"));
                 }
                 colNo++;
                 challan.ChequeNumber = "";
@@ -681,7 +681,7 @@ public partial class Import : BasePage, IRequiresSessionState
             // fails the import at the final error check.
             if (inputValue.Length > 0 && isTransferVoucher && selectedfinyear == 2009)
             {
-                challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
+                challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }
             else if (selectedfinyear == 2009 && !isTransferVoucher || selectedfinyear > 2009)
             {
@@ -700,7 +700,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         }
                         else
                         {
-                            challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Specify valid receipt number"));
+                            challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Specify valid receipt number"));
                         }
                     }
                     else
@@ -716,14 +716,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], "Bank does not exists with the entered BankBSR Code"));
+                            challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], "Bank does not exists with the entered BankBSR Code"));
                         }
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    challanErrors.Add(CreateError(rowNo + columnCount, fixedColNo, challanColumnNames[fixedColNo], (isTransferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
+                    challanErrors.Add(CreateError(rowNo + headerRow, fixedColNo, challanColumnNames[fixedColNo], (isTransferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
                 }
             }
             //Assign Common Values
@@ -841,14 +841,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (drlist.Count() > 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Deduction Sl No '" + deductionForm26.DeductionSerialNo + "' is already exists for selected Form and Quarter."));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Deduction Sl No '" + deductionForm26.DeductionSerialNo + "' is already exists for selected Form and Quarter."));
                         }
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
+                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
                 }
                 colNo++;
 
@@ -861,7 +861,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
+                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify only numbers and must be greater than 0"));
                 }
                 colNo++;
 
@@ -874,7 +874,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (!ValidateLength(inputValue, 20, true, out dateFormatError))
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                         else
                         {
@@ -885,7 +885,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify valid Reference No./Customer ID."));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify valid Reference No./Customer ID."));
                             }
                         }
                     }
@@ -893,7 +893,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     {
                         // A missing reference number is reported without setting hasErrors, but it
                         // still fails the import at the final error check.
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Reference No./Customer ID."));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Reference No./Customer ID."));
                     }
                     colNo++;
                 }
@@ -910,7 +910,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (!ValidateLength(inputValue, 75, true, out dateFormatError))
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                 }
                 else
                 {
@@ -921,7 +921,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify valid Name."));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify valid Name."));
                     }
                 }
                 colNo++;
@@ -949,7 +949,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], errorvalue));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], errorvalue));
                     }
                 }
                 colNo++;
@@ -959,7 +959,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (!ValidateLength(inputValue, 20, false, out dateFormatError))
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Code"));
+                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Code"));
                 }
                 else
                 {
@@ -970,7 +970,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify valid Code"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify valid Code"));
                     }
                 }
                 colNo++;
@@ -992,13 +992,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
                     }
                 }
                 colNo++;
@@ -1018,13 +1018,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Character '^' not allowed."));
                     }
                 }
                 colNo++;
@@ -1044,13 +1044,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 13, Form24ColumnList.ColumnNames[11], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, 13, Form24ColumnList.ColumnNames[11], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, 13, Form24ColumnList.ColumnNames[13], "Character '^' not allowed."));
+                        errorlist.Add(CreateError(rowNo + headerRow, 13, Form24ColumnList.ColumnNames[13], "Character '^' not allowed."));
                     }
                 }
                 colNo++;
@@ -1070,13 +1070,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 14, Form24ColumnList.ColumnNames[11], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, 14, Form24ColumnList.ColumnNames[11], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, 14, Form24ColumnList.ColumnNames[14], "Character '^' not allowed."));
+                        errorlist.Add(CreateError(rowNo + headerRow, 14, Form24ColumnList.ColumnNames[14], "Character '^' not allowed."));
                     }
                 }
                 colNo++;
@@ -1095,13 +1095,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Only alphanumeric characters"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Only alphanumeric characters"));
                     }
                 }
                 colNo++;
@@ -1119,13 +1119,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Select State from list"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Select State from list"));
                     }
                 }
                 else
                 {
                     hasErrors = true;
-                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify State from list"));
+                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify State from list"));
                 }
                 colNo++;
 
@@ -1146,19 +1146,19 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Pincode should have 6 digits"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Pincode should have 6 digits"));
                             }
                         }
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
                     }
                 }
                 colNo++;
@@ -1176,13 +1176,13 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], dateFormatError));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], dateFormatError));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Only Numbers"));
                     }
                 }
                 colNo++;
@@ -1198,7 +1198,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Email"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Email"));
                     }
                 }
                 colNo++;
@@ -1221,7 +1221,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (taxSectionID != 5 && taxSectionID != 3)
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section should be either 193 or 194A."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Section should be either 193 or 194A."));
                                 }
                                 else
                                     deductionForm26.SectionID = taxSectionID;
@@ -1235,13 +1235,13 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (Common.ConvertToDateTime(dtDeductions.Rows[rowNo][IsKB ? 19 : 18]) < Common.ConvertToDateTime("01/09/2019") && inputValue == "194N")
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Section " + inputValue + " is applicable from 01/09/2019 onwards."));
                             }
                         }
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Section is not valid"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Section is not valid"));
                         }
                         // A deduction serial number already linked in storage must keep its stored
                         // section.
@@ -1251,14 +1251,14 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.SectionID != linkedDeduction.SectionID)
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Deduction is already linked with section " + linkedDeduction.SectionName + "; Section can not be updated"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Deduction is already linked with section " + linkedDeduction.SectionName + "; Section can not be updated"));
                             }
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Section"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Section"));
                     }
                     colNo++;
 
@@ -1277,13 +1277,13 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                                 }
                             }
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Allowed for Section 194N only"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Allowed for Section 194N only"));
                             }
                         }
                         else
@@ -1291,7 +1291,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (((Convert.ToInt32(SessionHelper.Current.FinYear) == 2019 && Common.ConvertToInt(cmbQuarter.SelectedItem.Value) >= 2) || Convert.ToInt32(SessionHelper.Current.FinYear) > 2019) && (Common.ConvertToInt(cmbForm.SelectedItem.Value) == (int)FormName.Form26Q || Common.ConvertToInt(cmbForm.SelectedItem.Value) == (int)FormName.Form27Q) && deductionForm26.SectionName.Equals("194N"))
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify 'Amt. of Cash Withdrawal'."));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify 'Amt. of Cash Withdrawal'."));
                             }
                         }
                     }
@@ -1303,12 +1303,12 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.SectionName.Equals("194N"))
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, 15, columnNames[15], "Section 194N is applicable from 01/09/2019 onwards."));
+                                errorlist.Add(CreateError(rowNo + headerRow, 15, columnNames[15], "Section 194N is applicable from 01/09/2019 onwards."));
                             }
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, 15, columnNames[15], "Amount of Cash Withdrawal is allowed for Section 194N only"));
+                                errorlist.Add(CreateError(rowNo + headerRow, 15, columnNames[15], "Amount of Cash Withdrawal is allowed for Section 194N only"));
                             }
                         }
                     }
@@ -1325,20 +1325,20 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                         }
                     }
                     else
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Amount of payment "));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Amount of payment "));
                     }
                     colNo++;
                     //Cash withdrawal amount should not exceed the amount of payment
                     if (deductionForm26.SectionName.Equals("194N") && Common.ConvertToDouble(deductionForm26.AmountOfPayment) < Common.ConvertToDouble(deductionForm26.AMTCASHDRAWN))
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, 16, columnNames[16], "Value must be less or equal to Amount of Payment."));
+                        errorlist.Add(CreateError(rowNo + headerRow, 16, columnNames[16], "Value must be less or equal to Amount of Payment."));
                     }
 
                     //Validate Amount Paid/Credited Date
@@ -1362,13 +1362,13 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Date should not be greater than that of current quarter"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Date should not be greater than that of current quarter"));
                                 }
                             }
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Date should be in current financial year"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Date should be in current financial year"));
                             }
                         }
                         else
@@ -1376,12 +1376,12 @@ public partial class Import : BasePage, IRequiresSessionState
                             // This error and the blank-date error below do not set hasErrors. The
                             // row can still be collected, but the import fails at the final error
                             // check.
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Date"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Date"));
                         }
                     }
                     else
                     {
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Amount Paid/Credited Date "));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Amount Paid/Credited Date "));
                     }
                     colNo++;
 
@@ -1399,14 +1399,14 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Rate cannot be more than or equal to 100"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Rate cannot be more than or equal to 100"));
                             }
 
                         }
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Rate"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Rate"));
                         }
                     }
                     colNo++;
@@ -1422,7 +1422,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                         }
                     }
                     colNo++;
@@ -1440,13 +1440,13 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Rate cannot be more than or equal to 100"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Rate cannot be more than or equal to 100"));
                             }
                         }
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Rate"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Rate"));
                         }
                     }
                     colNo++;
@@ -1462,7 +1462,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                         }
                     }
                     colNo++;
@@ -1480,12 +1480,12 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Cess Rate cannot be more than or equal to 100"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Cess Rate cannot be more than or equal to 100"));
                             }
                         }
                         else
                         {
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                         }
                     }
                     colNo++;
@@ -1501,7 +1501,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Amount"));
                         }
                     }
                     colNo++;
@@ -1527,26 +1527,26 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Date of deduction should not be that of previous quarter"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Date of deduction should not be that of previous quarter"));
                                 }
                             }
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify Valid Date"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify Valid Date"));
                             }
                         }
                         else
                         {
 
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
                         }
                     }
                     else if (deductionForm26.IncomeTaxAmount + deductionForm26.CessAmount + deductionForm26.SurchargeAmount > 0)
                     {
                         hasErrors = true;
-                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
+                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
                     }
                     colNo++;
 
@@ -1569,11 +1569,11 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.SectionName != "194N")
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Remarks '" + inputValue + "' is applicable for 194N only."));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Remarks '" + inputValue + "' is applicable for 194N only."));
                             }
                             if (deductionForm26.IncomeTaxAmount + deductionForm26.CessAmount + deductionForm26.SurchargeAmount > 0)
                             {
-                                warningerrorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Remarks '" + inputValue + "', deduction amount should be zero."));
+                                warningerrorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Remarks '" + inputValue + "', deduction amount should be zero."));
                             }
                         }
                         // Transporter reasons are rejected in 2009. Outside 2009,
@@ -1583,14 +1583,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         if ((inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.TransporterWithPAN)) || inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.TransporterWithoutPAN)) || inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.TransporterNA))) && SessionHelper.Current.FinYear.Equals("2009"))
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], inputValue + " is not applicable for Financial Year 2009-10"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], inputValue + " is not applicable for Financial Year 2009-10"));
                         }
                         else if (inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.TransporterWithPAN)))
                         {
                             if (deductionForm26.IncomeTaxAmount + deductionForm26.SurchargeAmount + deductionForm26.CessAmount == 0)
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For selected NonDeduction Reason TotalDeducted amount should be greater than 0"));
                             }
                             else
                                 deductionForm26.NonDeductionReasonString = inputValue;
@@ -1608,7 +1608,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For the selected section 'Non Deduction Reason' can only be 'LOWER DEDUCTION/NO DEDUCTION U/S 197'"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For the selected section 'Non Deduction Reason' can only be 'LOWER DEDUCTION/NO DEDUCTION U/S 197'"));
                                 }
                             }
                             else if (deductionForm26.SectionName == "194J")
@@ -1624,7 +1624,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                     else
                                     {
                                         hasErrors = true;
-                                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For the selected NonDeduction Reason TotalDeducted/TotalDeducted Rate should be Nil."));
+                                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For the selected NonDeduction Reason TotalDeducted/TotalDeducted Rate should be Nil."));
                                     }
                                 }
                                 else
@@ -1641,7 +1641,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For the selected NonDeduction Reason TotalDeducted/TotalDeducted Rate should be Nil."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For the selected NonDeduction Reason TotalDeducted/TotalDeducted Rate should be Nil."));
                                 }
                             }
                             else if ((inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.NoDeductionSoftwareVendor))) && deductionForm26.SectionID != 16)
@@ -1649,12 +1649,12 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (deductionForm26.TaxDeductedDate < new DateTime(2012, 7, 1) && deductionForm26.TaxDeductedDate != Common.DefaultDate)
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "NonDeduction Reason 'Software Vendor Transaction' is Applicable from '01/07/2012'."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "NonDeduction Reason 'Software Vendor Transaction' is Applicable from '01/07/2012'."));
                                 }
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For the selected section 'Non Deduction Reason' cannot be '" + inputValue + "'"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For the selected section 'Non Deduction Reason' cannot be '" + inputValue + "'"));
                                 }
                             }
                             else if ((inputValue.Equals(EnumToHumanReadable.StringFor(NonDeductionReasonForForm26.NoDeductionSeniorCitizens))))
@@ -1664,7 +1664,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (deductionForm26.SectionName != "194A" || Convert.ToInt32(SessionHelper.Current.FinYear) <= 2017)
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Deduction Remarks 'Deduction on Interest Income for Senior Citizens' is applicable for Section 194A Only."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Deduction Remarks 'Deduction on Interest Income for Senior Citizens' is applicable for Section 194A Only."));
                                 }
                                 else
                                 {
@@ -1681,7 +1681,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.SectionName != "194C")
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "For selected section Nondeduction reason Transporter is not applicable"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "For selected section Nondeduction reason Transporter is not applicable"));
                             }
                             else
                             {
@@ -1702,7 +1702,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 29, Form26ColumnList.ColumnNames[29], "IsTransporter is not applicable for financial year 2009-10"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 29, Form26ColumnList.ColumnNames[29], "IsTransporter is not applicable for financial year 2009-10"));
                         }
                     }
                     colNo++;
@@ -1722,7 +1722,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                     if (validpan == false)
                                     {
                                         hasErrors = true;
-                                        errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Valid PAN is mandatory for 15G or 15H."));
+                                        errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Valid PAN is mandatory for 15G or 15H."));
                                     }
                                     else
                                     {
@@ -1745,7 +1745,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                                         else
                                                         {
                                                             hasErrors = true;
-                                                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "A 15G/15H UIN is already assigned to this Deductee/Customer/Vendor."));
+                                                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "A 15G/15H UIN is already assigned to this Deductee/Customer/Vendor."));
                                                         }
 
                                                     }
@@ -1767,14 +1767,14 @@ public partial class Import : BasePage, IRequiresSessionState
                                         else
                                         {
                                             hasErrors = true;
-                                            errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Specify a valid certificate no."));
+                                            errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Specify a valid certificate no."));
                                         }
                                     }
                                 }
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "15G/15H UIN is applicable from FY 2015-16 Quarter 3."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "15G/15H UIN is applicable from FY 2015-16 Quarter 3."));
                                 }
 
                             }
@@ -1787,7 +1787,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo + 1, columnNames[colNo], "Special characters are not allowed for certificate no."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo + 1, columnNames[colNo], "Special characters are not allowed for certificate no."));
                                 }
                             }
                         }
@@ -1828,26 +1828,26 @@ public partial class Import : BasePage, IRequiresSessionState
                                         else
                                         {
                                             hasErrors = true;
-                                            errorlist.Add(CreateError(rowNo + columnCount, 20, Form24ColumnList.ColumnNames[20], "Section should be same for both deduction and challan"));
+                                            errorlist.Add(CreateError(rowNo + headerRow, 20, Form24ColumnList.ColumnNames[20], "Section should be same for both deduction and challan"));
                                         }
                                     }
                                 }
                                 else
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, 29, Form24ColumnList.ColumnNames[29], "Challan Serial No doesnt Exists"));
+                                    errorlist.Add(CreateError(rowNo + headerRow, 29, Form24ColumnList.ColumnNames[29], "Challan Serial No doesnt Exists"));
                                 }
                             }
                             else
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, 29, Form24ColumnList.ColumnNames[29], "Challan Serial No doesnt Exists"));
+                                errorlist.Add(CreateError(rowNo + headerRow, 29, Form24ColumnList.ColumnNames[29], "Challan Serial No doesnt Exists"));
                             }
                         }
                         else
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 29 + custIDColumnOffset, Form24ColumnList.ColumnNames[29], "Specify only Number"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 29 + custIDColumnOffset, Form24ColumnList.ColumnNames[29], "Specify only Number"));
                         }
                     }
 
@@ -1866,12 +1866,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (inputValue.Length == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", "Specify valid Customer ID"));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo, "Customer ID", "Specify valid Customer ID"));
                         }
                         else if (inputValue.Length > 20)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", "Customer ID cannot be more than 20 characters."));
+                            errorlist.Add(CreateError(rowNo + headerRow, colNo, "Customer ID", "Customer ID cannot be more than 20 characters."));
                         }
                         else
                         {
@@ -1889,7 +1889,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (deductionForm26.DeducteeName.ToString() != result[0].ItemArray[3].ToString() && deductionForm26.PAN != result[0].ItemArray[4].ToString())
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", String.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}' in master", deductionForm26.CustID, rowNo + 1, result[0].ItemArray[3].ToString(), result[0].ItemArray[4].ToString())));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo, "Customer ID", String.Format("Reference Number :{0} in row {1}, already exist for Deductee :'{2}' and PAN :'{3}' in master", deductionForm26.CustID, rowNo + 1, result[0].ItemArray[3].ToString(), result[0].ItemArray[4].ToString())));
                                 }
                             }
                         }
@@ -1903,7 +1903,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (deductionForm26.PAN != result[0].ItemArray[4].ToString())
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo, "Customer ID", "For given Reference No., the PAN given in file is " + deductionForm26.PAN.ToUpper() + ". PAN present in master is " + result[0].ItemArray[4].ToString()));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo, "Customer ID", "For given Reference No., the PAN given in file is " + deductionForm26.PAN.ToUpper() + ". PAN present in master is " + result[0].ItemArray[4].ToString()));
                                 }
                             }
                         }
@@ -1927,7 +1927,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.IncomeTaxAmount + deductionForm26.SurchargeAmount + deductionForm26.CessAmount > 0)
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo, columnNames[colNo], "Deductee is transporter and valid pan is provided;So,deduction amount shoud be zero"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo, columnNames[colNo], "Deductee is transporter and valid pan is provided;So,deduction amount shoud be zero"));
                             }
                         }
                         else
@@ -1935,7 +1935,7 @@ public partial class Import : BasePage, IRequiresSessionState
                             if (deductionForm26.IncomeTaxAmount + deductionForm26.SurchargeAmount + deductionForm26.CessAmount == 0)
                             {
                                 hasErrors = true;
-                                errorlist.Add(CreateError(rowNo + columnCount, colNo, columnNames[colNo], "Deductee is transporter and invalid pan is provided;So,deduction amount shoud be greater than zero"));
+                                errorlist.Add(CreateError(rowNo + headerRow, colNo, columnNames[colNo], "Deductee is transporter and invalid pan is provided;So,deduction amount shoud be greater than zero"));
                             }
                         }
                     }
@@ -1948,7 +1948,7 @@ public partial class Import : BasePage, IRequiresSessionState
                                 if (deductionForm26.NonDeductionReason == NonDeductionReasonForForm26.NoDeductionSoftwareVendor)
                                 {
                                     hasErrors = true;
-                                    errorlist.Add(CreateError(rowNo + columnCount, colNo - 1, columnNames[colNo - 1], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
+                                    errorlist.Add(CreateError(rowNo + headerRow, colNo - 1, columnNames[colNo - 1], "Deductee does not have 'Structurally Valid PAN'.Non Deduction reason as 'Software Vendor Transaction' should not be given."));
                                 }
                             }
                         }
@@ -1960,12 +1960,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (deductionForm26.IncomeTaxRate == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 20, Form26ColumnList.ColumnNames[20], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 20, Form26ColumnList.ColumnNames[20], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
                         }
                         if (deductionForm26.IncomeTaxAmount == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 21, Form26ColumnList.ColumnNames[21], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 21, Form26ColumnList.ColumnNames[21], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
                         }
                     }
                     if (deductionForm26.SurchargeRate > 0 || deductionForm26.SurchargeAmount > 0)
@@ -1973,12 +1973,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (deductionForm26.SurchargeRate == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 22, Form26ColumnList.ColumnNames[22], "Surcharge Amount is specified;Surcharge Rate should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 22, Form26ColumnList.ColumnNames[22], "Surcharge Amount is specified;Surcharge Rate should be specified"));
                         }
                         if (deductionForm26.SurchargeAmount == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 23, Form26ColumnList.ColumnNames[23], "Surcharge Rate is specified;Surcharge Amount should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 23, Form26ColumnList.ColumnNames[23], "Surcharge Rate is specified;Surcharge Amount should be specified"));
                         }
                     }
                     if (deductionForm26.CessRate > 0 || deductionForm26.CessAmount > 0)
@@ -1986,12 +1986,12 @@ public partial class Import : BasePage, IRequiresSessionState
                         if (deductionForm26.CessRate == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 24, Form26ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 24, Form26ColumnList.ColumnNames[24], "Cess Amount is specified;Cess Rate should be specified"));
                         }
                         if (deductionForm26.CessAmount == 0)
                         {
                             hasErrors = true;
-                            errorlist.Add(CreateError(rowNo + columnCount, 25, Form26ColumnList.ColumnNames[25], "Cess Rate is specified;Cess Amount should be specified"));
+                            errorlist.Add(CreateError(rowNo + headerRow, 25, Form26ColumnList.ColumnNames[25], "Cess Rate is specified;Cess Amount should be specified"));
                         }
                     }
                 }
@@ -2023,7 +2023,7 @@ public partial class Import : BasePage, IRequiresSessionState
                     }
                     else
                     {
-                        listOfPartPaymentErrors.Add(CreateError(rowNo + columnCount, 1, columnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
+                        listOfPartPaymentErrors.Add(CreateError(rowNo + headerRow, 1, columnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
                     }
                 }
                 rowNo++;

@@ -35,11 +35,11 @@ public partial class Import : BasePage, IRequiresSessionState
         string maxPanReference = new DeducteeFacade().GetMaxPanReference(SessionHelper.Current.SelectedBranchID, false);
 
         // Row 0 of each sheet holds the headings that are checked below, and rows 0 and 1 are
-        // skipped, so data rows start at index 2. Error rows are reported as rowNo + row. For
+        // skipped, so data rows start at index 2. Error rows are reported as rowNo + headerRow. For
         // example, index 2 is reported as row 3.
         int rowNo = 2;
         int statusID = 0;
-        int row = 1;
+        int headerRow = 1;
         bool isErrors = false;
         
         #region storing the santions
@@ -144,7 +144,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 isErrors = true;
-                challanErrorList.Add(CreateError(rowNo + row, 0, Form27EColumnList.ChallanColumnNames[0], "Specify only numbers and must be greater than 0"));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 0, Form27EColumnList.ChallanColumnNames[0], "Specify only numbers and must be greater than 0"));
             }
 
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][1]).Trim();
@@ -159,7 +159,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 1, Form27EColumnList.ChallanColumnNames[1], "Section is not valid"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 1, Form27EColumnList.ChallanColumnNames[1], "Section is not valid"));
                 }
                 // Uses the serial parsed above. If that cell failed validation, the serial is
                 // still 0 here.
@@ -169,13 +169,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (chlnIndex != -1 && challan.SectionID != linkedChallans[chlnIndex].SectionID)
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 1, Form27EColumnList.ChallanColumnNames[1], "Challan is already linked with section" + linkedChallans[chlnIndex].SectionName + "; Section can not be updated"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 1, Form27EColumnList.ChallanColumnNames[1], "Challan is already linked with section" + linkedChallans[chlnIndex].SectionName + "; Section can not be updated"));
                 }
             }
             else
             {
                 isErrors = true;
-                challanErrorList.Add(CreateError(rowNo + row, 1, Form27EColumnList.ChallanColumnNames[1], "Specify Section"));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 1, Form27EColumnList.ChallanColumnNames[1], "Specify Section"));
             }
             
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][2]).Trim();
@@ -188,7 +188,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 2, Form27EColumnList.ChallanColumnNames[2], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 2, Form27EColumnList.ChallanColumnNames[2], "Specify Valid Amount"));
                 }
             }
             else
@@ -208,7 +208,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ChallanColumnNames[3], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 3, Form27EColumnList.ChallanColumnNames[3], "Specify Valid Amount"));
                 }
             }
             else
@@ -226,7 +226,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 4, Form27EColumnList.ChallanColumnNames[4], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 4, Form27EColumnList.ChallanColumnNames[4], "Specify Valid Amount"));
                 }
             }
             else
@@ -244,7 +244,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 5, Form27EColumnList.ChallanColumnNames[5], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 5, Form27EColumnList.ChallanColumnNames[5], "Specify Valid Amount"));
                 }
             }
             else
@@ -262,7 +262,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 6, Form27EColumnList.ChallanColumnNames[6], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 6, Form27EColumnList.ChallanColumnNames[6], "Specify Valid Amount"));
                 }
             }
             else
@@ -280,7 +280,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 7, Form27EColumnList.ChallanColumnNames[7], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 7, Form27EColumnList.ChallanColumnNames[7], "Specify Valid Amount"));
                 }
             }
             else
@@ -298,7 +298,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 8, Form27EColumnList.ChallanColumnNames[8], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 8, Form27EColumnList.ChallanColumnNames[8], "Specify Valid Amount"));
                 }
             }
             else
@@ -320,19 +320,19 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 9, Form27EColumnList.ChallanColumnNames[9], "Total Tax Amount should be equal to sum of TaxAmounts"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 9, Form27EColumnList.ChallanColumnNames[9], "Total Tax Amount should be equal to sum of TaxAmounts"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 9, Form27EColumnList.ChallanColumnNames[9], "Specify Valid Amount"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 9, Form27EColumnList.ChallanColumnNames[9], "Specify Valid Amount"));
                 }
             }
             else
             {
                 isErrors = true;
-                challanErrorList.Add(CreateError(rowNo + row, 9, Form27EColumnList.ChallanColumnNames[9], "Total Challan Amount Should be Greater Than 0"));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 9, Form27EColumnList.ChallanColumnNames[9], "Total Challan Amount Should be Greater Than 0"));
             }
 
 
@@ -351,14 +351,14 @@ public partial class Import : BasePage, IRequiresSessionState
 					    break;
 		            default:
 		                isErrors = true;
-		                challanErrorList.Add(CreateError(rowNo + row, 10, Form27EColumnList.ChallanColumnNames[10], "Specify valid Type of Payment."));
+		                challanErrorList.Add(CreateError(rowNo + headerRow, 10, Form27EColumnList.ChallanColumnNames[10], "Specify valid Type of Payment."));
 		                break;
                 }
             }
             else 
             {
                 isErrors = true;
-                challanErrorList.Add(CreateError(rowNo + row, 10, Form27EColumnList.ChallanColumnNames[10], "Specify Type of Payment."));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 10, Form27EColumnList.ChallanColumnNames[10], "Specify Type of Payment."));
             }
             
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][14]).Trim();   // this is to check the payment type only importing for the current form & quarter
@@ -377,13 +377,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 14, Form27EColumnList.ChallanColumnNames[14], "For current Form and Quarter Transfer Voucher payment is not allowed"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 14, Form27EColumnList.ChallanColumnNames[14], "For current Form and Quarter Transfer Voucher payment is not allowed"));
                 }
             }
             else
             {
                 isErrors = true;
-                challanErrorList.Add(CreateError(rowNo + row, 14, Form27EColumnList.ChallanColumnNames[14], "Specify Payment Mode"));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 14, Form27EColumnList.ChallanColumnNames[14], "Specify Payment Mode"));
             }
 
             inputValue = Convert.ToString(dtChallan.Rows[rowNo][13]).Trim();
@@ -394,7 +394,7 @@ public partial class Import : BasePage, IRequiresSessionState
             // error-file check later.
             if (inputValue.Length > 0 && transferVoucher && intFinYear == 2009)
             {
-                challanErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ChallanColumnNames[13], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
+                challanErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ChallanColumnNames[13], "Bank Branch Code should not be specified for Transfer Voucher for Financial year 2009-10"));
             }
             else if ((intFinYear == 2009 && !transferVoucher) || intFinYear > 2009)
             {
@@ -412,7 +412,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             // This message, like the one at 340, leaves isErrors unchanged.
-                            challanErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ChallanColumnNames[13], "Specify valid receipt number"));
+                            challanErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ChallanColumnNames[13], "Specify valid receipt number"));
                         }
                     }
                     else
@@ -427,14 +427,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             isErrors = true;
-                            challanErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ChallanColumnNames[13], "Bank does not exists with the entered BankBSR Code"));
+                            challanErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ChallanColumnNames[13], "Bank does not exists with the entered BankBSR Code"));
                         }
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ChallanColumnNames[13], (transferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ChallanColumnNames[13], (transferVoucher ? "Transfer Voucher Receipt No. " : "Bank Branch Code ") + "Should be 7 characters "));
                 }
             }
 
@@ -453,13 +453,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should be less than or equal to 5 characters"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][12]).Trim();
@@ -480,13 +480,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][15]).Trim();
@@ -501,19 +501,19 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             isErrors = true;
-                            challanErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ChallanColumnNames[15], strError));
+                            challanErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ChallanColumnNames[15], strError));
                         }
                     }
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ChallanColumnNames[15], "Specify only Number"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ChallanColumnNames[15], "Specify only Number"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ChallanColumnNames[15], "Cheque/DD Number is mandatory"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ChallanColumnNames[15], "Cheque/DD Number is mandatory"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][16]).Trim();
@@ -532,13 +532,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 16, Form27EColumnList.ChallanColumnNames[16], "Cheque/DD Date should be before Challan Paid Date"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 16, Form27EColumnList.ChallanColumnNames[16], "Cheque/DD Date should be before Challan Paid Date"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 16, Form27EColumnList.ChallanColumnNames[16], "Specify Valid Date"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 16, Form27EColumnList.ChallanColumnNames[16], "Specify Valid Date"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][17]).Trim();
@@ -549,7 +549,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 17, Form27EColumnList.ChallanColumnNames[17], strError));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 17, Form27EColumnList.ChallanColumnNames[17], strError));
                 }
                 challan.TransferVoucherNumber = "";
                 challan.LastTransferVoucherNumber = "";
@@ -567,13 +567,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should be of length 5"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should be of length 5"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][12]).Trim();
@@ -591,13 +591,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
                 }
 
                 challan.ChequeNumber = "";
@@ -626,7 +626,7 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             isErrors = true;
-                            challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should not be more than 9"));
+                            challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number should not be more than 9"));
                         }
                     }
                     else
@@ -639,14 +639,14 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             isErrors = true;
-                            challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number length should be 5"));
+                            challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Bank/TransferVoucher Number length should be 5"));
                         }
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ChallanColumnNames[11], "Specify only Number"));
                 }
 
                 inputValue = Convert.ToString(dtChallan.Rows[rowNo][12]).Trim();
@@ -664,13 +664,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
+                        challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Bank/TransferVoucher Date should be in current financial year"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    challanErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
+                    challanErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ChallanColumnNames[12], "Specify Valid Date"));
                 }
 
                 challan.ChequeNumber = "";
@@ -750,7 +750,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 0, Form27EColumnList.ColumnNames[0], "Specify only numbers and must be greater than 0"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 0, Form27EColumnList.ColumnNames[0], "Specify only numbers and must be greater than 0"));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][1]).Trim();
@@ -761,7 +761,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 1, Form27EColumnList.ColumnNames[1], "Specify only numbers and must be greater than 0"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 1, Form27EColumnList.ColumnNames[1], "Specify only numbers and must be greater than 0"));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][2]).Trim();
@@ -778,7 +778,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (!ValidateLength(inputValue, 75, true, out strError))
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ColumnNames[3], strError));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 3, Form27EColumnList.ColumnNames[3], strError));
             }
 
             if (ValidateDelimiter(inputValue))
@@ -788,7 +788,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 3, Form27EColumnList.ColumnNames[3], "Specify valid Name."));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 3, Form27EColumnList.ColumnNames[3], "Specify valid Name."));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][4]).Trim();
@@ -811,7 +811,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 {
 
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 4, Form27EColumnList.ColumnNames[4], strError));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 4, Form27EColumnList.ColumnNames[4], strError));
                 }
             }
 
@@ -820,7 +820,7 @@ public partial class Import : BasePage, IRequiresSessionState
             if (!ValidateLength(inputValue, 20, false, out strError))
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 5, Form27EColumnList.ColumnNames[5], strError));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 5, Form27EColumnList.ColumnNames[5], strError));
             }
 
             if (ValidateAlphaNumeric(inputValue))
@@ -830,7 +830,7 @@ public partial class Import : BasePage, IRequiresSessionState
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 5, Form27EColumnList.ColumnNames[5], "Specify valid Code"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 5, Form27EColumnList.ColumnNames[5], "Specify valid Code"));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][6]).Trim();
@@ -843,7 +843,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 6, Form27EColumnList.ColumnNames[6], "Character '^' not allowed."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 6, Form27EColumnList.ColumnNames[6], "Character '^' not allowed."));
                 }
             }
             else
@@ -861,7 +861,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 7, Form27EColumnList.ColumnNames[7], "Character '^' not allowed."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 7, Form27EColumnList.ColumnNames[7], "Character '^' not allowed."));
                 }
             }
             else
@@ -879,7 +879,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 8, Form27EColumnList.ColumnNames[8], "Character '^' not allowed."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 8, Form27EColumnList.ColumnNames[8], "Character '^' not allowed."));
                 }
             }
             else
@@ -897,7 +897,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 9, Form27EColumnList.ColumnNames[9], "Character '^' not allowed."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 9, Form27EColumnList.ColumnNames[9], "Character '^' not allowed."));
                 }
             }
             else
@@ -915,7 +915,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 10, Form27EColumnList.ColumnNames[10], "Specify Only alphanumeric characters"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 10, Form27EColumnList.ColumnNames[10], "Specify Only alphanumeric characters"));
                 }
             }
             else
@@ -935,13 +935,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ColumnNames[11], "Select State from list"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ColumnNames[11], "Select State from list"));
                 }
             }
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 11, Form27EColumnList.ColumnNames[11], "Specify State from list"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 11, Form27EColumnList.ColumnNames[11], "Specify State from list"));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][12]).Trim();
@@ -956,13 +956,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ColumnNames[12], strError));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ColumnNames[12], strError));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 12, Form27EColumnList.ColumnNames[12], "Specify Only Numbers"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 12, Form27EColumnList.ColumnNames[12], "Specify Only Numbers"));
                 }
             }
             else
@@ -982,13 +982,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ColumnNames[13], strError));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ColumnNames[13], strError));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 13, Form27EColumnList.ColumnNames[13], "Specify Only Numbers"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 13, Form27EColumnList.ColumnNames[13], "Specify Only Numbers"));
                 }
             }
             else
@@ -1006,7 +1006,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 14, Form27EColumnList.ColumnNames[14], "Specify Valid Email"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 14, Form27EColumnList.ColumnNames[14], "Specify Valid Email"));
                 }
             }
             else
@@ -1026,7 +1026,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Section is not valid"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ColumnNames[15], "Section is not valid"));
                 }
                
                 // This is to check whether Section can be updated or not
@@ -1036,14 +1036,14 @@ public partial class Import : BasePage, IRequiresSessionState
                     if (deductionForm27.SectionID != objDeduction.SectionID)
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Deduction is already linked with section " + objDeduction.SectionName + "; Section can not be updated"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ColumnNames[15], "Deduction is already linked with section " + objDeduction.SectionName + "; Section can not be updated"));
                     }
                 }
             }
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Specify Section"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ColumnNames[15], "Specify Section"));
             }
 
             // Amount of payment (17) is read before value of purchase (16). Both are mandatory.
@@ -1057,13 +1057,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 17, Form27EColumnList.ColumnNames[17], "Specify Valid Amount"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 17, Form27EColumnList.ColumnNames[17], "Specify Valid Amount"));
                 }
             }
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 17, Form27EColumnList.ColumnNames[17], "Specify Amountof payment "));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 17, Form27EColumnList.ColumnNames[17], "Specify Amountof payment "));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][16]).Trim();
@@ -1076,13 +1076,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 16, Form27EColumnList.ColumnNames[16], "Specify Valid Amount"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 16, Form27EColumnList.ColumnNames[16], "Specify Valid Amount"));
                 }
             }
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 16, Form27EColumnList.ColumnNames[16], "Specify Value of Purchase. "));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 16, Form27EColumnList.ColumnNames[16], "Specify Value of Purchase. "));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][18]).Trim();
@@ -1104,25 +1104,25 @@ public partial class Import : BasePage, IRequiresSessionState
                         else
                         {
                             isErrors = true;
-                            deductionErrorList.Add(CreateError(rowNo + row, 18, Form27EColumnList.ColumnNames[18], "Date should not be greater than that of current quarter"));
+                            deductionErrorList.Add(CreateError(rowNo + headerRow, 18, Form27EColumnList.ColumnNames[18], "Date should not be greater than that of current quarter"));
                         }
                     }
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 18, Form27EColumnList.ColumnNames[18], "Date should be with in financial year"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 18, Form27EColumnList.ColumnNames[18], "Date should be with in financial year"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 18, Form27EColumnList.ColumnNames[18], "Specify Valid Date"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 18, Form27EColumnList.ColumnNames[18], "Specify Valid Date"));
                 }
             }
             else
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 18, Form27EColumnList.ColumnNames[18], "Specify AmountPaid/Credited Date "));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 18, Form27EColumnList.ColumnNames[18], "Specify AmountPaid/Credited Date "));
             }
 
             inputValue = Convert.ToString(dtDeduction.Rows[rowNo][19]).Trim();
@@ -1139,13 +1139,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 19, Form27EColumnList.ColumnNames[19], "Rate cannot be more than or equal to 100"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 19, Form27EColumnList.ColumnNames[19], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 19, Form27EColumnList.ColumnNames[19], "Specify Valid Rate"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 19, Form27EColumnList.ColumnNames[19], "Specify Valid Rate"));
                 }
             }
             else
@@ -1163,7 +1163,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 20, Form27EColumnList.ColumnNames[20], "Specify Valid Amount"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 20, Form27EColumnList.ColumnNames[20], "Specify Valid Amount"));
                 }
             }
             else
@@ -1183,13 +1183,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 21, Form27EColumnList.ColumnNames[21], "Rate cannot be more than or equal to 100"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 21, Form27EColumnList.ColumnNames[21], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 21, Form27EColumnList.ColumnNames[21], "Specify Valid Rate"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 21, Form27EColumnList.ColumnNames[21], "Specify Valid Rate"));
                 }
             }
             else
@@ -1207,7 +1207,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 22, Form27EColumnList.ColumnNames[22], "Specify Valid Amount"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 22, Form27EColumnList.ColumnNames[22], "Specify Valid Amount"));
                 }
             }
             else
@@ -1227,13 +1227,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 23, Form27EColumnList.ColumnNames[23], "Rate cannot be more than or equal to 100"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 23, Form27EColumnList.ColumnNames[23], "Rate cannot be more than or equal to 100"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 23, Form27EColumnList.ColumnNames[23], "Specify Valid Rate"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 23, Form27EColumnList.ColumnNames[23], "Specify Valid Rate"));
                 }
             }
             else
@@ -1251,7 +1251,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 24, Form27EColumnList.ColumnNames[24], "Specify Valid Amount"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 24, Form27EColumnList.ColumnNames[24], "Specify Valid Amount"));
                 }
             }
             else
@@ -1283,31 +1283,31 @@ public partial class Import : BasePage, IRequiresSessionState
                             else
                             {
                                 isErrors = true;
-                                deductionErrorList.Add(CreateError(rowNo + row, 25, Form27EColumnList.ColumnNames[25], "Date should be less than or equal to current Date."));
+                                deductionErrorList.Add(CreateError(rowNo + headerRow, 25, Form27EColumnList.ColumnNames[25], "Date should be less than or equal to current Date."));
                             }
                         }
                         else
                         {
                             isErrors = true;
-                            deductionErrorList.Add(CreateError(rowNo + row, 25, Form27EColumnList.ColumnNames[25], "Date of deduction should not be that of previous quarter"));
+                            deductionErrorList.Add(CreateError(rowNo + headerRow, 25, Form27EColumnList.ColumnNames[25], "Date of deduction should not be that of previous quarter"));
                         }
                     }
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 25, Form27EColumnList.ColumnNames[25], "Specify Valid Date"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 25, Form27EColumnList.ColumnNames[25], "Specify Valid Date"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 25, Form27EColumnList.ColumnNames[25], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 25, Form27EColumnList.ColumnNames[25], "Taxdeducted Amount is zero.So,no need to specify taxdeducted date."));
                 }
             }
             else if ((deductionForm27.IncomeTaxAmount + deductionForm27.SurchargeAmount + deductionForm27.CessAmount) > 0)
             {
                 isErrors = true;
-                deductionErrorList.Add(CreateError(rowNo + row, 25, Form27EColumnList.ColumnNames[25], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
+                deductionErrorList.Add(CreateError(rowNo + headerRow, 25, Form27EColumnList.ColumnNames[25], "TaxDeducted amount is entered; TaxDeducted date is mandatory"));
             }
             else
             {
@@ -1330,13 +1330,13 @@ public partial class Import : BasePage, IRequiresSessionState
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 26, Form27EColumnList.ColumnNames[26], "Date should be with in the quarter of financial year"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 26, Form27EColumnList.ColumnNames[26], "Date should be with in the quarter of financial year"));
                     }
                 }
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 26, Form27EColumnList.ColumnNames[26], "Specify Valid Date"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 26, Form27EColumnList.ColumnNames[26], "Specify Valid Date"));
                 }
             }
 
@@ -1370,7 +1370,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 else
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 29, Form27EColumnList.ColumnNames[29], "Special characters are not allowed for certificate no."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 29, Form27EColumnList.ColumnNames[29], "Special characters are not allowed for certificate no."));
                 }
             }
             else
@@ -1380,7 +1380,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.NonDedReason == NonDeductionReasonForForm27E.NON_DEDUCTION_CERTIFICATE)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 29, Form27EColumnList.ColumnNames[29], "For selected NonCollection Reason Certificate No is mandatory."));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 29, Form27EColumnList.ColumnNames[29], "For selected NonCollection Reason Certificate No is mandatory."));
                 }
             }
 
@@ -1408,25 +1408,25 @@ public partial class Import : BasePage, IRequiresSessionState
                                 else
                                 {
                                     isErrors = true;
-                                    deductionErrorList.Add(CreateError(rowNo + row, 15, Form27EColumnList.ColumnNames[15], "Section should be same for both deduction and challan"));
+                                    deductionErrorList.Add(CreateError(rowNo + headerRow, 15, Form27EColumnList.ColumnNames[15], "Section should be same for both deduction and challan"));
                                 }
                             }
                             else
                             {
                                 isErrors = true;
-                                deductionErrorList.Add(CreateError(rowNo + row, 30, Form27EColumnList.ColumnNames[30], "Challan Serial No doesnt Exists"));
+                                deductionErrorList.Add(CreateError(rowNo + headerRow, 30, Form27EColumnList.ColumnNames[30], "Challan Serial No doesnt Exists"));
                             }
                         }
                         else
                         {
                             isErrors = true;
-                            deductionErrorList.Add(CreateError(rowNo + row, 30, Form27EColumnList.ColumnNames[30], "Challan Serial No doesnt Exists"));
+                            deductionErrorList.Add(CreateError(rowNo + headerRow, 30, Form27EColumnList.ColumnNames[30], "Challan Serial No doesnt Exists"));
                         }
                     }
                     else
                     {
                         isErrors = true;
-                        deductionErrorList.Add(CreateError(rowNo + row, 30, Form27EColumnList.ColumnNames[30], "Specify only Number"));
+                        deductionErrorList.Add(CreateError(rowNo + headerRow, 30, Form27EColumnList.ColumnNames[30], "Specify only Number"));
                     }
                 }
             }
@@ -1445,13 +1445,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.IncomeTaxRate == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 19, Form27EColumnList.ColumnNames[19], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 19, Form27EColumnList.ColumnNames[19], "IncomeTax Amount is specified;IncomeTax Rate should be specified"));
                 }
 
                 if (deductionForm27.IncomeTaxAmount == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 20, Form27EColumnList.ColumnNames[20], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 20, Form27EColumnList.ColumnNames[20], "IncomeTax Rate is specified;IncomeTax Amount should be specified"));
                 }
             }
 
@@ -1460,12 +1460,12 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.SurchargeRate == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 21, Form27EColumnList.ColumnNames[21], "Surcharge Amount is specified;Surcharge Rate should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 21, Form27EColumnList.ColumnNames[21], "Surcharge Amount is specified;Surcharge Rate should be specified"));
                 }
                 if (deductionForm27.SurchargeAmount == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 22, Form27EColumnList.ColumnNames[22], "Surcharge Rate is specified;Surcharge Amount should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 22, Form27EColumnList.ColumnNames[22], "Surcharge Rate is specified;Surcharge Amount should be specified"));
                 }
             }
 
@@ -1474,13 +1474,13 @@ public partial class Import : BasePage, IRequiresSessionState
                 if (deductionForm27.CessRate == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 23, Form27EColumnList.ColumnNames[23], "Cess Amount is specified;Cess Rate should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 23, Form27EColumnList.ColumnNames[23], "Cess Amount is specified;Cess Rate should be specified"));
                 }
 
                 if (deductionForm27.CessAmount == 0)
                 {
                     isErrors = true;
-                    deductionErrorList.Add(CreateError(rowNo + row, 24, Form27EColumnList.ColumnNames[24], "Cess Rate is specified;Cess Amount should be specified"));
+                    deductionErrorList.Add(CreateError(rowNo + headerRow, 24, Form27EColumnList.ColumnNames[24], "Cess Rate is specified;Cess Amount should be specified"));
                 }
             }
             #endregion
@@ -1524,7 +1524,7 @@ public partial class Import : BasePage, IRequiresSessionState
                 }
                 else
                 {
-                    listOfPartPaymentErrors.Add(CreateError(rowNo + row, 0, Form27EColumnList.ColumnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
+                    listOfPartPaymentErrors.Add(CreateError(rowNo + headerRow, 0, Form27EColumnList.ColumnNames[0], "Deduction consists of partpayment;So,deduction is not imported"));
                 }
 
             }
